@@ -1,0 +1,13 @@
+/*
+ * Destroys this object on the first frame it has no child transforms left.
+ */
+using UnityEngine;
+
+public class CFX_AutodestructWhenNoChildren : MonoBehaviour {
+
+	// Update is called once per frame
+	void Update () {
+		if(transform.childCount == 0)
+			Destroy(this.gameObject);
+	}
+}

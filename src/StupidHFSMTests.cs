@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; adding it to an object has no effect.
+/// </summary>
+public class StupidHFSMTests : MonoBehaviour
+{	
+}
+
+// EOF CLAAS

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public abstract class TowerAnimation : MonoBehaviour {
+
+	void Awake() {
+		useGUILayout = false;
+	}
+	
+	public GameObject attackedEnemy;
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Extends WayPointLogic with fireball counts and adds nothing else.
+/// </summary>
+public class WayPointFBLogic : WayPointLogic 
+{		
+	public int totalFireBalls = 0;
+	public int waveThrowIndex = 0;
+	
+	void Awake()
+	{
+		useGUILayout = false;
+	}	
+}
