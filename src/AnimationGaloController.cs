@@ -1456,8 +1456,6 @@ public class AnimationGaloController : AnimationEnemyController {
 			//Paso a estado de ataque infinito
 			}else if (enemy.state == EnemyIAController.ENEMY_STATE.INFINITY_SPECIAL_MOVE) {
 				
-				// In this branch the clip and throw are set, but previousState is not updated and
-				// there is no return, so the call goes on into the blocks below.
 				animationController["Ataque_Galo"].speed = offsetFrozen;
 				
 				// The infinite attack also reports the axe clip's length to the AI, measured
@@ -1469,6 +1467,10 @@ public class AnimationGaloController : AnimationEnemyController {
 				animationController.CrossFade("Ataque_Galo",0.2f);
 
 				currentAnimation = "Ataque_Galo";
+				
+				previousState = enemy.state;
+				
+				return;
 				
 			}else if (enemy.state == EnemyIAController.ENEMY_STATE.INFINITY_IDDLE) {
 				

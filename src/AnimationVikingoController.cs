@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Assets.Scripts.Utils;
 
 /// <summary>
 /// Shielded variant of the enemy animation driver. Every clip choice below checks healthShield, and

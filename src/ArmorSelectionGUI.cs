@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Sparta;
 
 /// <summary>
 /// Pre-level equipment screen: builds the bow, bracer and arrow lists, fills a quiver of at most
@@ -314,7 +313,7 @@ public class ArmorSelectionGUI : MonoBehaviour{
 					int position = i;
 					quiverList[position].OnClickAction = delegate(SGEvent onUp, SGEvent onDown) {
 						SoundPool.PlaySound("GUI_Madera", SoundPool.SoundType.GUI);
-						arrowTabButton.OnClick(null,null);
+						arrowTabButton.OnTouchDownAction(null);
 						// Removing an arrow shifts the later ones one slot left and clears the
 						// last; for example [A,B,C] with B tapped becomes [A,C,empty].
 						quiverList[position].Clear();
@@ -398,7 +397,8 @@ public class ArmorSelectionGUI : MonoBehaviour{
 				isNotNull = false;
 			}
 			
-			if(((j%2)==1)&&(!isNotNull)){
+			// A row whose first slot is past the owned arrows is empty.
+			if(((j%2)==0)&&(isNotNull)){
 				doubleSlot.properties.canShow = false;
 				doubleSlot.Hide();
 			}

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Sparta;
 
 /// <summary>
 /// Bank panel: slides in over a fading shadow, lists six coin packs, and updates the balance after

@@ -31,6 +31,25 @@ public class BarricadeLogic : MonoBehaviour {
 		//To remove a warning
 		this.useGUILayout = false;
 	}
+	// Set up as Cover.Start does; initPos comes from SetInitPos once the barricade has risen.
+	void Start() {
+		soundController = GetComponent<SoundController>();
+		smoke = transform.FindChild("Polvo").GetComponent<ParticleSystem>();
+		elementBroken = transform.FindChild("TrozosCobertura").gameObject;
+		enemiesBackup = new List<EnemyIAController>();
+		// Child i of n gets key (n - i) / n; only the first child starts shown.
+		int cont = 0;
+		foreach (Transform child in transform.Find("Model")) {
+			models.Add((float)(transform.Find("Model").childCount - cont) / transform.Find("Model").childCount, child.gameObject);
+			if (cont != 0) {
+				child.gameObject.SetActive(false);
+			} else {
+				modelActive = child.gameObject;
+			}
+			cont++;
+		}
+		healthMax = health;
+	}
 	public void SetInitPos(Vector3 v) {
 		initPos = v;
 	}

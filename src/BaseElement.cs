@@ -361,6 +361,8 @@ public class BaseElement : MonoBehaviour {
 			// Selling refunds half the cost with integer division, so a cost of 75 returns 37. For
 			// an upgraded tower this is half of the last level's cost only.
 			collector.AddSouls(tower.GetComponent<Towers>().GetSoulCost() / 2);
+			// Removes the Towers.TYPE key that CreateElement added.
+			towerTypes.Remove(tower.GetComponent<Towers>().type);
 			soundController.Play(0);
 			Destroy(tower);
 			tower = null;
@@ -370,9 +372,6 @@ public class BaseElement : MonoBehaviour {
 			towerArea.gameObject.SetActive(false);
 			
 			towersCount--;
-			// Removes the key type, the spot's BaseElement.TYPE, not the Towers.TYPE key that
-			// CreateElement added.
-			towerTypes.Remove(type);
 		} else if (type == TYPE.STRATEGIC) {
 			if (strategic == null) {
 				return;

@@ -51,9 +51,8 @@ public class BookItemPanel : SGButton{
 		if (bookElementModel != null) {
 			bookElementModel.AddComponent<MoveObject> ();
 			bookElementModel.transform.parent = bookElement3DBox.transform;
-			// Rotate takes degrees, so this turns the model by about 3.14 degrees, not half a
-			// turn.
-			bookElementModel.transform.Rotate (Vector3.up, Mathf.PI);
+			// Half a turn, so the model faces the camera.
+			bookElementModel.transform.Rotate (Vector3.up, 180f);
 		}
 		// The preview is built inactive; Set3DObjectActive turns it on.
 		bookElement3DBox.SetActive (false);

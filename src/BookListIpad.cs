@@ -301,9 +301,8 @@ public class BookListIpad : BookList
 		{
             goBookModelShow.AddComponent<MoveObject>();
 			goBookModelShow.transform.parent = bookElement3DBox.transform;
-			// Rotate takes degrees, so Mathf.PI turns the model about 3.14 degrees here, not half
-			// a turn.
-			goBookModelShow.transform.Rotate(Vector3.up, Mathf.PI);
+			// Half a turn, so the model faces the camera.
+			goBookModelShow.transform.Rotate(Vector3.up, 180f);
 		}
 		bookElement3DBox.SetActive(true);
 	}

@@ -184,7 +184,7 @@ public class CharacterAnimationController : MonoBehaviour
 			{
 				// The potion type picks the follow-up state, which the callback writes once the
 				// stow clip ends. That write then drives the next transition out of KEEP_BOW.
-				if(character.GetCurrentPotion().type == PotionData.POTION_TYPE.HEALTH)
+				if(character.GetCurrentPotion().type == Potion.TYPE.HEALTH)
 				{
 					StartCoroutine(launchAnimation("Guardo_Arco_Wait",() => {
 						character.CreatePotionHealth();
@@ -237,7 +237,7 @@ public class CharacterAnimationController : MonoBehaviour
 			}
 			else if(character.state == CharacterIAController.CHARACTER_STATE.KEEP_BOW)
 			{
-				if(character.GetCurrentPotion().type == PotionData.POTION_TYPE.HEALTH)
+				if(character.GetCurrentPotion().type == Potion.TYPE.HEALTH)
 				{
 					StartCoroutine(launchAnimation("Guarda_Arco_Ready_v01",() => {
 						character.CreatePotionHealth();
@@ -344,7 +344,7 @@ public class CharacterAnimationController : MonoBehaviour
 			}
 			else if(character.state == CharacterIAController.CHARACTER_STATE.KEEP_BOW)
 			{
-				if(character.GetCurrentPotion().type == PotionData.POTION_TYPE.HEALTH)
+				if(character.GetCurrentPotion().type == Potion.TYPE.HEALTH)
 				{
 					StartCoroutine(launchAnimation("Guarda_Arco_Ready_v01",() => {
 						character.CreatePotionHealth();

@@ -55,7 +55,8 @@ public class CharacterIAController : MonoBehaviour {
         THROW_POTION,
         KEEP_POTION, 
         DRINK_HEALTH_POTION,
-        TAKE_BOW
+        TAKE_BOW,
+        IDLE = WAIT
     }
 
     public CHARACTER_STATE state;
@@ -410,9 +411,8 @@ public class CharacterIAController : MonoBehaviour {
         }
         
 
-        // Each state is unequal to at least one of the three, so this condition always holds and
-        // the pointer eases back toward (0.55, 0.5) every frame, even while drawing.
-        if (state != CHARACTER_STATE.IDLE_TENSE || state != CHARACTER_STATE.TENSE_WITHOUT_THROW || state != CHARACTER_STATE.TENSE_WITH_THROW)
+        // When not drawing, the pointer eases back toward (0.55, 0.5).
+        if (state != CHARACTER_STATE.IDLE_TENSE && state != CHARACTER_STATE.TENSE_WITHOUT_THROW && state != CHARACTER_STATE.TENSE_WITH_THROW)
             offsetPointer = Vector2.Lerp(offsetPointer, new Vector2(0.55f, 0.5f), Time.deltaTime * returnInitPosTime);
 
         // Maps offsetPointer from [0..1] to a signed aim offset: x 0.5 gives 0 and x 0 gives -1,
@@ -1039,8 +1039,8 @@ public class CharacterIAController : MonoBehaviour {
         if (soundController)
         {
             // The draw sound is stretched to last timeTense. Its length comes from the first clip
-            // of clipGroup[0], whatever bag is played.
-            soundController.PlayGroupRandom(bowInitHoldBagIndex, soundController.clipGroup[0].clips[0].clip.length / timeTense);
+            // of the bag played.
+            soundController.PlayGroupRandom(bowInitHoldBagIndex, soundController.clipGroup[bowInitHoldBagIndex].clips[0].clip.length / timeTense);
         }
     }
 

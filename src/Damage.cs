@@ -9,7 +9,7 @@ public class Damage
 {
 	public enum ORIGIN_DAMAGE{OTHER, ARROW};
 
-	public enum TYPE{NORMAL, EXPLOSIVE, FIRE, ICE, ELECTRIC, STUN, POISON};
+	public enum TYPE{NORMAL, EXPLOSIVE, FIRE, ICE, ELECTRIC, STUN, POISON, BASIC = NORMAL, BLUNT = NORMAL, COLD = NORMAL};
 
 	public ORIGIN_DAMAGE originDamage;
 

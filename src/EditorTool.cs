@@ -54,7 +54,7 @@ public class EditorTool : MonoBehaviour {
 		// Stored rather than queued, so calling this again only replaces the reset, and the reset
 		// still runs once, ahead of every queued action.
 		this.chargeLevelAction = () => {
-			this.gameController.DeleteBySlot("PartidaEditor");
+			this.gameController.DeleteBySlot("100");
 			this.gameController.NewGameEditor("PartidaEditor", 100);
 			
 			this.gameGUI.ReloadPotionsBag();
@@ -167,9 +167,9 @@ public class EditorTool : MonoBehaviour {
 			GameObject towerObject= this.gameController.GetPrefab(type);
 
 			if(towerObject.GetComponent<Towers>()!=null){
-				// Skips types already in the inventory, so queuing the same tower twice adds and
-				// persists it once.
-				if(!this.gameController.GetTowers().ContainsKey(towerObject)){	
+				// Skips types already unlocked, so queuing the same tower twice adds and persists
+				// it once.
+				if(!this.gameController.GetTowers()[towerObject]){	
 					this.gameController.addTowerToInventory(type);
 
 					this.gameController.CallPersist();
@@ -185,7 +185,7 @@ public class EditorTool : MonoBehaviour {
 			
 			if(strategicObject.GetComponent<StrategicObject>()!=null){
 				
-				if(!this.gameController.GetStrategic().ContainsKey(strategicObject)){	
+				if(!this.gameController.GetStrategic()[strategicObject]){	
 					this.gameController.addStrategicToInventory(type);
 					
 					this.gameController.CallPersist();

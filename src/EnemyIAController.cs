@@ -8,7 +8,8 @@ public class EnemyIAController : MonoBehaviour
     public enum COSTUME_TYPE
     {
         CLOTH,
-        METAL
+        METAL,
+        NORMAL = CLOTH
     }
     public enum ENEMY_STATE
     {
@@ -47,6 +48,7 @@ public class EnemyIAController : MonoBehaviour
         STUN_ARMOR,
         IDLE_SIT,
         INVOKE_SIT,
+        NONE = STOP, IDDLE = STOP, NO_INIT = STOP, INIT = STOP, MOVE_IN_WALL = STOP // "no state yet" names of STOP
     }
     
     public enum ENEMY_TYPE
@@ -267,13 +269,15 @@ public class EnemyIAController : MonoBehaviour
     void Start()
     {
         GameController.DIFFICULT difficult = LevelController.GetInstance().GetDifficult();
+        // Without the key the factor reads 0; the fallback then scales the prefab's health.
+        float prefabHealth = health;
         if (difficult == GameController.DIFFICULT.HARD)
         {
             health = Mathf.Round(health * PlayerPrefs.GetFloat(ValuesManager.ENEMYSHEALTH_PREFIX + difficult.ToString()));
             enemyDamageDistance = (int) (enemyDamageDistance * ValuesManager.GetEnemyThrowDamageHard());
             if (health <= 0)
             {
-                health = Mathf.Round(health * 1.25f);
+                health = Mathf.Round(prefabHealth * 1.25f);
             }
         }
         else if (difficult == GameController.DIFFICULT.MEDIUM)
@@ -281,7 +285,7 @@ public class EnemyIAController : MonoBehaviour
             health = Mathf.Round(health * PlayerPrefs.GetFloat(ValuesManager.ENEMYSHEALTH_PREFIX + difficult.ToString()));
             if (health <= 0)
             {
-                health = Mathf.Round(health * 1f);
+                health = Mathf.Round(prefabHealth * 1f);
             }
         }
         else if (difficult == GameController.DIFFICULT.EASY)
@@ -289,7 +293,7 @@ public class EnemyIAController : MonoBehaviour
             health = Mathf.Round(health * PlayerPrefs.GetFloat(ValuesManager.ENEMYSHEALTH_PREFIX + difficult.ToString()));
             if (health <= 0)
             {
-                health = Mathf.Round(health * 0.75f);
+                health = Mathf.Round(prefabHealth * 0.75f);
             }
         }
 
@@ -524,6 +528,7 @@ public class EnemyIAController : MonoBehaviour
         currentFrozen = 0;
         currentPoisoned = 0;
         currentStunned = 0;
+        currentTimeCoverStaticTime = 0;
         enemyfrozen = false;
         enemyPoisoned = false;
         enemyStunned = false;
@@ -975,13 +980,15 @@ public class EnemyIAController : MonoBehaviour
                 currentTimeCoverStaticTime += Time.deltaTime;
             }
 
-            // A waypoint whose exit state is STATIC ends static cover at once.
-            if (moveController.pathEnemyInfo.wpInit.GetComponent<WayPointLogic>().exitState == WayPointLogic.EXIT_STATE.STATIC)
+            // A waypoint whose exit state is STOP (its cover is gone) ends static cover at once.
+            if (moveController.pathEnemyInfo.wpInit.GetComponent<WayPointLogic>().exitState == EnemyIAController.ENEMY_STATE.STOP)
             {
+                currentTimeCoverStaticTime = 0;
                 ChangeStateTo(GetLastValidState(EnemyIAController.ENEMY_STATE.COVER_STATIC_IDDLE, EnemyIAController.ENEMY_STATE.COVER_STATIC_MOVE));
             }
             else if (currentTimeCoverStaticTime > timeCoverStaticTime)
             {
+                currentTimeCoverStaticTime = 0;
                 ChangeStateTo(GetLastValidState(EnemyIAController.ENEMY_STATE.COVER_STATIC_IDDLE, EnemyIAController.ENEMY_STATE.COVER_STATIC_MOVE));
             }
             else if (currentTimeCoverStaticIddle > timeCoverStaticIddle)

@@ -81,6 +81,9 @@ public class FinalBossIAController : EnemyIAController {
 		else if(newState == EnemyIAController.ENEMY_STATE.STUN_LICH && !IsDeadDestroyedOrFrozen)
 		{			ChangeStateToStunLich(newState);
 		}
+		else if(newState == EnemyIAController.ENEMY_STATE.STUN && !IsDeadDestroyedOrFrozen)
+		{			ChangeStateToStun(newState);
+		}
 		else if(newState == EnemyIAController.ENEMY_STATE.FINISH_PATH && !IsDeadDestroyedOrFrozen)
 		{			ChangeStateToFinishPath(newState);
 		}
@@ -108,7 +111,7 @@ public class FinalBossIAController : EnemyIAController {
 			stageInfo.currentWave = waveIndexSit.Dequeue();
 			stageInfo.UpdateWave();
 			stageInfo.GenerateIndexWave(stageInfo.currentWave);
-			SoundPool.PlaySound("Invoke");
+			SoundPool.PlaySound("Invoke", SoundPool.SoundType.DEFAULT);
 			for(int i = 0; i < invokeEffects.Length; i++)
 				invokeEffects[i].Play();
 			animationController.setAction(delegate(){
@@ -205,6 +208,8 @@ public class FinalBossIAController : EnemyIAController {
 		// Stun is accepted only while moving, so attack and invoke animations are not interrupted.
 		if(state == EnemyIAController.ENEMY_STATE.MOVE_LICH || state == EnemyIAController.ENEMY_STATE.MOVE_ARMOR) {
 			soundController.StopBag(0);
+			// The move state is stacked so EvaluateStunned returns to it when the stun ends.
+			AddChangeState(state);
 			state = newState;
 		}
 	}

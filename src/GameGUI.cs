@@ -257,8 +257,8 @@ public class GameGUI : MonoBehaviour {
 		backgroundWhite = SGUtils.CreateSGObject<SGImage>("backgroundWhite", gameBackgroundWhitePrefab);
 		backgroundBlack = SGUtils.CreateSGObject<SGImage>("backgroundBlack", gameBackgroundBlackPrefab);
 
-		fadeInBackgroundWhite = (SGFadeAnimation) backgroundWhite.gameObject.GetAnimation("fadeInBackgroundWhite");
-		fadeInBackgroundBlack = (SGFadeAnimation) backgroundBlack.gameObject.GetAnimation("fadeInBackgroundBlack");
+		fadeInBackgroundWhite = (SGFadeAnimation) SGAnimation.GetAnimation(backgroundWhite.gameObject, "fadeInBackgroundWhite");
+		fadeInBackgroundBlack = (SGFadeAnimation) SGAnimation.GetAnimation(backgroundBlack.gameObject, "fadeInBackgroundBlack");
 
 	}
 	/**
@@ -277,7 +277,7 @@ public class GameGUI : MonoBehaviour {
 		backgroundImage.transform.parent = transform;
 		shadeImage.transform.parent = transform;
 		
-		fadeInBackground = (SGFadeAnimation) shadeImage.gameObject.GetAnimation("fadein");
+		fadeInBackground = (SGFadeAnimation) SGAnimation.GetAnimation(shadeImage.gameObject, "fadein");
 		
 		i++;
 		
@@ -1373,10 +1373,10 @@ public class GameGUI : MonoBehaviour {
 		for(int i = 0; i < 7; i++) {
 			if(gameController.getCarcajSlot()+1 > i) {
 				GameSlotButton slot = quiverScroll.FindChild(i + "_image_SlotImage").FindChild<GameSlotButton>("0_button_ArrowSlot");
-				//hay que guardar el mapa de las flechas que lleva el carcaj
-				gameController.AddArrowToCarcaj(arrow.GetComponent<Arrow>());	
 				
 				if(slot.slotItemObject == null) {
+					//hay que guardar el mapa de las flechas que lleva el carcaj
+					gameController.AddArrowToCarcaj(arrow.GetComponent<Arrow>());	
 					slot.properties.canShow = true;
 					slot.Show();
 					

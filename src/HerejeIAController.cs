@@ -27,6 +27,7 @@ public class HerejeIAController : EnemyIAController {
 	public override void DesactiveEnemy()
 	{		
 		animationHerejeController.explossionManager.ResetExplossionManager ();
+		explodeFlag = barricadeExplode = false;
 		base.DesactiveEnemy();
 	}
 	public override void damageFire(Damage d)

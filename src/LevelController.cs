@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Carcaj;
-using SkullFlurryNamespace;
 
 /// <summary>
 /// Plain singleton that holds the state of the level being played. It is not a MonoBehaviour, so

@@ -29,6 +29,8 @@ public class LoadUnloadTest : MonoBehaviour
 
 	void LoadDelayed()
 	{
+		// The unload drops the loaders and tables, so each load starts with Init.
+		prefabManager.Init();
 		prefabManager.InitLoad();
 	}
 

@@ -88,7 +88,7 @@ public class LoadingScreen : SGButton
         properties.layersOnParent=controller.layers-4;
 
 
-		hideFadeAnim=gameObject.GetAnimation("hideF");
+		hideFadeAnim=SGAnimation.GetAnimation(gameObject, "hideF");
 		// Panel contents are hidden and their assets unloaded as soon as the fade-out starts.
 		hideFadeAnim.initAnimationAction=()=>{
 			HideLoadingImagePanel();
@@ -102,7 +102,7 @@ public class LoadingScreen : SGButton
             Hide();
 		};
 
-		showFadeAnim=gameObject.GetAnimation("showF");
+		showFadeAnim=SGAnimation.GetAnimation(gameObject, "showF");
 		// Loading begins only once the fade-in completes.
 		showFadeAnim.endAnimationAction=()=>{
 			StartCoroutine(LoadingCoroutinne());

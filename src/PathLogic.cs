@@ -85,6 +85,7 @@ public class PathLogic : MonoBehaviour
 		}
 		
 		pathEnemyInfo.wpIndex = 1;
+		pathEnemyInfo.step = 0f;
 		pathEnemyInfo.wpInit = wayPointsInit[0].gameObject;	
 		pathEnemyInfo.wpFinish = wayPointsInit[1].gameObject;					
 		pathEnemyInfo.miniPath = new GameObject[2];

@@ -421,6 +421,8 @@ public class PrefabManager : MonoBehaviour
 		if(loadComplete){
 			return;
 		}
+		// Played straight from a level, nothing has called Init yet.
+		Init();
 		loadComplete = false;		
 		float prefabLoadersNum = prefabLoaders.Length;
 		int numPrefabLoadersCompleted = 0;

@@ -181,7 +181,7 @@ public class SGController : MonoBehaviour
 					// Drop target is searched only below priority `layers`, which leaves out the
 					// lock backdrop raised to layers-1... only when the lock priority is at least
 					// that value.
-					SGObject objHit = GetTouchedObject(camera.ScreenPointToRay(Input.mousePosition), initDistanceToCamera*2, layers);
+					SGObject objHit = GetTouchedObject(camera.ScreenPointToRay(mousePosition), initDistanceToCamera*2, layers);
 					mouseMoveEvent.dragState = SGEvent.DRAG_STATE.END;
 
 					if (objHit != null)

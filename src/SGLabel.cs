@@ -190,7 +190,7 @@ public class SGLabel : SGObject
 						word = word.Substring(0, word.IndexOf(" ") + 1);
                     }
 					
-					if(cursor.x + font.GetWidth(word) + spacing * word.Length > guiSize.x)
+					if(cursor.x + font.GetWidth(word) * dynamicScaleFactor + spacing * word.Length > guiSize.x)
 					{                       
 						// Inserts a line break right after this space, so the next word starts a
 						// new line. The slot array is grown by two and the old entries are copied

@@ -77,7 +77,7 @@ public class SGLoopMoveAnimation : SGAnimation {
 		// Only the first leg waits; every reversed leg starts at once.
 		delayTime = 0;
 		
-		SetAnimation(name, delayTime, totalTime, endPosition, initPosition);
+		SetAnimation(animationName, delayTime, totalTime, endPosition, initPosition);
 		
 		// Swapping makes the legs alternate between ease and easeOut.
 		Utils.Swap<SGEquations.Ease>(ref ease, ref easeOut);

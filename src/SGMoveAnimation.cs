@@ -40,6 +40,7 @@ public class SGMoveAnimation : SGAnimation {
 		
 		this.initPosition = initPosition;
 		this.endPosition = endPosition;
+		initValues = true;
 		
 		this.ease = ease;
 	}
@@ -50,6 +51,7 @@ public class SGMoveAnimation : SGAnimation {
 		
 		this.initPosition = initPosition;
 		this.endPosition = endPosition;
+		initValues = true;
 		
 		this.ease = ease;
 		

@@ -12,7 +12,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.Internal;
 
 /// <summary>
 /// Class that represents a graphical scene object. This class has been intended to be extended from every GUI object on our apps.  
@@ -412,6 +411,7 @@ public class SGObject : MonoBehaviour {
         // We update our object position
         // If the position was wrong it will be wrong so we need to update first our central core then we can update the positions of our viewers
         UpdatePosition();
+        UpdateRotation();
         
         // We update the object render
         UpdateRender();
@@ -533,8 +533,7 @@ public class SGObject : MonoBehaviour {
     /// Change the SGObject rotation.
     /// </summary>
 	public SGObject SetRotation(float grades){
-		// Stores the angle only. UpdateSGObject does not call UpdateRotation, so this value is not
-		// applied by the refresh path.
+		// Stores the angle; the next UpdateSGObject applies it.
 		guiRotation = grades;
 		
 		return this;
@@ -829,8 +828,10 @@ public class SGObject : MonoBehaviour {
     
     private void UpdateRotation(){
 		// The pivot is measured from the top-left corner, with y negated to match world axes. The
-		// object then turns about the z axis through that point by guiRotation degrees.
+		// object then turns about the z axis through that point by guiRotation degrees, from no
+		// rotation, so repeated updates do not add up.
 		worldPivotPoint = worldInitPoint + new Vector3(guiPivot.x * unitaryDistance.x, -guiPivot.y * unitaryDistance.y);
+		transform.rotation = Quaternion.identity;
 		transform.RotateAround(new Vector3(worldPivotPoint.x, worldPivotPoint.y, z_layer), Vector3.forward, guiRotation);
     }
     

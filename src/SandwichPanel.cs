@@ -120,8 +120,8 @@ public class SandwichPanel : SGButton
 		moveIn.endPosition.Set(outPosition.x, outPosition.y);
 		moveOut.initPosition.Set(outPosition.x, outPosition.y);
 		moveOut.endPosition.Set(inPosition.x, inPosition.y);
-		moveIn.DeactivateValues();
-		moveOut.DeactivateValues();
+		moveIn.InitValuesActivated();
+		moveOut.InitValuesActivated();
 		// Assigns inTime to moveIn.totalTime, then that same value to moveOut.totalTime.
 		moveOut.totalTime = (moveIn.totalTime = inTime);
 		ShowPanel(onEndHideAction, newText);
@@ -140,8 +140,8 @@ public class SandwichPanel : SGButton
 		moveOut.initPosition.Set(endPosition.x, endPosition.y);
 		moveOut.endPosition.Set(initPosition.x, initPosition.y);
 
-        moveIn.DeactivateValues();
-        moveOut.DeactivateValues();
+        moveIn.InitValuesActivated();
+        moveOut.InitValuesActivated();
 
         moveOut.totalTime = moveOutTime;
         moveIn.totalTime = moveInTime;

@@ -775,7 +775,7 @@ public class ScreenControllerGUI : SGImage
         sandwichPanel.properties.canShow = false;
     }
 
-    public void ShowMessagePanel(Action endAction, string[] text)
+    public void ShowMessagePanel(Action endAction, params string[] text)
     {
         if (messagePanel == null)
             LoadMessagePanel();

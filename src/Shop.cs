@@ -169,8 +169,8 @@ public class Shop : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Every available item is bought at cost 0, and then the buy-all price is deducted once. Every
-	/// listed button turns to SOLD, including ones that were locked.
+	/// Every available item is bought at cost 0, and then the buy-all price is deducted once. The
+	/// buttons of the bought items turn to SOLD; locked ones stay locked.
 	/// </summary>
 	public void SetBuyAll(ShopSlotButton shopBuyAllButton) {
 		foreach(GameObject item in unlockedItemsList) {
@@ -181,7 +181,8 @@ public class Shop : MonoBehaviour {
 		GameController.GetInstance().QuitMoney(shopBuyAllButton.slotItemObject.GetComponent<Item>().price);
 		
 		foreach(ShopSlotButton itemButton in shopButtonList) {
-			itemButton.SetState(ShopSlotButton.STATE.SOLD);
+			if(unlockedItemsList.Contains(itemButton.slotItemObject))
+				itemButton.SetState(ShopSlotButton.STATE.SOLD);
 		}
 		
 		shopBuyAllButton.SetState(ShopSlotButton.STATE.SOLD);

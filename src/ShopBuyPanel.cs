@@ -131,6 +131,7 @@ public class ShopBuyPanel : SGButton
                         // GameController.BuyItem. They are not marked sold here.
                         selectedShopButton.BuySpecial();
                         SkullFlurry.LogBuyItem(item.type.ToString(), "Success");
+                        GameController.GetInstance().CallPersist();
                     }
                     else 
                     {
@@ -319,8 +320,8 @@ public class ShopBuyPanel : SGButton
         {
             bookElementModel.AddComponent<MoveObject>();
             bookElementModel.transform.parent = bookElement3DBox.transform;
-            // Turns the model about 180 degrees around the vertical axis to face the camera.
-            bookElementModel.transform.Rotate(Vector3.up, 3.14159274f);
+            // Turns the model 180 degrees around the vertical axis to face the camera.
+            bookElementModel.transform.Rotate(Vector3.up, 180f);
         }
         bookElement3DBox.SetActive(true);
     }

@@ -617,8 +617,7 @@ public class ShopControllerGUI : MonoBehaviour, IShop3DListener, IPathListener
 					SkullFlurry.LogEnterMarketTo ("Arrow");
 					break;
 				case Shop.TYPE.BRACER_SHOP:
-					// The bracer shop is logged under "Shop", not "Bracer".
-					SkullFlurry.LogEnterMarketTo ("Shop");
+					SkullFlurry.LogEnterMarketTo ("Bracer");
 					break;
 				case Shop.TYPE.POTION_SHOP:
 					SkullFlurry.LogEnterMarketTo ("Potion");

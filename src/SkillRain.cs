@@ -64,7 +64,7 @@ public class SkillRain : Skill {
 	
 	// Returns the time between elements
 	private float GetRandomTimeBetweenElements() {
-		return maxTimeBetweenElements;
+		return Random.Range(minTimeBetweenElements, maxTimeBetweenElements);
 	}
 	
 	// Rain execution

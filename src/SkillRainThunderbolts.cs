@@ -95,8 +95,6 @@ public class SkillRainThunderbolts : SkillRain {
 			initPoint.y = endPoint.y - 1;
 		}
 		
-		initPoint.x += endPoint.x;
-		initPoint.z += endPoint.y;
 		return initPoint;
 	}
 	

@@ -13,7 +13,7 @@ public class SkillStoleLife : SkillStoleFromEnemy {
 	
 	protected override void StoleFromEnemy (EnemyIAController enemyIA)
 	{
-		// Final bosses are skipped, so no effect arrives for them.
+		// Final bosses are skipped; their effect counts as arrived at once.
 		if (enemyIA.type != EnemyIAController.ENEMY_TYPE.FINAL_BOSS) {
 			totalStolenLife += enemyIA.StoleLife(percLifeToSteal);
 		
@@ -29,7 +29,7 @@ public class SkillStoleLife : SkillStoleFromEnemy {
 					characterIA.AddHealth(lifeToPlayer);
 				}
 			});
-		}
+		} else currentLifeEffectsArrived++;
 	}
 	
 	protected override void Awake ()

@@ -1,8 +1,7 @@
 /*
  * Wraps analytics event logging for battles, levels, menus, the market and in-app purchases in
- * static methods that all check the shared flurry field first. StartSession and EndSession both
- * set that field to null, and nothing shown assigns it. So every Log call returns without sending
- * anything.
+ * static methods that all check the shared flurry field first. StartSession takes the analytics
+ * object and EndSession lets it go, so Log calls outside a session send nothing.
  */
 using UnityEngine;
 
@@ -12,7 +11,7 @@ public static class SkullFlurry
 
     public static void StartSession()
     {
-        flurry = null;
+        flurry = FlurryAnalytics.Instance;
     }
 
     public static void LogGoToBattle()

@@ -127,7 +127,7 @@ public class SoundController: MonoBehaviour
 	
 	public void PlayRange(int clipBagNumber, int initRange, int endRange, float pitch = 1.0f) 
 	{
-		Play(Random.Range(initRange, endRange), 1, clipBagNumber);
+		Play(Random.Range(initRange, endRange), pitch, clipBagNumber);
 	}
 	
 	public void PlayGroupRandom(int clipBagNumber, float pitch = 1.0f) 

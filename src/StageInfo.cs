@@ -458,9 +458,8 @@ public class StageInfo : MonoBehaviour {
 
 		bool esteBool = false;
 		int maskCollisionDetector = 1 << LayerMask.NameToLayer("CollisionDetector");
-		// The direction is 1 or 0. When it is 0, the ray direction is the zero vector, so that
-		// side is tested with a degenerate ray.
-		float direction = (float)random % 2;
+		// The direction is +1 or -1, one side each.
+		float direction = random % 2 == 0 ? 1f : -1f;
 
 		Ray ray = new Ray(me.transform.position, me.transform.right * -1 * direction);
 		RaycastHit rhit;
@@ -470,8 +469,8 @@ public class StageInfo : MonoBehaviour {
 			me.ChangeRail(direction);
 			return true;
 		} else {
-			// If the first side is blocked, the other parity is tried.
-			direction = (direction + 1) % 2;
+			// If the first side is blocked, the other side is tried.
+			direction = -direction;
 			ray = new Ray(me.transform.position, me.transform.right * -1 * direction);
 
 			if(pei.CanLateralStep(direction) &&
@@ -1018,10 +1017,9 @@ public class StageInfo : MonoBehaviour {
 				go = (GameObject)GameObject.Instantiate (groupList[this.groupIndex[i]].pairsGroup[j].enemy, init.position, init.rotation);
 				go.name += "_" + index;
 			} else {
-				// The cache is keyed by MoveEnemyController, so a GameObject key never matches
-				// here.
-				if(this.instantStageInfo.enemyCache.ContainsKey(go)) {
-					this.instantStageInfo.enemyCache.Remove(go);
+				// The cache is keyed by MoveEnemyController.
+				if(this.instantStageInfo.enemyCache.ContainsKey(go.GetComponent<MoveEnemyController>())) {
+					this.instantStageInfo.enemyCache.Remove(go.GetComponent<MoveEnemyController>());
 				}
 				
 				//Activate animations

@@ -10,6 +10,7 @@ public class StrategicObject : MonoBehaviour {
 		BARRICADE=0,
 		EXPLOSIVE=1,
 		MUSHROOM=2,
+		SANDWICH=BARRICADE,
 	}
 
 	public TYPE type;

@@ -190,7 +190,7 @@ public static class TutorialGUIFactory
 
         Action hideAction = delegate
         {
-            sandwichPanel.gameObject.SetActive(false);
+            messagePanel.gameObject.SetActive(false);
             if (endOfHideAction != null)
                 endOfHideAction();
         };

@@ -169,7 +169,7 @@ public static class Utils
     public static void Assert(bool condition)
     {
         if( !condition )
-            Debug.Break();
+            UnityEngine.Debug.Break();
     }
 
     //Evaluate parameter Condition and break game execution if Condition is false
@@ -177,7 +177,7 @@ public static class Utils
     public static void Assert(bool condition, string message)
     {
         if( !condition )
-            Debug.Break();
+            UnityEngine.Debug.Break();
     }
 
     public static Comp GetComponentInParent<Comp>(Transform trans) where Comp : Component

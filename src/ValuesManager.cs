@@ -409,11 +409,11 @@ public class ValuesManager : MonoBehaviour {
 	void OnApplicationPause(bool pauseStatus) {		
 		if(!pauseStatus)
 		{
+			Time.timeScale=prevTimeScale;
+			SGTime.UnPause();
 			//if despause, refresh prices
 			if(!loadPricesFlag)
 			{
-				Time.timeScale=prevTimeScale;
-				SGTime.UnPause();
 				StartCoroutine(LoadPrices());
 			}
 		}

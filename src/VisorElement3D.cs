@@ -1,5 +1,4 @@
 using UnityEngine;
-using SGConstants;
 using System.Collections.Generic;
 /***
  * Class which shows the 3d models of the items that can
@@ -161,9 +160,9 @@ public class VisorElement3D : MonoBehaviour
 
             else if (item.GetComponent<Potion>() != null)
             {
-				// HEAL_10 copies the anchor's scale directly. Other potions also multiply by the
+				// HEALTH copies the anchor's scale directly. Other potions also multiply by the
 				// model's x scale.
-				if(item.GetComponent<Potion>().type == Potion.Type.HEAL_10)
+				if(item.GetComponent<Potion>().type == Potion.TYPE.HEALTH)
 				{
 					elementModel.transform.localScale = (objetcTransform.localScale);
 				}
@@ -255,7 +254,7 @@ public class VisorElement3D : MonoBehaviour
         }
         else if (item.GetComponent<Potion>() != null)
         {
-            if (item.GetComponent<Potion>().type == Potion.Type.HEAL_10)
+            if (item.GetComponent<Potion>().type == Potion.TYPE.HEALTH)
             {
                 return elementsTable["3Dgui_potion"];
             }

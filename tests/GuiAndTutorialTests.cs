@@ -1,0 +1,306 @@
+// Tests of issue 6: the tutorial's state tree (TutorialController over hfsm.CompositeState), the SG
+// easing equations, bitmap fonts read from a descriptor (SGFonts, SpriteFont) and SGLabel's layout,
+// through the project's classes on the engine stand-in.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class GuiAndTutorialTests : IDisposable
+{
+	// A font of three glyphs in a 128x64 texture: A, V and the space, with A-V kerned by -3.
+	const string FontDescriptor =
+		"info face=\"Gui Test\" size=32 bold=0 italic=0 padding=0,0,0,0\n" +
+		"common lineHeight=30 base=24 scaleW=128 scaleH=64 pages=1\n" +
+		"page id=0 file=\"GuiTestFont.png\"\n" +
+		"chars count=3\n" +
+		"char id=65 x=10 y=4 width=20 height=24 xoffset=1 yoffset=3 xadvance=22 page=0 chnl=15\n" +
+		"char id=86 x=40 y=4 width=18 height=24 xoffset=0 yoffset=3 xadvance=19 page=0 chnl=15\n" +
+		"char id=32 x=0 y=0 width=0 height=0 xoffset=0 yoffset=24 xadvance=8 page=0 chnl=15\n" +
+		"kernings count=1\n" +
+		"kerning first=65 second=86 amount=-3\n";
+
+	readonly string resourcesPath = EngineHost.ResourcesPath;
+	readonly string folder = Path.Combine(Path.GetTempPath(), "guitests-" + Guid.NewGuid().ToString("N"));
+
+	public GuiAndTutorialTests()
+	{
+		EngineHost.Reset();
+		EngineHost.DataPath = Path.Combine(folder, "data");
+		PersistenceManager.ResetPersistenceManager();
+		TutorialController.Instance.Reset();
+	}
+
+	public void Dispose()
+	{
+		TutorialController.Instance.Reset();
+		EngineHost.ResourcesPath = resourcesPath;
+		EngineHost.Reset();
+		if (Directory.Exists(folder)) {
+			Directory.Delete(folder, true);
+		}
+	}
+
+	// The descriptor as a text asset of a Resources folder (the texture, Fonts/GuiTestFont, is
+	// missing art: a blank placeholder).
+	TextAsset FontAsset()
+	{
+		EngineHost.ResourcesPath = Path.Combine(folder, "Resources");
+		Directory.CreateDirectory(Path.Combine(EngineHost.ResourcesPath, "FontData"));
+		File.WriteAllText(Path.Combine(EngineHost.ResourcesPath, "FontData", "GuiTestFont.txt"), FontDescriptor);
+		return (TextAsset)Resources.Load("FontData/GuiTestFont");
+	}
+
+	// The tutorial's views as plain prefab descriptions: the message and sandwich panels and the
+	// pointing arrow TutorialGUIFactory loads, with the font above for their labels.
+	void TutorialViews()
+	{
+		FontAsset();
+		string label = ",\"fontAsset\":{\"asset\":\"FontData/GuiTestFont\"},\"text\":\"\"";
+		string arrows = ",\"leftArrowImg\":{\"ref\":\"Left\"},\"rightArrowImg\":{\"ref\":\"Right\"},\"upArrowImg\":{\"ref\":\"Up\"},\"downArrowImg\":{\"ref\":\"Down\"}";
+		Prefab("Prefabs/GUI/basic/Message/MessagePanel", Node("MessagePanel", Sg("MessagePanel", ""),
+			Node("0_box_Message", Sg("SGImage", "") + "," + Anim("SGMoveAnimation", "movein") + "," + Anim("SGMoveAnimation", "moveout"),
+				Node("0_label_Text", Sg("SGLabel", label) + "," + Anim("SGFadeAnimation", "showF") + "," + Anim("SGFadeAnimation", "hideF"), "") + "," +
+				Node("1_button_Close", Sg("SGButton", ""), "") + "," +
+				Node("2_box_MessageDecorator", Sg("SGImage", ""), Node("0_label_Continue", Sg("SGLabel", label), "")))));
+		Prefab("Prefabs/GUI/basic/Sandwich/SandwichPanel", Node("SandwichPanel", Sg("SandwichPanel", ""), ""));
+		Prefab("Prefabs/GUI/basic/TutorialArrow", Node("TutorialArrow", Sg("TutorialArrow", arrows) + "," + Anim("SGFadeAnimation", "") + "," + Anim("SGLoopMoveAnimation", ""),
+			Node("Left", Sg("SGImage", ""), "") + "," + Node("Right", Sg("SGImage", ""), "") + "," + Node("Up", Sg("SGImage", ""), "") + "," + Node("Down", Sg("SGImage", ""), "")));
+	}
+
+	void Prefab(string path, string json)
+	{
+		string file = Path.Combine(EngineHost.ResourcesPath, path + ".prefab");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, json);
+	}
+
+	static string Node(string name, string components, string children)
+	{
+		return "{\"name\":\"" + name + "\",\"components\":[" + components + "],\"children\":[" + children + "]}";
+	}
+
+	static string Sg(string type, string fields)
+	{
+		return "{\"type\":\"" + type + "\",\"fields\":{\"properties\":{},\"guiPositions\":{},\"guiSizes\":{}" + fields + "}}";
+	}
+
+	static string Anim(string type, string name)
+	{
+		return "{\"type\":\"" + type + "\",\"fields\":{\"animationName\":\"" + name + "\"}}";
+	}
+
+	static ITutorialState Step(string path)
+	{
+		return (ITutorialState)TutorialController.Instance.RootState.GetConcatenated(path);
+	}
+
+	[Fact]
+	public void TutorialTreeIsBuiltEnteredByPathAndItsFlagsComeBackAfterPersistAndLoad()
+	{
+		TutorialController tutorial = TutorialController.Instance;
+		tutorial.GameSlot = 3;
+		tutorial.Init();
+
+		// Every composite builds its steps when it is added, down to the fourth level.
+		Assert.NotNull(Step("gameTutorial:level01Tutorial:tutorialStep2:subStep4"));
+		Assert.Equal("NoTutorial", tutorial.RootState.CurrentState.Id);
+		Assert.Null(tutorial.SetTutorialState("noSuchTutorial"));
+
+		// A composite is completed once all its steps are.
+		Step("gameTutorial:level01Tutorial:tutorialStep1").Completed = true;
+		Step("gameTutorial:level01Tutorial:tutorialStep3").Completed = true;
+		Step("gameTutorial:level01Tutorial:tutorialStep4").Completed = true;
+		Assert.False(tutorial.IsTutorialCompleted("gameTutorial:level01Tutorial"));
+		Step("gameTutorial:level01Tutorial:tutorialStep2").Completed = true;
+		Assert.True(tutorial.IsTutorialCompleted("gameTutorial:level01Tutorial"));
+		tutorial.Persist();
+
+		tutorial.Reset();
+		tutorial = TutorialController.Instance;
+		tutorial.Init();
+		Assert.False(tutorial.IsTutorialCompleted("gameTutorial:level01Tutorial:tutorialStep2:subStep3"));
+		tutorial.Load(3);
+		Assert.True(tutorial.IsTutorialCompleted("gameTutorial:level01Tutorial:tutorialStep2:subStep3"));
+		Assert.True(tutorial.IsTutorialCompleted("gameTutorial:level01Tutorial"));
+		Assert.False(tutorial.IsTutorialCompleted("gameTutorial:level02Tutorial"));
+
+		Assert.Same(tutorial.RootState.Get("NoTutorial"), tutorial.SetTutorialState("NoTutorial"));
+		Assert.True(tutorial.RootState.Get("NoTutorial").Active);
+	}
+
+	// The menu's first two steps as ScreenControllerGUI enters them: an arrow each; leaving the
+	// first completes it and saves the slot.
+	[Fact]
+	public void TutorialStepsAreEnteredByPathAndALeftStepIsCompletedAndSaved()
+	{
+		TutorialViews();
+		EngineHost.SetScreen(1136, 640);
+		new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+		TutorialController tutorial = TutorialController.Instance;
+		tutorial.GameSlot = 2;
+		tutorial.Init();
+
+		ITutorialState first = tutorial.SetTutorialState("menuTutorial:menuTutorialStep1");
+		Assert.Same(Step("menuTutorial:menuTutorialStep1"), first);
+		TutorialArrow arrow = GameObject.Find("TutorialArrow_Tutorial0").GetComponent<TutorialArrow>();
+		Assert.True(arrow.gameObject.activeInHierarchy && arrow.downArrowImg.gameObject.activeSelf);
+		Assert.False(arrow.upArrowImg.gameObject.activeSelf);
+		EngineHost.Frames(5, 0.02f);
+
+		// Entering the same step again changes nothing.
+		Assert.Same(first, tutorial.SetTutorialState("menuTutorial:menuTutorialStep1"));
+		Assert.False(first.Completed);
+
+		ITutorialState second = tutorial.SetTutorialState("menuTutorial:menuTutorialStep2");
+		Assert.True(first.Completed);
+		Assert.False(second.Completed);
+		Assert.True(arrow.gameObject.activeInHierarchy);
+		Assert.Empty(EngineHost.Errors);
+
+		tutorial.Reset();
+		PersistenceManager.ResetPersistenceManager();
+		tutorial = TutorialController.Instance;
+		tutorial.Init();
+		tutorial.Load(2);
+		Assert.True(tutorial.IsTutorialCompleted("menuTutorial:menuTutorialStep1"));
+		Assert.False(tutorial.IsTutorialCompleted("menuTutorial:menuTutorialStep3"));
+	}
+
+	// The steps of a tree as the tutorial builds it: entering, leaving and skipping them.
+	[Fact]
+	public void SettingAPathLeavesTheCurrentStepAndEntersTheNewOneOnce()
+	{
+		TutorialController controller = TutorialController.Instance;
+		TutorialCompositeState root = new TutorialCompositeState("root", controller);
+		TutorialCompositeState menu = new TutorialCompositeState("menu", controller);
+		TutorialStep first = new TutorialStep("first", controller);
+		TutorialStep second = new TutorialStep("second", controller);
+		root.Add(menu);
+		root.Add(new TutorialState("idle", controller));
+		menu.Add(first);
+		menu.Add(second);
+		Assert.False(menu.Add(new TutorialStep("first", controller)));
+
+		string log = "";
+		first.TutorialStepEvent += () => log += "+first ";
+		first.TutorialStepQuitEvent += () => log += "-first ";
+		second.TutorialStepEvent += () => log += "+second ";
+		second.TutorialStepQuitEvent += () => log += "-second ";
+
+		Assert.Same(first, root.SetStates("menu:first"));
+		Assert.True(root.Active && menu.Active && first.Active);
+		// Asked again, the active step is neither left nor entered again.
+		root.SetStates("menu:first");
+		root.SetStates("menu:second");
+		Assert.Equal("+first -first +second ", log);
+		Assert.Same(second, root.CurrentState);
+
+		// Leaving the composite leaves its current step.
+		root.SetStates("idle");
+		Assert.Equal("+first -first +second -second ", log);
+		Assert.False(menu.Active);
+
+		// A completed step is still reached, but not entered.
+		first.Completed = true;
+		Assert.Same(first, root.SetStates("menu:first"));
+		Assert.False(first.Active);
+		Assert.Equal("+first -first +second -second ", log);
+		Assert.Null(root.SetStates("menu:first:deeper"));
+
+		second.Completed = true;
+		Assert.True(root.IsCompleted("menu"));
+		root.Reset();
+		Assert.False(first.Completed || second.Completed);
+	}
+
+	[Fact]
+	public void AnEaseStartsAtBeginAndEndsExactlyAtBeginPlusChange()
+	{
+		foreach (SGEquations.Ease ease in Enum.GetValues(typeof(SGEquations.Ease))) {
+			Assert.Equal(2f, SGEquations.ChangeFloat(0f, 2f, 3f, 0.7f, ease));
+			float middle = SGEquations.ChangeFloat(0.35f, 2f, 3f, 0.7f, ease);
+			Assert.True(middle > 2f && middle < 5f, ease + " " + middle);
+			// SGScroll's glide ends only when the value reaches the end.
+			Assert.Equal(5f, SGEquations.ChangeFloat(0.7f, 2f, 3f, 0.7f, ease));
+			Assert.Equal(5f, SGEquations.ChangeFloat(0.705f, 2f, 3f, 0.7f, ease));
+
+			Vector2 end = SGEquations.ChangeVector(1f, new Vector2(10, 20), new Vector2(-10, 5), 1, ease);
+			Assert.Equal(0f, end.x);
+			Assert.Equal(25f, end.y);
+		}
+		// An ease-out covers most of the way in the first half, an in-out exactly half.
+		Assert.True(SGEquations.ChangeFloat(0.5f, 0f, 1f, 1f, SGEquations.Ease.EaseOutExpo) > 0.9f);
+		Assert.Equal(0.5f, SGEquations.ChangeFloat(0.5f, 0f, 1f, 1f, SGEquations.Ease.EaseInOutQuart), 4);
+	}
+
+	[Fact]
+	public void AFontReadFromItsDescriptorGivesGlyphsAndAWordsWidthWithKerning()
+	{
+		TextAsset asset = FontAsset();
+		SpriteFont font = SGFonts.GetFont(asset);
+		Assert.Same(font, SGFonts.GetFont(asset));
+
+		Assert.Equal(30f, font.LineHeight);
+		// The kerning belongs to the pair A then V only.
+		Assert.Equal(22f + 19f - 3f, font.GetWidth("AV"));
+		Assert.Equal(19f + 22f, font.GetWidth("VA"));
+		// Characters the font lacks add nothing and give no glyph.
+		Assert.Equal(22f + 8f, font.GetWidth("A z"));
+		Assert.Null(font.GetSpriteChar('z'));
+
+		SpriteChar a = font.GetSpriteChar('A');
+		Assert.Equal(65, a.id);
+		Assert.Equal(new Rect(10f / 128, 1 - 28f / 64, 20f / 128, 24f / 64), a.UVs);
+		Assert.Equal(20f, a.Raw.width);
+		Assert.Equal(24f, a.Raw.height);
+		Assert.Equal(1f, a.xOffset);
+		Assert.Equal(-3f, a.yOffset);
+	}
+
+	[Fact]
+	public void ALabelLaysOutItsTextAndWrapsAWordThatDoesNotFitItsBox()
+	{
+		TextAsset asset = FontAsset();
+		// A 1136x640 screen draws the font at its own size.
+		EngineHost.SetScreen(1136, 640);
+		SGController controller = new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+
+		SGLabel label = NewLabel(controller, asset, 100);
+		label.SetText("AV AV");
+		Assert.Equal("AV AV", label.text);
+		Assert.Equal(new Vector2(100, 30), label.guiSize);
+		// One quad a glyph, combined into the label's mesh.
+		Assert.Equal(5 * 4, label.GetComponent<MeshFilter>().mesh.vertices.Length);
+
+		// "AV" is 38 wide with its kerning: after "AV " it no longer fits a 60 box.
+		label = NewLabel(controller, asset, 60);
+		label.SetText("AV AV");
+		Assert.Equal("AV \\nAV", label.text);
+		Assert.Equal(new Vector2(60, 60), label.guiSize);
+		Vector3[] vertices = label.GetComponent<MeshFilter>().mesh.vertices;
+		Assert.Equal(5 * 4, vertices.Length);
+		Assert.True(vertices[12].y < vertices[0].y, "the second line is below the first");
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// A label with a box of the given width, as a scene holds it under the GUI controller.
+	static SGLabel NewLabel(SGController controller, TextAsset font, float width)
+	{
+		GameObject go = new GameObject("label");
+		go.transform.parent = controller.transform;
+		SGLabel label = go.AddComponent<SGLabel>();
+		label.properties = new SGObject.Properties();
+		label.guiPositions = new SGObject.GuiPositions();
+		label.guiSizes = new SGObject.GuiSizes();
+		label.guiSizes.guiSize_IPhone5 = new Vector2(width, 30);
+		label.fontAsset = font;
+		label.text = "";
+		label.trimTextToBoxSize = true;
+		label.adaptedBoundsFreezeX = true;
+		label.Init();
+		return label;
+	}
+}

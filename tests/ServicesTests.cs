@@ -1,0 +1,235 @@
+// Tests of issue 7: the outside services (the values web service, the app store, analytics),
+// through the project's classes on the engine stand-in, with the values service stand-in running
+// on a free loopback port.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class ServicesTests
+{
+	// The documents the service serves; the values are not the game's defaults.
+	const string Data = @"{
+  ""/values.php"": {
+    ""potions"": { ""StaminaPotion"": 120 },
+    ""arrows"": { ""FireArrow"": 450 },
+    ""bows"": { ""HorusBow"": 3100 },
+    ""bracers"": {},
+    ""enemysHealth"": [2, 1.5, 0.5],
+    ""rechargeStamina"": [0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5,0.5],
+    ""rechargeStaminaMedium"": [0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7,0.7],
+    ""rechargeStaminaHard"": [0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9,0.9],
+    ""dropPercentage"": [20, 15, 5],
+    ""message"": ""New arrows in the market"",
+    ""enemyThrowDamageHard"": 1.5
+  },
+  ""/webservice.php"": { ""coins"": [11, 22, 33, 44, 55, 66] }
+}";
+
+	static int FreePort()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
+	// A fresh engine and data folder, the hosts of the game's URLs pointed at a loopback port and,
+	// when asked, the values service stand-in serving Data there.
+	static ValuesServer Fresh(bool serviceUp)
+	{
+		EngineHost.Reset();
+		string dir = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N"));
+		EngineHost.DataPath = dir;
+		PersistenceManager.ResetPersistenceManager();
+		int port = FreePort();
+		EngineHost.WwwHostMap["values.example"] = "127.0.0.1:" + port;
+		EngineHost.WwwHostMap["coins.example"] = "127.0.0.1:" + port;
+		if (!serviceUp) {
+			return null;
+		}
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "values.json"), Data);
+		ValuesServer server = new ValuesServer(port, Path.Combine(dir, "values.json"));
+		server.Start();
+		return server;
+	}
+
+	static GameObject Prefab<T>(string name, Action<T> set) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		set(go.AddComponent<T>());
+		return go;
+	}
+
+	// The prefab tables as the boot scene loads them, with a fire arrow, a bow and a potion.
+	static void Prefabs()
+	{
+		List<GameObject>[] lists = new List<GameObject>[11];
+		for (int i = 0; i < lists.Length; i++) {
+			lists[i] = new List<GameObject>();
+		}
+		lists[(int)PrefabManager.GameElement.ARROW].Add(Prefab<Arrow>("FireArrow", (Arrow a) => { a.type = Item.TYPE.FIRE; a.price = 10; }));
+		lists[(int)PrefabManager.GameElement.BOW].Add(Prefab<Bow>("HorusBow", (Bow b) => { b.type = Item.TYPE.HORUS_BOW; b.price = 10; }));
+		lists[(int)PrefabManager.GameElement.POTION].Add(Prefab<Potion>("StaminaPotion", (Potion p) => { p.type = Potion.TYPE.STAMINA; p.price = 10; }));
+
+		GameObject managerObject = new GameObject("PrefabManager");
+		foreach (List<GameObject> list in lists) {
+			PrefabLoad loader = managerObject.AddComponent<PrefabLoad>();
+			loader.prefabNames = new List<string>();
+			loader.prefabList = list;
+		}
+		PrefabManager manager = managerObject.AddComponent<PrefabManager>();
+		manager.Init();
+		manager.LoadAllPrefabsInEditor();
+		manager.LoadPrefabs(PrefabManager.GameElement.SPECIAL, null);
+	}
+
+	// Runs frames until the condition holds (the answer comes over the loopback) or 10 s pass.
+	static void FramesUntil(Func<bool> done)
+	{
+		DateTime end = DateTime.Now.AddSeconds(10);
+		while (!done() && DateTime.Now < end) {
+			EngineHost.Frame(0.02f);
+			Thread.Sleep(5);
+		}
+		Assert.True(done());
+	}
+
+	// The boot scene's ValuesManager, loading as InitScene starts it.
+	static void LoadValues()
+	{
+		Prefabs();
+		ValuesManager values = new GameObject("ValuesManager").AddComponent<ValuesManager>();
+		values.PRICES_URL = "http://values.example/values.php";
+		values.InitLoad();
+		FramesUntil(() => PlayerPrefs.HasKey(ValuesManager.ENEMYSHEALTH_PREFIX + "HARD"));
+	}
+
+	static GameObject PrefabOf(PrefabManager.GameElement kind, Item.TYPE type)
+	{
+		return PrefabManager.Instance.GetPrefabItem(kind, type);
+	}
+
+	[Fact]
+	public void ValuesManagerStoresTheServedValuesAndPrices()
+	{
+		ValuesServer server = Fresh(true);
+		try {
+			LoadValues();
+		} finally {
+			server.Stop();
+		}
+
+		Assert.Equal(2f, PlayerPrefs.GetFloat("HealthEnemy_HARD"));
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("HealthEnemy_EASY"));
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("ImproveRechargeStamina_Level01"));
+		Assert.Equal(0.7f, PlayerPrefs.GetFloat("ImproveRechargeStamina_MEDIUMLevel12"));
+		Assert.Equal(0.9f, PlayerPrefs.GetFloat("ImproveRechargeStamina_HARDLevel24"));
+		Assert.Equal(20, PlayerPrefs.GetInt("PercentageDrop_HARD"));
+		Assert.Equal(5, PlayerPrefs.GetInt("PercentageDrop_EASY"));
+		Assert.Equal("New arrows in the market", ValuesManager.GetServerMessage());
+		Assert.Equal(1.5f, ValuesManager.GetEnemyThrowDamageHard());
+		// The prices, saved by prefab name and put on the prefabs.
+		Assert.Equal(450, PlayerPrefs.GetInt("PRICE_FireArrow"));
+		Assert.Equal(450, PrefabOf(PrefabManager.GameElement.ARROW, Item.TYPE.FIRE).GetComponent<Arrow>().price);
+		Assert.Equal(3100, PrefabOf(PrefabManager.GameElement.BOW, Item.TYPE.HORUS_BOW).GetComponent<Bow>().price);
+		Assert.Equal(120, PrefabManager.Instance.GetPrefabPotion(Potion.TYPE.STAMINA).GetComponent<Potion>().price);
+	}
+
+	[Fact]
+	public void ValuesManagerFallsBackToLocalDefaultsWhenTheServiceIsDown()
+	{
+		Fresh(false);
+		LoadValues();
+
+		Assert.Equal(1.25f, PlayerPrefs.GetFloat("HealthEnemy_HARD"));
+		Assert.Equal(0.75f, PlayerPrefs.GetFloat("HealthEnemy_EASY"));
+		Assert.Equal(1f, PlayerPrefs.GetFloat("ImproveRechargeStamina_HARDLevel24"));
+		Assert.Equal(8, PlayerPrefs.GetInt("PercentageDrop_EASY"));
+		// The prefabs keep their own prices.
+		Assert.False(PlayerPrefs.HasKey("PRICE_FireArrow"));
+		Assert.Equal(10, PrefabOf(PrefabManager.GameElement.ARROW, Item.TYPE.FIRE).GetComponent<Arrow>().price);
+	}
+
+	[Fact]
+	public void OpeningTheStoreTakesTheServedCoinAmounts()
+	{
+		ValuesServer server = Fresh(true);
+		bool opened = false;
+		Action onInit = () => { opened = true; };
+		SkullStore.OnSuccesfulInit += onInit;
+		try {
+			SkullStore.Instance.StoreOpening();
+			FramesUntil(() => opened);
+		} finally {
+			SkullStore.OnSuccesfulInit -= onInit;
+			server.Stop();
+		}
+
+		int[] served = { 11, 22, 33, 44, 55, 66 };
+		for (int i = 0; i < 6; i++) {
+			Assert.Equal(served[i], SkullStore.Instance.SkullBankAssets.GetSkullCoinPack(i).coins);
+			Assert.Equal(served[i], PlayerPrefs.GetInt(CoinWSManager.COIN_VALUE_ID_BASE + i));
+		}
+		Assert.Equal(1, PlayerPrefs.GetInt("CoinsFromWS"));
+	}
+
+	[Fact]
+	public void APackGivesItsCoinsOnlyWhenPaidAndIsSaved()
+	{
+		Fresh(false);
+		// The achievements' popup, bare: adding money checks an achievement.
+		string resourcesPath = EngineHost.ResourcesPath;
+		string popups = Path.Combine(EngineHost.DataPath, "Resources", "Prefabs", "GUI", "popups");
+		Directory.CreateDirectory(popups);
+		File.WriteAllText(Path.Combine(popups, "AchievementPopup.prefab"), "{ \"components\": [ { \"type\": \"AchievementPopup\" } ] }");
+		EngineHost.ResourcesPath = Path.Combine(EngineHost.DataPath, "Resources");
+		GameController game = GameController.GetInstance();
+		game.NewGame("Game1", 1);
+		int bought = 0;
+		Action onBuy = () => { bought++; };
+		SkullStore.OnSuccesfulPackBuy += onBuy;
+		SkullFlurry.StartSession();
+		try {
+			// The store stand-in answers unpaid.
+			SkullStore.Instance.BuyPack(0);
+			Assert.Equal(0, game.getMoney());
+			Assert.Equal(0, bought);
+			Assert.Equal("IAP_Cancel", FlurryAnalytics.Instance.events[FlurryAnalytics.Instance.events.Count - 1].name);
+
+			Billing.paid = true;
+			int coins = SkullStore.Instance.SkullBankAssets.GetSkullCoinPack(3).coins;
+			SkullStore.Instance.BuyPack(3);
+			Assert.Equal(coins, game.getMoney());
+			Assert.Equal(1, bought);
+			Assert.Equal(coins, game.HackMoneyControl(game.GetBySlot("1")));
+			Assert.Equal("IAP_Success", FlurryAnalytics.Instance.events[FlurryAnalytics.Instance.events.Count - 1].name);
+		} finally {
+			Billing.paid = false;
+			EngineHost.ResourcesPath = resourcesPath;
+			SkullStore.OnSuccesfulPackBuy -= onBuy;
+			SkullFlurry.EndSession();
+		}
+	}
+
+	[Fact]
+	public void SkullFlurryLogsReachTheAnalyticsOnlyInASession()
+	{
+		List<FlurryAnalytics.LoggedEvent> events = FlurryAnalytics.Instance.events;
+		SkullFlurry.StartSession();
+		SkullFlurry.LogPlayLevel("Forest", "HARD");
+		SkullFlurry.EndSession();
+		SkullFlurry.LogGoToBattle();
+
+		FlurryAnalytics.LoggedEvent last = events[events.Count - 1];
+		Assert.Equal("Play_Forest", last.name);
+		Assert.Equal(new string[] { "Difficult:HARD" }, last.parameters);
+	}
+}

@@ -1,0 +1,214 @@
+// Tests of issue 9: the slips of shared/slips.md whose mend changes a rule a job rests on, grouped
+// by job, through the project's classes on the engine stand-in. Each fails without its mend.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class SlipTests : IDisposable
+{
+	readonly string resourcesPath = EngineHost.ResourcesPath;
+	readonly string folder = Path.Combine(Path.GetTempPath(), "sliptests-" + Guid.NewGuid().ToString("N"));
+
+	public void Dispose()
+	{
+		EngineHost.ResourcesPath = resourcesPath;
+		EngineHost.Reset();
+		if (Directory.Exists(folder)) {
+			Directory.Delete(folder, true);
+		}
+	}
+
+	// A boss whose pool of effects is set by the test, as its Start would find it in a level.
+	class PooledBoss : FinalBossIAController
+	{
+		public void UsePool(PoolFX pool)
+		{
+			poolFX = pool;
+		}
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	// A sound controller with no bags, added while its object is inactive so Awake sees them.
+	static SoundController SilentSound(GameObject inactive)
+	{
+		SoundController sound = inactive.AddComponent<SoundController>();
+		sound.clipGroup = new SoundController.SoundClipList[0];
+		return sound;
+	}
+
+	// ---- Damage ----
+
+	// G15: a barricade set up as the prefab holds it shows its more damaged model after a hit, and
+	// at zero health it gives the spot back and is removed.
+	[Fact]
+	public void BarricadeShowsItsDamagedModelAndIsRemovedAtZeroHealth()
+	{
+		EngineHost.Reset();
+		GameObject spot = new GameObject("BaseElement");
+		spot.SetActive(false);
+		BoxCollider spotCollider = spot.AddComponent<BoxCollider>();
+		spotCollider.enabled = false;
+		BaseElement baseElement = spot.AddComponent<BaseElement>();
+
+		GameObject go = new GameObject("Barricade");
+		go.SetActive(false);
+		Child(go, "Polvo").AddComponent<ParticleSystem>();
+		Child(go, "TrozosCobertura").AddComponent<EjectParts>();
+		GameObject model = Child(go, "Model");
+		GameObject whole = Child(model, "Entera");
+		GameObject broken = Child(model, "Rota");
+		SilentSound(go);
+		StrategicObject strategic = go.AddComponent<StrategicObject>();
+		strategic.emerge = false;
+		strategic.baseElement = baseElement;
+		BarricadeLogic barricade = go.AddComponent<BarricadeLogic>();
+		barricade.health = 100;
+		barricade.enemies = new List<EnemyIAController>();
+		go.SetActive(true);
+		EngineHost.Frame(0.02f);
+
+		barricade.Attacked(60);
+		Assert.False(whole.activeSelf);
+		Assert.True(broken.activeSelf);
+
+		barricade.Attacked(40);
+		EngineHost.Frames(20, 0.02f);
+		Assert.True(spotCollider.enabled);
+		Assert.True(go == null);
+	}
+
+	// G6: a stun reaches the moving boss, and when it runs out the boss moves on.
+	[Fact]
+	public void StunStopsTheMovingBossUntilItRunsOut()
+	{
+		EngineHost.Reset();
+		GameObject go = new GameObject("EnemyFinalBoss");
+		go.SetActive(false);
+		PooledBoss boss = go.AddComponent<PooledBoss>();
+		boss.enabled = false;
+		boss.soundController = SilentSound(go);
+		go.SetActive(true);
+		GameObject pool = new GameObject("PoolFX");
+		new GameObject("cache").transform.parent = pool.transform;
+		PoolFX poolFX = pool.AddComponent<PoolFX>();
+		poolFX.effectList = new GameObject[0];
+		boss.UsePool(poolFX);
+		EngineHost.Frame(0.1f);
+
+		boss.state = EnemyIAController.ENEMY_STATE.MOVE_LICH;
+		boss.ChangeStateTo(EnemyIAController.ENEMY_STATE.STUN);
+		Assert.Equal(EnemyIAController.ENEMY_STATE.STUN, boss.state);
+
+		boss.EvaluateStunned();
+		boss.EvaluateStunned();
+		Assert.Equal(EnemyIAController.ENEMY_STATE.MOVE_LICH, boss.state);
+	}
+
+	// ---- Health ----
+
+	// G1: without the difficulty's health factor saved, an enemy starts with its prefab health
+	// scaled by the default factor (1.25 on hard), not with none.
+	[Fact]
+	public void EnemyWithoutSavedHealthFactorStartsWithItsScaledPrefabHealth()
+	{
+		EngineHost.Reset();
+		PlayerPrefs.DeleteAll();
+		LevelController.ResetStageController();
+		Assert.Equal(GameController.DIFFICULT.HARD, LevelController.GetInstance().GetDifficult());
+		new GameObject("PointCartelPool");
+
+		GameObject go = new GameObject("Vikingo");
+		go.AddComponent<EnemyInfo>();
+		EnemyIAController enemy = go.AddComponent<EnemyIAController>();
+		enemy.health = 100;
+		EngineHost.Frame(0.02f);
+
+		Assert.Equal(125f, enemy.health);
+	}
+
+	// ---- The tutorial ----
+
+	// The tutorial's two panels as plain prefab descriptions (labels read a one-glyph font).
+	void TutorialPanels()
+	{
+		EngineHost.ResourcesPath = Path.Combine(folder, "Resources");
+		Write("FontData/SlipFont.txt", "info face=\"Slip\" size=32\ncommon lineHeight=30 base=24 scaleW=64 scaleH=64 pages=1\n" +
+			"page id=0 file=\"SlipFont.png\"\nchars count=1\nchar id=71 x=0 y=0 width=20 height=24 xoffset=0 yoffset=0 xadvance=22 page=0 chnl=15\n");
+		string label = ",\"fontAsset\":{\"asset\":\"FontData/SlipFont\"},\"text\":\"\"";
+		Write("Prefabs/GUI/basic/Message/MessagePanel.prefab", Node("MessagePanel", Sg("MessagePanel", ""),
+			Node("0_box_Message", Sg("SGImage", "") + "," + Anim("SGMoveAnimation", "movein") + "," + Anim("SGMoveAnimation", "moveout"),
+				Node("0_label_Text", Sg("SGLabel", label) + "," + Anim("SGFadeAnimation", "showF") + "," + Anim("SGFadeAnimation", "hideF"), "") + "," +
+				Node("1_button_Close", Sg("SGButton", ""), "") + "," +
+				Node("2_box_MessageDecorator", Sg("SGImage", ""), Node("0_label_Continue", Sg("SGLabel", label), "")))));
+		Write("Prefabs/GUI/basic/Sandwich/SandwichPanel.prefab", Node("SandwichPanel", Sg("SandwichPanel", ""), ""));
+		Write("Prefabs/GUI/basic/TutorialArrow.prefab", Node("TutorialArrow", Sg("TutorialArrow", ""), ""));
+	}
+
+	void Write(string path, string text)
+	{
+		string file = Path.Combine(EngineHost.ResourcesPath, path);
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, text);
+	}
+
+	static string Node(string name, string components, string children)
+	{
+		return "{\"name\":\"" + name + "\",\"components\":[" + components + "],\"children\":[" + children + "]}";
+	}
+
+	static string Sg(string type, string fields)
+	{
+		return "{\"type\":\"" + type + "\",\"fields\":{\"properties\":{},\"guiPositions\":{},\"guiSizes\":{}" + fields + "}}";
+	}
+
+	static string Anim(string type, string name)
+	{
+		return "{\"type\":\"" + type + "\",\"fields\":{\"animationName\":\"" + name + "\"}}";
+	}
+
+	// The GUI's clock (SGTime) reads real time, so its animations need frames that take some.
+	static void RealFrames(int n)
+	{
+		for (int i = 0; i < n; i++) {
+			System.Threading.Thread.Sleep(10);
+			EngineHost.Frame(0.01f);
+		}
+	}
+
+	// M9: a tutorial message, once it has slid out, turns off its own panel and leaves the
+	// sandwich panel alone.
+	[Fact]
+	public void HiddenTutorialMessageTurnsOffItsOwnPanelOnly()
+	{
+		EngineHost.Reset();
+		TutorialPanels();
+		EngineHost.SetScreen(1136, 640);
+		new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+		TutorialGUIFactory.Init();
+		GameObject sandwich = GameObject.Find("SandwichPanel_Tutorial");
+		Assert.True(sandwich.activeSelf);
+
+		GUIMessageData data = GUIMessageData.Create(0.1f, 0.1f, false);
+		data.forceText = "G";
+		bool ended = false;
+		TutorialGUIFactory.ShowMessage(data, null, null, () => ended = true);
+		GameObject message = GameObject.Find("MessagePanel_Tutorial");
+		Assert.True(message.activeSelf);
+		RealFrames(30);
+
+		TutorialGUIFactory.HideMessage();
+		RealFrames(30);
+		Assert.True(ended);
+		Assert.False(message.activeSelf);
+		Assert.True(sandwich.activeSelf);
+	}
+}
