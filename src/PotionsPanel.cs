@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Drawer of potion buttons that slides open and shut; it closes on a touch elsewhere, after a
@@ -204,7 +205,8 @@ public class PotionsPanel : SGImage
     /// </summary>
     public void loadPotionList()
     {
-        Potion.TYPE[] types = (Potion.TYPE[])System.Enum.GetValues(typeof(Potion.TYPE));
+        // HEALTH names the STAMINA potion: each value once.
+        Potion.TYPE[] types = ((Potion.TYPE[])System.Enum.GetValues(typeof(Potion.TYPE))).Distinct().ToArray();
 
         for (int i = 0; i < types.Length; i++)
         {

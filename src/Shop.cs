@@ -179,6 +179,7 @@ public class Shop : MonoBehaviour {
 		}
 
 		GameController.GetInstance().QuitMoney(shopBuyAllButton.slotItemObject.GetComponent<Item>().price);
+		GameController.GetInstance().CallPersist();
 		
 		foreach(ShopSlotButton itemButton in shopButtonList) {
 			if(unlockedItemsList.Contains(itemButton.slotItemObject))

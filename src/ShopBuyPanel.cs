@@ -131,7 +131,6 @@ public class ShopBuyPanel : SGButton
                         // GameController.BuyItem. They are not marked sold here.
                         selectedShopButton.BuySpecial();
                         SkullFlurry.LogBuyItem(item.type.ToString(), "Success");
-                        GameController.GetInstance().CallPersist();
                     }
                     else 
                     {

@@ -10,15 +10,8 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class GameStateTests : IDisposable
+public class GameStateTests
 {
-	static readonly string resourcesPath = EngineHost.ResourcesPath;
-
-	public void Dispose()
-	{
-		EngineHost.ResourcesPath = resourcesPath;
-	}
-
 	// A fresh engine and a fresh data folder: no saved game, no PlayerPrefs.
 	static GameController Fresh()
 	{
@@ -26,12 +19,6 @@ public class GameStateTests : IDisposable
 		string dataPath = Path.Combine(Path.GetTempPath(), "gamestate-" + Guid.NewGuid().ToString("N"));
 		EngineHost.DataPath = dataPath;
 		PersistenceManager.ResetPersistenceManager();
-
-		// The achievements' popup, bare: its view is not what these tests look at.
-		string popups = Path.Combine(dataPath, "Resources", "Prefabs", "GUI", "popups");
-		Directory.CreateDirectory(popups);
-		File.WriteAllText(Path.Combine(popups, "AchievementPopup.prefab"), "{ \"components\": [ { \"type\": \"AchievementPopup\" } ] }");
-		EngineHost.ResourcesPath = Path.Combine(dataPath, "Resources");
 
 		Prefabs();
 		return GameController.GetInstance();

@@ -29,6 +29,8 @@ public class GuiAndTutorialTests : IDisposable
 		EngineHost.DataPath = Path.Combine(folder, "data");
 		PersistenceManager.ResetPersistenceManager();
 		TutorialController.Instance.Reset();
+		// The tutorial's arrows outlive a scene; the ones an earlier test's scene dropped go.
+		TutorialGUIFactory.DestroyTutorialArrow();
 	}
 
 	public void Dispose()
@@ -49,45 +51,6 @@ public class GuiAndTutorialTests : IDisposable
 		Directory.CreateDirectory(Path.Combine(EngineHost.ResourcesPath, "FontData"));
 		File.WriteAllText(Path.Combine(EngineHost.ResourcesPath, "FontData", "GuiTestFont.txt"), FontDescriptor);
 		return (TextAsset)Resources.Load("FontData/GuiTestFont");
-	}
-
-	// The tutorial's views as plain prefab descriptions: the message and sandwich panels and the
-	// pointing arrow TutorialGUIFactory loads, with the font above for their labels.
-	void TutorialViews()
-	{
-		FontAsset();
-		string label = ",\"fontAsset\":{\"asset\":\"FontData/GuiTestFont\"},\"text\":\"\"";
-		string arrows = ",\"leftArrowImg\":{\"ref\":\"Left\"},\"rightArrowImg\":{\"ref\":\"Right\"},\"upArrowImg\":{\"ref\":\"Up\"},\"downArrowImg\":{\"ref\":\"Down\"}";
-		Prefab("Prefabs/GUI/basic/Message/MessagePanel", Node("MessagePanel", Sg("MessagePanel", ""),
-			Node("0_box_Message", Sg("SGImage", "") + "," + Anim("SGMoveAnimation", "movein") + "," + Anim("SGMoveAnimation", "moveout"),
-				Node("0_label_Text", Sg("SGLabel", label) + "," + Anim("SGFadeAnimation", "showF") + "," + Anim("SGFadeAnimation", "hideF"), "") + "," +
-				Node("1_button_Close", Sg("SGButton", ""), "") + "," +
-				Node("2_box_MessageDecorator", Sg("SGImage", ""), Node("0_label_Continue", Sg("SGLabel", label), "")))));
-		Prefab("Prefabs/GUI/basic/Sandwich/SandwichPanel", Node("SandwichPanel", Sg("SandwichPanel", ""), ""));
-		Prefab("Prefabs/GUI/basic/TutorialArrow", Node("TutorialArrow", Sg("TutorialArrow", arrows) + "," + Anim("SGFadeAnimation", "") + "," + Anim("SGLoopMoveAnimation", ""),
-			Node("Left", Sg("SGImage", ""), "") + "," + Node("Right", Sg("SGImage", ""), "") + "," + Node("Up", Sg("SGImage", ""), "") + "," + Node("Down", Sg("SGImage", ""), "")));
-	}
-
-	void Prefab(string path, string json)
-	{
-		string file = Path.Combine(EngineHost.ResourcesPath, path + ".prefab");
-		Directory.CreateDirectory(Path.GetDirectoryName(file));
-		File.WriteAllText(file, json);
-	}
-
-	static string Node(string name, string components, string children)
-	{
-		return "{\"name\":\"" + name + "\",\"components\":[" + components + "],\"children\":[" + children + "]}";
-	}
-
-	static string Sg(string type, string fields)
-	{
-		return "{\"type\":\"" + type + "\",\"fields\":{\"properties\":{},\"guiPositions\":{},\"guiSizes\":{}" + fields + "}}";
-	}
-
-	static string Anim(string type, string name)
-	{
-		return "{\"type\":\"" + type + "\",\"fields\":{\"animationName\":\"" + name + "\"}}";
 	}
 
 	static ITutorialState Step(string path)
@@ -134,7 +97,7 @@ public class GuiAndTutorialTests : IDisposable
 	[Fact]
 	public void TutorialStepsAreEnteredByPathAndALeftStepIsCompletedAndSaved()
 	{
-		TutorialViews();
+		// The shipped views: the panels and arrows TutorialGUIFactory loads from Resources.
 		EngineHost.SetScreen(1136, 640);
 		new GameObject("SGController").AddComponent<SGController>();
 		EngineHost.Frame(0.02f);

@@ -185,12 +185,6 @@ public class ServicesTests
 	public void APackGivesItsCoinsOnlyWhenPaidAndIsSaved()
 	{
 		Fresh(false);
-		// The achievements' popup, bare: adding money checks an achievement.
-		string resourcesPath = EngineHost.ResourcesPath;
-		string popups = Path.Combine(EngineHost.DataPath, "Resources", "Prefabs", "GUI", "popups");
-		Directory.CreateDirectory(popups);
-		File.WriteAllText(Path.Combine(popups, "AchievementPopup.prefab"), "{ \"components\": [ { \"type\": \"AchievementPopup\" } ] }");
-		EngineHost.ResourcesPath = Path.Combine(EngineHost.DataPath, "Resources");
 		GameController game = GameController.GetInstance();
 		game.NewGame("Game1", 1);
 		int bought = 0;
@@ -213,7 +207,6 @@ public class ServicesTests
 			Assert.Equal("IAP_Success", FlurryAnalytics.Instance.events[FlurryAnalytics.Instance.events.Count - 1].name);
 		} finally {
 			Billing.paid = false;
-			EngineHost.ResourcesPath = resourcesPath;
 			SkullStore.OnSuccesfulPackBuy -= onBuy;
 			SkullFlurry.EndSession();
 		}

@@ -13,6 +13,8 @@ public class SlipTests : IDisposable
 
 	public void Dispose()
 	{
+		// The tutorial's arrows are kept in a static list; emptied, the next Init makes new ones.
+		TutorialGUIFactory.DestroyTutorialArrow();
 		EngineHost.ResourcesPath = resourcesPath;
 		EngineHost.Reset();
 		if (Directory.Exists(folder)) {
@@ -83,6 +85,7 @@ public class SlipTests : IDisposable
 		EngineHost.Frames(20, 0.02f);
 		Assert.True(spotCollider.enabled);
 		Assert.True(go == null);
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	// G6: a stun reaches the moving boss, and when it runs out the boss moves on.
@@ -110,6 +113,7 @@ public class SlipTests : IDisposable
 		boss.EvaluateStunned();
 		boss.EvaluateStunned();
 		Assert.Equal(EnemyIAController.ENEMY_STATE.MOVE_LICH, boss.state);
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	// ---- Health ----
@@ -126,12 +130,15 @@ public class SlipTests : IDisposable
 		new GameObject("PointCartelPool");
 
 		GameObject go = new GameObject("Vikingo");
-		go.AddComponent<EnemyInfo>();
+		go.SetActive(false);
+		go.AddComponent<EnemyInfo>().drop = new EnemyInfo.Drop();
 		EnemyIAController enemy = go.AddComponent<EnemyIAController>();
 		enemy.health = 100;
+		go.SetActive(true);
 		EngineHost.Frame(0.02f);
 
 		Assert.Equal(125f, enemy.health);
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	// ---- The tutorial ----
@@ -139,9 +146,7 @@ public class SlipTests : IDisposable
 	// The tutorial's two panels as plain prefab descriptions (labels read a one-glyph font).
 	void TutorialPanels()
 	{
-		EngineHost.ResourcesPath = Path.Combine(folder, "Resources");
-		Write("FontData/SlipFont.txt", "info face=\"Slip\" size=32\ncommon lineHeight=30 base=24 scaleW=64 scaleH=64 pages=1\n" +
-			"page id=0 file=\"SlipFont.png\"\nchars count=1\nchar id=71 x=0 y=0 width=20 height=24 xoffset=0 yoffset=0 xadvance=22 page=0 chnl=15\n");
+		SlipFont();
 		string label = ",\"fontAsset\":{\"asset\":\"FontData/SlipFont\"},\"text\":\"\"";
 		Write("Prefabs/GUI/basic/Message/MessagePanel.prefab", Node("MessagePanel", Sg("MessagePanel", ""),
 			Node("0_box_Message", Sg("SGImage", "") + "," + Anim("SGMoveAnimation", "movein") + "," + Anim("SGMoveAnimation", "moveout"),
@@ -150,6 +155,15 @@ public class SlipTests : IDisposable
 				Node("2_box_MessageDecorator", Sg("SGImage", ""), Node("0_label_Continue", Sg("SGLabel", label), "")))));
 		Write("Prefabs/GUI/basic/Sandwich/SandwichPanel.prefab", Node("SandwichPanel", Sg("SandwichPanel", ""), ""));
 		Write("Prefabs/GUI/basic/TutorialArrow.prefab", Node("TutorialArrow", Sg("TutorialArrow", ""), ""));
+	}
+
+	// A one-glyph font ("G") as a text asset of the Resources folder.
+	TextAsset SlipFont()
+	{
+		EngineHost.ResourcesPath = Path.Combine(folder, "Resources");
+		Write("FontData/SlipFont.txt", "info face=\"Slip\" size=32\ncommon lineHeight=30 base=24 scaleW=64 scaleH=64 pages=1\n" +
+			"page id=0 file=\"SlipFont.png\"\nchars count=1\nchar id=71 x=0 y=0 width=20 height=24 xoffset=0 yoffset=0 xadvance=22 page=0 chnl=15\n");
+		return (TextAsset)Resources.Load("FontData/SlipFont");
 	}
 
 	void Write(string path, string text)
@@ -210,5 +224,115 @@ public class SlipTests : IDisposable
 		Assert.True(ended);
 		Assert.False(message.activeSelf);
 		Assert.True(sandwich.activeSelf);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// ---- Buying and saving ----
+
+	// A GUI object as a scene holds it under the GUI controller.
+	static T Gui<T>(string name, Transform parent) where T : SGObject
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		T sg = go.AddComponent<T>();
+		sg.properties = new SGObject.Properties();
+		sg.guiPositions = new SGObject.GuiPositions();
+		sg.guiSizes = new SGObject.GuiSizes();
+		return sg;
+	}
+
+	static GameObject ShopItem<T>(Item.TYPE type, int price) where T : Item
+	{
+		GameObject go = new GameObject(type.ToString());
+		go.SetActive(false);
+		T item = go.AddComponent<T>();
+		item.type = type;
+		item.globalType = Item.GLOBAL_TYPE.ARROW;
+		item.price = price;
+		go.AddComponent<ObjectGuiInfo>();
+		return go;
+	}
+
+	// S1, S2: buy-all buys the items on sale, marks their slots sold, charges the pack's price once
+	// and leaves the locked items locked; and the purchase is saved.
+	[Fact]
+	public void BuyAllSellsTheItemsOnSaleLeavesTheLockedOnesLockedAndIsSaved()
+	{
+		EngineHost.Reset();
+		EngineHost.DataPath = Path.Combine(folder, "data");
+		PersistenceManager.ResetPersistenceManager();
+		TextAsset font = SlipFont();
+		Write("Prefabs/GUI/popups/AchievementPopup.prefab", "{ \"components\": [ { \"type\": \"AchievementPopup\" } ] }");
+		EngineHost.SetScreen(1136, 640);
+		SGController controller = new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+
+		GameObject managerObject = new GameObject("PrefabManager");
+		for (int i = 0; i < 11; i++) {
+			PrefabLoad loader = managerObject.AddComponent<PrefabLoad>();
+			loader.prefabNames = new List<string>();
+			loader.prefabList = new List<GameObject>();
+		}
+		PrefabLoad[] loaders = managerObject.GetComponents<PrefabLoad>();
+		loaders[(int)PrefabManager.GameElement.ARROW].prefabList.Add(ShopItem<Arrow>(Item.TYPE.NORMAL_0, 10));
+		loaders[(int)PrefabManager.GameElement.ARROW].prefabList.Add(ShopItem<Arrow>(Item.TYPE.FIRE, 100));
+		loaders[(int)PrefabManager.GameElement.ARROW].prefabList.Add(ShopItem<Arrow>(Item.TYPE.ICE, 200));
+		PrefabManager manager = managerObject.AddComponent<PrefabManager>();
+		manager.Init();
+		manager.LoadAllPrefabsInEditor();
+
+		GameController game = GameController.GetInstance();
+		game.NewGame("Game1", 1);
+		game.SetStageFinished("Level01", 0, 0, 1000, false, GameController.DIFFICULT.EASY);
+		game.addToAvailableInShop(Item.TYPE.FIRE, Item.GLOBAL_TYPE.ARROW);
+
+		// The slot button prefab.
+		ShopSlotButton slotPrefab = Gui<ShopSlotButton>("ShopSlotButton", null);
+		slotPrefab.iconButton = Gui<SGButton>("icon", slotPrefab.transform);
+		slotPrefab.priceSign = Gui<SGImage>("priceSign", slotPrefab.transform);
+		slotPrefab.priceLabel = Gui<SGLabel>("price", slotPrefab.transform);
+		slotPrefab.priceLabel.fontAsset = font;
+		slotPrefab.iconCover = Gui<SGImage>("cover", slotPrefab.transform);
+		slotPrefab.gameObject.SetActive(false);
+
+		ShopControllerGUI shopGUI = Gui<SGImage>("ShopGUI", controller.transform).gameObject.AddComponent<ShopControllerGUI>();
+		shopGUI.moneyLabel = Gui<SGLabel>("money", shopGUI.transform);
+		shopGUI.moneyLabel.fontAsset = font;
+		SGScroll scroll = Gui<SGScroll>("ArrowShop", shopGUI.transform);
+		Shop shop = scroll.gameObject.AddComponent<Shop>();
+		shop.type = Shop.TYPE.ARROW_SHOP;
+		shop.prefabShopSlotButton = slotPrefab.gameObject;
+		shop.Init();
+		Assert.Single(shop.unlockedItemsList);
+		Assert.Single(shop.lockedItemsList);
+
+		// The pack's slot, as the bow and bracer shops make it, calls the shop's buy-all.
+		ShopSlotButton buyAll = ((GameObject)UnityEngine.Object.Instantiate(slotPrefab.gameObject)).GetComponent<ShopSlotButton>();
+		GameObject pack = ShopItem<Item>(Item.TYPE.ALL_BRACERS, 250);
+		pack.GetComponent<Item>().globalType = Item.GLOBAL_TYPE.SPECIAL;
+		buyAll.SetItem(pack);
+		buyAll.specialSelectedAction = shop.SetBuyAll;
+		buyAll.BuySpecial();
+
+		Assert.Equal(750, game.getMoney());
+		Assert.True(game.Inventory.ContainsKey(Item.TYPE.FIRE));
+		Assert.False(game.Inventory.ContainsKey(Item.TYPE.ICE));
+		foreach (ShopSlotButton slot in scroll.GetComponentsInChildren<ShopSlotButton>(true)) {
+			Item item = slot.slotItemObject.GetComponent<Item>();
+			Assert.Equal(item.type == Item.TYPE.ICE ? ShopSlotButton.STATE.LOCKED : ShopSlotButton.STATE.SOLD, slot.state);
+		}
+		Assert.Equal(ShopSlotButton.STATE.SOLD, buyAll.state);
+
+		// The save is written on a worker thread: the slot is read back until it holds the purchase.
+		bool saved = false;
+		for (int i = 0; i < 150 && !saved; i++) {
+			System.Threading.Thread.Sleep(20);
+			PersistenceManager.ResetPersistenceManager();
+			game.LoadGame(1);
+			saved = game.Inventory.ContainsKey(Item.TYPE.FIRE);
+		}
+		Assert.True(saved);
+		Assert.Equal(750, game.getMoney());
+		Assert.Empty(EngineHost.Errors);
 	}
 }

@@ -1,0 +1,608 @@
+// Tests of the menu jobs: the screens (ScreenControllerGUI), the world map's level choice
+// (MapElementButton, LevelInfoPanel), the shop (Shop, ShopSlotButton, ShopBuyPanel), the dark book
+// (BookListIPhone, ItemBook) and the options panel, through the project's classes on the engine
+// stand-in. The panels' views are plain prefab descriptions in a Resources folder of the test.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests : IDisposable
+{
+	const string FontDescriptor =
+		"info face=\"Menu Test\" size=32\n" +
+		"common lineHeight=30 base=24 scaleW=128 scaleH=64 pages=1\n" +
+		"page id=0 file=\"MenuTestFont.png\"\n" +
+		"chars count=1\n" +
+		"char id=65 x=10 y=4 width=20 height=24 xoffset=1 yoffset=3 xadvance=22 page=0 chnl=15\n";
+
+	readonly string resourcesPath = EngineHost.ResourcesPath;
+	readonly string folder = Path.Combine(Path.GetTempPath(), "menutests-" + Guid.NewGuid().ToString("N"));
+	SGController controller;
+
+	public MenuTests()
+	{
+		EngineHost.Reset();
+		EngineHost.DataPath = Path.Combine(folder, "data");
+		// The shipped Resources, with the test's views beside them.
+		EngineHost.ResourcesPath = Path.Combine(folder, "Resources");
+		if (Directory.Exists(resourcesPath)) {
+			foreach (string file in Directory.GetFiles(resourcesPath, "*", SearchOption.AllDirectories)) {
+				string copy = Path.Combine(EngineHost.ResourcesPath, Path.GetRelativePath(resourcesPath, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
+		}
+		Directory.CreateDirectory(Path.Combine(EngineHost.ResourcesPath, "FontData"));
+		File.WriteAllText(Path.Combine(EngineHost.ResourcesPath, "FontData", "MenuTestFont.txt"), FontDescriptor);
+		PersistenceManager.ResetPersistenceManager();
+		TutorialController.Instance.Reset();
+		EngineHost.SetScreen(960, 640);
+		controller = new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+	}
+
+	public void Dispose()
+	{
+		TutorialController.Instance.Reset();
+		EngineHost.ResourcesPath = resourcesPath;
+		EngineHost.Reset();
+		if (Directory.Exists(folder)) {
+			Directory.Delete(folder, true);
+		}
+	}
+
+	// ---- Views as plain prefab descriptions ----
+
+	static string Node(string name, string components, params string[] children)
+	{
+		return "{\"name\":\"" + name + "\",\"components\":[" + components + "],\"children\":[" + string.Join(",", children) + "]}";
+	}
+
+	static string Sg(string type, string fields = "")
+	{
+		return "{\"type\":\"" + type + "\",\"fields\":{\"properties\":{},\"guiPositions\":{},\"guiSizes\":{}" + fields + "}}";
+	}
+
+	static string Anim(string type, string name)
+	{
+		string extra = type == "SGMoveAnimation" ? ",\"initPositions\":{},\"endPositions\":{}" : type == "SGFadeAnimation" ? ",\"renderers\":[]" : "";
+		return "{\"type\":\"" + type + "\",\"fields\":{\"animationName\":\"" + name + "\"" + extra + "}}";
+	}
+
+	static string Comp(string type, string fields = "")
+	{
+		return "{\"type\":\"" + type + "\",\"fields\":{" + fields.TrimStart(',') + "}}";
+	}
+
+	static string Ref(string field, string path)
+	{
+		return ",\"" + field + "\":{\"ref\":\"" + path + "\"}";
+	}
+
+	static string Tex(string field)
+	{
+		return ",\"" + field + "\":{\"asset\":\"Textures/Blank\"}";
+	}
+
+	const string LabelFields = ",\"fontAsset\":{\"asset\":\"FontData/MenuTestFont\"},\"text\":\"\"";
+
+	static string Label(string name)
+	{
+		return Node(name, Sg("SGLabel", LabelFields));
+	}
+
+	static string Image(string name, params string[] children)
+	{
+		return Node(name, Sg("SGImage", Tex("imageTexture")), children);
+	}
+
+	static string Button(string name, string extra = "", params string[] children)
+	{
+		return Node(name, Sg("SGButton", Tex("imageTexture") + Tex("pressedTexture") + Tex("selectedTexture") + Tex("disabledTexture") + extra), children);
+	}
+
+	GameObject Prefab(string path, string json)
+	{
+		string file = Path.Combine(EngineHost.ResourcesPath, path + ".prefab");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, json);
+		return (GameObject)Resources.Load(path);
+	}
+
+	// Runs frames, with real time passing for the GUI's clock (SGTime), until the condition holds.
+	static void RunUntil(Func<bool> condition, float seconds = 3f)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!condition() && watch.Elapsed.TotalSeconds < seconds) {
+			Thread.Sleep(15);
+			EngineHost.Frame(0.02f);
+		}
+		Assert.True(condition(), "condition not reached in " + seconds + " s " + string.Join("\n", EngineHost.Errors));
+	}
+
+	// ---- Job 15: options ----
+
+	GameObject OptionsView()
+	{
+		Func<string, string> slider = kind => Button(kind + "Button", ",\"selectable\":false", Image(kind + "Slider"));
+		return Prefab("Views/OptionsPanel", Node("OptionsPanel",
+			Sg("OptionsPanel", Ref("musicVolumeLabel", "0_box_Options/MusicLabel") + Ref("musicVolumeButton", "0_box_Options/MusicButton") +
+				Ref("musicVolumeSlider", "0_box_Options/MusicButton/MusicSlider") + Ref("effectsVolumeLabel", "0_box_Options/EffectsLabel") +
+				Ref("effectsVolumeButton", "0_box_Options/EffectsButton") + Ref("effectsVolumeSlider", "0_box_Options/EffectsButton/EffectsSlider") +
+				Ref("vibrationLabel", "0_box_Options/VibrationLabel") + Ref("vibrationButtonYes", "0_box_Options/Yes") + Ref("vibrationButtonNo", "0_box_Options/No") +
+				Ref("backButton", "0_box_Options/Back") + Ref("shadowImage", "Shadow") + Ref("resumeButton", "0_box_Options/Resume") +
+				Ref("quitButton", "0_box_Options/Quit") + Ref("restartButton", "0_box_Options/Restart") + Ref("creditsButton", "0_box_Options/Credits")),
+			Node("Shadow", Sg("SGImage", Tex("imageTexture")) + "," + Anim("SGFadeAnimation", "fadein") + "," + Anim("SGFadeAnimation", "fadeout")),
+			Node("0_box_Options", Sg("SGImage", Tex("imageTexture")) + "," + Anim("SGMoveAnimation", "movein") + "," + Anim("SGMoveAnimation", "moveout"),
+				Label("MusicLabel"), Label("EffectsLabel"), Label("VibrationLabel"),
+				slider("Music"), slider("Effects"),
+				Button("Yes", ",\"selectable\":true"), Button("No", ",\"selectable\":true"),
+				Button("Back"), Button("Resume"), Button("Quit"), Button("Restart"), Button("Credits"))));
+	}
+
+	[Fact]
+	public void OptionsPanelPausesShowsTheSavedValuesAndSavesVolumesAndVibration()
+	{
+		PlayerPrefs.SetFloat("MusicVolume", 0.5f);
+		PlayerPrefs.SetInt("Vibration", 1);
+		OptionsPanel panel = SGUtils.CreateSGObject<OptionsPanel>("4_box_pauseMenu", OptionsView());
+		panel.transform.parent = controller.transform;
+		panel.musicVolumeButton.guiSizes.guiSize_IPhone4s = new Vector2(220, 40);
+		panel.musicVolumeSlider.guiSizes.guiSize_IPhone4s = new Vector2(20, 40);
+		panel.Init();
+		panel.Hide();
+
+		int pauses = 0;
+		Action paused = () => pauses++;
+		OptionsPanel.OnPauseRaiseEvent += paused;
+		try {
+			panel.Configure(OptionsPanel.MENUMODE, null, null, null);
+			panel.ShowPanel();
+			Assert.Equal(1, pauses);
+			Assert.True(panel.gameObject.activeSelf && panel.backButton.gameObject.activeSelf && panel.creditsButton.gameObject.activeSelf);
+			Assert.False(panel.resumeButton.gameObject.activeSelf || panel.quitButton.gameObject.activeSelf);
+			// The slider stands where the saved volume puts it: margin 10 + 0.5 x (220 - 2 x (10 + 10)).
+			Assert.Equal(10 + 90, panel.musicVolumeSlider.guiPosition.x);
+			Assert.True(panel.vibrationButtonYes.selected);
+			Assert.False(panel.vibrationButtonNo.selected);
+
+			// Touching the slider's bar at its right end saves the full volume.
+			panel.musicVolumeButton.OnTouchDownAction(new SGEvent(panel.musicVolumeButton.guiAbsolutePosition.x + 500, 0, 0));
+			Assert.Equal(1f, PlayerPrefs.GetFloat("MusicVolume"));
+			panel.musicVolumeButton.OnTouchMoveAction(new SGEvent(panel.musicVolumeButton.guiAbsolutePosition.x, 0, 0));
+			Assert.Equal(0f, PlayerPrefs.GetFloat("MusicVolume"));
+
+			panel.vibrationButtonNo.OnClickAction(null, null);
+			Assert.Equal(0, PlayerPrefs.GetInt("Vibration"));
+			Assert.False(panel.vibrationButtonYes.selected);
+
+			panel.backButton.OnClickAction(null, null);
+			RunUntil(() => !panel.gameObject.activeSelf);
+			Assert.Empty(EngineHost.Errors);
+		} finally {
+			OptionsPanel.OnPauseRaiseEvent -= paused;
+		}
+	}
+
+	// ---- The game: the prefab tables as the boot scene loads them, and a new game in slot 1 ----
+
+	// An item prefab as the boot scene loads it from Resources: its component and its icons.
+	string ItemPrefab(string name, string component, string fields)
+	{
+		string icons = "";
+		foreach (string icon in new string[] { "shopIcon", "shopIconPushed", "shopIconDisabled", "bookIcon", "bookIconPushed", "bookIconDisabled", "bookIconDisabledPushed" }) {
+			icons += Tex(icon);
+		}
+		Prefab("Items/" + name, Node(name, Comp(component, fields) + "," + Comp("ObjectGuiInfo", icons + ",\"shopObjectName\":\"" + name + "_NAME\",\"objectName\":\"" + name + "_NAME\",\"shopObjectDescription\":\"" + name + "_TEXT\",\"objectDescription\":\"" + name + "_TEXT\""), Node("Model", ""), Node("Model_DER", "")));
+		return name;
+	}
+
+	string ItemOf(Item.TYPE type, string component, Item.GLOBAL_TYPE globalType, int price)
+	{
+		return ItemPrefab(type.ToString(), component, ",\"type\":\"" + type + "\",\"globalType\":\"" + globalType + "\",\"price\":" + price);
+	}
+
+	// The prefab tables as the boot scene loads them (PrefabManager's loaders, in the order of
+	// its kinds), then a new game in slot 1.
+	GameController NewGame()
+	{
+		string[][] names = new string[11][];
+		names[(int)PrefabManager.GameElement.ARROW] = new string[] { ItemOf(Item.TYPE.NORMAL_0, "Arrow", Item.GLOBAL_TYPE.ARROW, 0), ItemOf(Item.TYPE.FIRE, "Arrow", Item.GLOBAL_TYPE.ARROW, 120) };
+		names[(int)PrefabManager.GameElement.BOW] = new string[] { ItemOf(Item.TYPE.BONE_BOW, "Bow", Item.GLOBAL_TYPE.BOW, 0), ItemOf(Item.TYPE.HORUS_BOW, "Bow", Item.GLOBAL_TYPE.BOW, 300) };
+		names[(int)PrefabManager.GameElement.BRACER] = new string[] { ItemOf(Item.TYPE.SOFT_LEATHER_BRACER, "Bracer", Item.GLOBAL_TYPE.BRACER, 0), ItemOf(Item.TYPE.HARD_LEATHER_BRACER, "Bracer", Item.GLOBAL_TYPE.BRACER, 250) };
+		names[(int)PrefabManager.GameElement.SPECIAL] = new string[] { ItemOf(Item.TYPE.ALL_BOWS, "Item", Item.GLOBAL_TYPE.SPECIAL, 200) };
+		names[(int)PrefabManager.GameElement.POTION] = new string[] { ItemPrefab("IcePotion", "Potion", ",\"type\":\"ICE\",\"price\":50") };
+		GameObject managerObject = new GameObject("PrefabManager");
+		foreach (string[] kind in names) {
+			PrefabLoad loader = managerObject.AddComponent<PrefabLoad>();
+			loader.path = "Items/";
+			loader.prefabNames = new List<string>(kind ?? new string[0]);
+		}
+		PrefabManager manager = managerObject.AddComponent<PrefabManager>();
+		manager.Init();
+		manager.InitLoad();
+		RunUntil(() => manager.LoadComplete);
+
+		GameController game = GameController.GetInstance();
+		game.NewGame("Game1", 1);
+		return game;
+	}
+
+	// ---- Job 11: the shop ----
+
+	// The shop screen's GUI as the menu scene holds it: the shop buttons, the items panel with a
+	// scroll per shop, the buy panel, and the 3D shop's character whose hand shows the item.
+	ShopControllerGUI ShopScreen()
+	{
+		Prefab("Views/ShopSlot", Node("ShopSlot", Sg("ShopSlotButton", Ref("iconButton", "Icon") + Ref("priceSign", "Sign") + Ref("priceLabel", "Price") +
+				Ref("iconCover", "Cover") + Tex("soldIcon") + Tex("priceSignNormalTexture") + Tex("priceSignDisabledTexture") + Tex("imageTexture")),
+			Button("Icon"), Image("Sign"), Label("Price"), Image("Cover")));
+		string shop = "{{\"type\":\"Shop\",\"fields\":{{\"type\":\"{0}\",\"prefabShopSlotButton\":{{\"asset\":\"Views/ShopSlot\"}}}}}}";
+		string scroll = Sg("SGScroll", ",\"items\":[]");
+		GameObject view = Prefab("Views/Shop", Node("ShopGUI",
+			Sg("SGImage", Tex("imageTexture")) + "," + Comp("ShopControllerGUI", Ref("shopGORoot3D", "Shop3D") + Ref("shopController3D", "Shop3D") +
+				Ref("menuBox", "Menu") + Ref("potionShopButton", "Menu/Potions") + Ref("arrowShopButton", "Menu/Arrows") + Ref("bracerShopButton", "Menu/Bracers") +
+				Ref("bowsShopButton", "Menu/Bows") + Ref("shopGuiBox", "") + Ref("backButton", "Back") + Ref("moneyButton", "Money") + Ref("moneyLabel", "MoneyLabel") +
+				Ref("itemsPanel", "Items") + Ref("buyPanel", "BuyPanel") + ",\"scrollsTransformArray\":[{\"ref\":\"Items/Potions\"},{\"ref\":\"Items/Bows\"}]" +
+				",\"shopArray\":[{\"ref\":\"Items/Potions\"},{\"ref\":\"Items/Bows\"}]" + ",\"sandwichInitPos\":{},\"sandwichEndPos\":{},\"lockedMessageInitPos\":{},\"lockedMessageEndPos\":{}"),
+			Node("Menu", Sg("SGSelectionBox", Tex("imageTexture")) + "," + Anim("SGMoveAnimation", "showM") + "," + Anim("SGMoveAnimation", "hideM"),
+				Button("Potions", ",\"selectable\":true"), Button("Arrows", ",\"selectable\":true"), Button("Bracers", ",\"selectable\":true"), Button("Bows", ",\"selectable\":true")),
+			Button("Back"), Button("Money"), Label("MoneyLabel"),
+			Node("Items", Sg("SGImage", Tex("imageTexture")) + "," + Anim("SGMoveAnimation", "showM") + "," + Anim("SGMoveAnimation", "hideM"),
+				Node("Potions", scroll + "," + string.Format(shop, "POTION_SHOP")), Node("Bows", scroll + "," + string.Format(shop, "BOW_SHOP"))),
+			Node("BuyPanel", Sg("ShopBuyPanel", Tex("imageTexture") + Ref("buyPanelObjectName", "BuyPanel/Name") + Ref("buyPanelObjectPrice", "BuyPanel/Price") +
+					Ref("buyPanelObjectDescriptionScroll", "BuyPanel/Description") + Ref("buyPanelObjectDescription", "BuyPanel/Description/Text") + Ref("buyButton", "BuyPanel/Buy") +
+					Ref("cancelButton", "BuyPanel/Cancel") + Ref("quantityLabel", "BuyPanel/Quantity") + Ref("plusButton", "BuyPanel/Plus") + Ref("lessButton", "BuyPanel/Less")) + "," +
+					Anim("SGMoveAnimation", "showM") + "," + Anim("SGMoveAnimation", "hideM"),
+				Label("Name"), Label("Price"), Node("Description", scroll, Label("Text")), Button("Buy"), Button("Cancel"), Label("Quantity"), Button("Plus"), Button("Less")),
+			Node("Shop3D", Comp("ShoppingController", Ref("character", "Shop3D/Character") + Ref("characterWayPoints", "Shop3D/Points") + Ref("characterMover", "Shop3D/Character")),
+				Node("Character", Comp("CharacterShop", Ref("parentBow", "Shop3D/Character/Bow") + Ref("parentBracerDer", "Shop3D/Character/BracerR") +
+						Ref("parentBracerIzq", "Shop3D/Character/BracerL") + Ref("parentDamagePotion", "Shop3D/Character/Damage") +
+						Ref("parentHealthPotion", "Shop3D/Character/Health") + Ref("parentArrowLarge", "Shop3D/Character/Arrow")) + "," + Comp("LinearMove"),
+					Node("Model", Comp("Animation")), Node("Bow", "", Node("HORUS_BOW", "")), Node("BracerR", ""), Node("BracerL", ""),
+					Node("Damage", "", Node("IcePotion", "")), Node("Health", ""), Node("Arrow", "")),
+				Node("Points", Comp("ShoppingArmPoints", ",\"armTransform\":[{\"ref\":\"Shop3D/Points/From\"},{\"ref\":\"Shop3D/Points/To\"}]"),
+					Node("From", ""), Node("To", "")))));
+		ShopControllerGUI gui = SGUtils.CreateSGObject<SGImage>("ShopGUI", view).GetComponent<ShopControllerGUI>();
+		gui.transform.parent = controller.transform;
+		gui.GetComponent<SGImage>().Init();
+		gui.Init();
+		EngineHost.Frame(0.02f);
+		return gui;
+	}
+
+	static ShopSlotButton Slot(Shop shop, string item)
+	{
+		foreach (ShopSlotButton slot in shop.GetComponentsInChildren<ShopSlotButton>(true)) {
+			if (slot.slotItemObject.name == item) {
+				return slot;
+			}
+		}
+		return null;
+	}
+
+	// Taps the slot's icon and buys from the buy panel it opens.
+	void Buy(ShopControllerGUI gui, ShopSlotButton slot, int extra = 0)
+	{
+		slot.iconButton.OnClickAction(null, null);
+		for (int i = 0; i < extra; i++) {
+			gui.buyPanel.plusButton.OnTouchDownAction(null);
+			gui.buyPanel.plusButton.OnTouchUpAction(null);
+		}
+		RunUntil(() => gui.buyPanel.isBuyPanelShowed);
+		Assert.False(gui.buyPanel.buyButton.properties.disabled);
+		gui.buyPanel.buyButton.OnClickAction(null, null);
+		RunUntil(() => !gui.buyPanel.isBuyPanelShowed);
+	}
+
+	[Fact]
+	public void BuyingAnItemAndPotionsFromTheShopDebitsTheMoneyAndPutsThemInTheInventory()
+	{
+		GameController game = NewGame();
+		game.SetStageFinished("Level01", 0, 0, 500, false, GameController.DIFFICULT.EASY);
+		game.addToAvailableInShop(Item.TYPE.HORUS_BOW, Item.GLOBAL_TYPE.BOW);
+		ShopControllerGUI gui = ShopScreen();
+		Shop potions = gui.shopArray[0], bows = gui.shopArray[1];
+		potions.Init();
+		bows.Init();
+		// The starting bow is not for sale.
+		Assert.Null(Slot(bows, "BONE_BOW"));
+
+		Buy(gui, Slot(bows, "HORUS_BOW"));
+		Assert.Equal(200, game.getMoney());
+		Assert.True(game.Inventory.ContainsKey(Item.TYPE.HORUS_BOW));
+		Assert.Equal(ShopSlotButton.STATE.SOLD, Slot(bows, "HORUS_BOW").state);
+		Assert.Equal("200", gui.moneyLabel.text);
+
+		// Two potions at 50 each; the quantity picker is the buy panel's plus button.
+		Buy(gui, Slot(potions, "IcePotion"), 1);
+		Assert.Equal(100, game.getMoney());
+		Assert.Equal(2, game.getPotionQuantity(Potion.TYPE.ICE));
+
+		// The purchases are saved with the slot.
+		PersistenceManager.ResetPersistenceManager();
+		game.LoadGame(1);
+		Assert.Equal(100, game.getMoney());
+		Assert.True(game.Inventory.ContainsKey(Item.TYPE.HORUS_BOW));
+		Assert.Equal(Item.TYPE.HORUS_BOW, game.getBowDefault().GetComponent<Item>().type);
+		Assert.Equal(2, game.getPotionQuantity(Potion.TYPE.ICE));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// Job 11's rule: the buy button is off for what the money does not cover, and the potion
+	// quantity stops at what the money covers.
+	[Fact]
+	public void TheShopSellsOnlyWhatTheMoneyCovers()
+	{
+		GameController game = NewGame();
+		game.SetStageFinished("Level01", 0, 0, 120, false, GameController.DIFFICULT.EASY);
+		game.addToAvailableInShop(Item.TYPE.HORUS_BOW, Item.GLOBAL_TYPE.BOW);
+		ShopControllerGUI gui = ShopScreen();
+		Shop potions = gui.shopArray[0], bows = gui.shopArray[1];
+		potions.Init();
+		bows.Init();
+
+		Slot(bows, "HORUS_BOW").iconButton.OnClickAction(null, null);
+		Assert.True(gui.buyPanel.buyButton.properties.disabled);
+
+		Slot(potions, "IcePotion").iconButton.OnClickAction(null, null);
+		for (int i = 0; i < 3; i++) {
+			gui.buyPanel.plusButton.OnTouchDownAction(null);
+			gui.buyPanel.plusButton.OnTouchUpAction(null);
+		}
+		Assert.Equal("2", gui.buyPanel.quantityLabel.text);
+		Assert.Equal("100", gui.buyPanel.buyPanelObjectPrice.text);
+		Assert.False(gui.buyPanel.buyButton.properties.disabled);
+	}
+
+	// Buy-all: every bow on sale at the pack's one price, the bought buttons sold, and saved.
+	[Fact]
+	public void BuyAllBuysEveryItemOnSaleForThePacksPriceAndIsSaved()
+	{
+		GameController game = NewGame();
+		game.SetStageFinished("Level01", 0, 0, 500, false, GameController.DIFFICULT.EASY);
+		game.addToAvailableInShop(Item.TYPE.HORUS_BOW, Item.GLOBAL_TYPE.BOW);
+		ShopControllerGUI gui = ShopScreen();
+		Shop bows = gui.shopArray[1];
+		bows.Init();
+
+		Buy(gui, Slot(bows, "ALL_BOWS"));
+		Assert.Equal(300, game.getMoney());
+		Assert.True(game.Inventory.ContainsKey(Item.TYPE.HORUS_BOW));
+		Assert.Equal(ShopSlotButton.STATE.SOLD, Slot(bows, "HORUS_BOW").state);
+		Assert.Equal(ShopSlotButton.STATE.SOLD, Slot(bows, "ALL_BOWS").state);
+
+		PersistenceManager.ResetPersistenceManager();
+		game.LoadGame(1);
+		Assert.Equal(300, game.getMoney());
+		Assert.True(game.Inventory.ContainsKey(Item.TYPE.HORUS_BOW));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// ---- The menu scene: the screen controller with the map and the dark book ----
+
+	static string Moves(string show, string hide)
+	{
+		return "," + Anim("SGMoveAnimation", show) + "," + Anim("SGMoveAnimation", hide);
+	}
+
+	static string Asset(string field, string path)
+	{
+		return ",\"" + field + "\":{\"asset\":\"" + path + "\"}";
+	}
+
+	static string Refs(string field, params string[] paths)
+	{
+		return ",\"" + field + "\":[" + string.Join(",", Array.ConvertAll(paths, p => "{\"ref\":\"" + p + "\"}")) + "]";
+	}
+
+	// A map marker: the flag or skull button with its three stars, shadow and effects.
+	string Marker(string name, string type)
+	{
+		Prefab("Views/" + name, Node(name, Sg("MapElementButton", ",\"type\":\"" + type + "\"" + Ref("element", "Element") + Ref("shadow", "Shadow") + Refs("stars", "S0", "S1", "S2") +
+				Ref("fallAnimation", "") + Refs("particleSystems", "Fx0", "Fx1") + Asset("fullStar", "Textures/FullStar") + Asset("emptyStar", "Textures/EmptyStar") +
+				Asset("easyFlagNormal", "Textures/EasyFlag") + Asset("normalFlagNormal", "Textures/MediumFlag") + Asset("hardFlagNormal", "Textures/HardFlag") + Tex("imageTexture")) +
+				"," + Anim("SGMoveAnimation", "fall"),
+			Button("Element"), Image("Shadow"), Image("S0"), Image("S1"), Image("S2"), Node("Fx0", Comp("ParticleSystem", ",\"m_Duration\":0.1")), Node("Fx1", Comp("ParticleSystem", ",\"m_Duration\":0.1"))));
+		return "Views/" + name;
+	}
+
+	ScreenControllerGUI MenuScene()
+	{
+		Prefab("Views/LevelInfo", Node("LevelInfo", Sg("LevelInfoPanel", Tex("imageTexture") + Ref("nameLabel", "0_box_Preview/Name") + Ref("levelImage", "0_box_Preview/Image") +
+				Ref("descriptionLabel", "0_box_Preview/Description") + Ref("completeImageEasy", "0_box_Preview/Easy") + Ref("completeImageMedium", "0_box_Preview/Medium") +
+				Ref("completeImageHard", "0_box_Preview/Hard") + Ref("levelButton", "0_box_Preview/Difficulty") + Refs("starsCollectedImages", "0_box_Preview/S0", "0_box_Preview/S1", "0_box_Preview/S2") +
+				Ref("bestScoreLabel", "0_box_Preview/Best") + Ref("goldCollectedLabel", "0_box_Preview/Gold") + Ref("backButton", "0_box_Preview/Back") + Ref("goLevelButton", "0_box_Preview/Go") +
+				Tex("levelEasyNormal") + Tex("levelMediumNormal") + Tex("levelHardNormal") + Tex("goLevelNormal") + Asset("goLevelNormalLocked", "Textures/GoLocked")),
+			Node("0_box_Preview", Sg("SGImage", Tex("imageTexture")) + Moves("movein", "moveout"),
+				Label("Name"), Image("Image"), Label("Description"), Image("Easy"), Image("Medium"), Image("Hard"), Button("Difficulty"),
+				Image("S0"), Image("S1"), Image("S2"), Label("Best"), Label("Gold"), Button("Back"), Button("Go"))));
+		Prefab("Views/Info", Node("Info", Sg("InfoPlayerMenu", Tex("imageTexture")) + Moves("showAnimation", "hideAnimation"),
+			Image("0_box_LevelBox", Label("0_label_Level"), Image("1_box_Level", Image("0_image_Background", Image("0_image_Content")))),
+			Image("1_box_GoldBox", Label("1_label_Quantity")), Image("2_box_StarBox", Label("1_label_Quantity"))));
+		Prefab("Views/MapMenu", Node("MapMenu", Sg("SGImage", Tex("imageTexture")) + Moves("showAnimation", "hideAnimation"),
+			Button("0_button_Shop"), Button("1_button_Book"), Button("2_button_Achievements"), Button("3_button_Options")));
+		Prefab("Views/MapBack", Node("MapBack", Sg("SGButton", Tex("imageTexture")) + Moves("showAnimation", "hideAnimation")));
+		Prefab("Views/Map", Node("Map", Sg("SGScroll", ",\"items\":[]"), Image("Level01"), Image("Level01Transition"), Image("Level02"), Image("Level02Transition")));
+
+		Prefab("Views/BookCover", Node("BookCover", Sg("SGImage", Tex("imageTexture")) + "," + Anim("SGFadeAnimation", "show") + "," + Anim("SGFadeAnimation", "hide")));
+		Prefab("Views/BookMenu", Node("BookMenu", Sg("SGImage", Tex("imageTexture")), Button("0_button_Enemies"), Button("1_button_Arrows"), Button("2_button_Towers"),
+			Button("3_button_Bracers"), Button("4_button_Potions"), Button("5_button_Bows"), Button("6_button_BackButton")));
+		Prefab("Views/BookItem", Node("BookItem", Sg("SGImage", Tex("imageTexture")), Node("0_item_Item", Sg("ItemBook", Tex("imageTexture"))), Node("1_item_Item", Sg("ItemBook", Tex("imageTexture")))));
+		Prefab("Views/BookItemPanel", Node("BookItemPanel", Sg("BookItemPanel", Tex("imageTexture") + Asset("bookElement3DBoxPreviewPrefab", "Prefabs/GUI/3DGUI/3DShop") +
+				Ref("backgroundImage", "Background") + Ref("bookElementName", "Name") + Ref("bookElementDescriptionContent", "Description") + Ref("backButton", "Back")),
+			Image("Background"), Label("Name"), Label("Description"), Button("Back")));
+		string[] kinds = { "Enemies", "Strategic", "Potions", "Arrows", "Bracers", "Bows" };
+		string titles = "", scrolls = "", fields = "";
+		foreach (string kind in kinds) {
+			titles += (titles == "" ? "" : ",") + Image(kind);
+			scrolls += (scrolls == "" ? "" : ",") + Node(kind, Sg("SGScroll", ",\"items\":[]"));
+			fields += Ref("title" + kind, "Titles/" + kind) + Ref("scroll" + kind, "Scrolls/" + kind);
+		}
+		Prefab("Views/BookList", Node("BookList", Sg("BookListIPhone", Tex("imageTexture") + fields + Asset("bookItemPanelPrefab", "Views/BookItemPanel") + Asset("bookItemPrefab", "Views/BookItem") +
+				Ref("tScrollParent", "Scrolls") + Ref("tTitleParent", "Titles") + Ref("backButton", "Back")),
+			Node("Titles", Sg("SGImage", Tex("imageTexture")), titles), Node("Scrolls", Sg("SGImage", Tex("imageTexture")), scrolls), Button("Back")));
+
+		GameObject view = Prefab("Views/Menus", Node("ScreenController", Sg("ScreenControllerGUI", Tex("imageTexture") + Ref("playerMenu", "Player") + Ref("bookMenu", "Book")),
+			Node("Player", Sg("SGImage", Tex("imageTexture")) + "," + Comp("PlayerControllerGUI", Asset("levelInfoPanelPrefab", "Views/LevelInfo") + Asset("playerInfoPrefab", "Views/Info") +
+					Asset("playerMenuPrefab", "Views/MapMenu") + Asset("playerBackButtonPrefab", "Views/MapBack") + Asset("playerMapPrefab", "Views/Map") +
+					Asset("playerMapSkullPrefab", Marker("Skull", "SKULL")) + Asset("playerMapFlagPrefab", Marker("Flag", "FLAG"))) + Moves("showM", "hideM")),
+			Node("Book", Sg("SGImage", Tex("imageTexture")) + "," + Comp("BookControllerGUI", Asset("bookMenuPrefab", "Views/BookMenu") + Asset("bookListIphonePrefab", "Views/BookList") +
+					Asset("bookCoverPrefab", "Views/BookCover")) + Moves("showM", "hideM"))));
+
+		// The map's levels: Level01 leads to Level02.
+		GameObject second = new GameObject("Level_1");
+		second.AddComponent<LevelDetail>().levelDetailInfo = new LevelDetail.LevelDetailInfo { logicName = "Level02", name = "LEVEL02", description = "LEVEL02_TEXT", nextLevels = new GameObject[0], enemies = new GameObject[0], minStarsToPlay = 1 };
+		new GameObject("Level_0").AddComponent<LevelDetail>().levelDetailInfo = new LevelDetail.LevelDetailInfo { logicName = "Level01", name = "LEVEL01", description = "LEVEL01_TEXT", nextLevels = new GameObject[] { second }, enemies = new GameObject[0] };
+
+		// The scene starts on the map, as the first UpdateMenuState does: every menu initialized,
+		// the map filled (the save slot's button asks for it), shown and its menus slid in.
+		ScreenControllerGUI screens = SGUtils.CreateSGObject<ScreenControllerGUI>("ScreenControllerGUI", view);
+		screens.transform.parent = controller.transform;
+		ScreenControllerGUI.state = ScreenControllerGUI.State.MAINMENU;
+		// The service's message (if an earlier run got one) has been seen already.
+		if (!string.IsNullOrEmpty(ValuesManager.GetServerMessage())) {
+			PlayerPrefs.SetString("ServerMessage", ValuesManager.GetServerMessage());
+		}
+		PlayerControllerGUI map = screens.playerMenu;
+		map.Init();
+		screens.bookMenu.Init();
+		screens.bookMenu.Hide();
+		PlayerPrefs.SetInt(PlayerControllerGUI.UPDATE_MAP_PREFFKEY, 1);
+		map.UpdateGUI();
+		map.Show();
+		map.PrepareMenusShow();
+		map.ShowMenus();
+		EngineHost.Frame(0.02f);
+		return screens;
+	}
+
+	static T Find<T>(Component under, string name) where T : Component
+	{
+		foreach (T found in under.GetComponentsInChildren<T>(true)) {
+			if (found.name == name) {
+				return found;
+			}
+		}
+		return null;
+	}
+
+	// Job 9: the map shows a flag on the won level (its hardest difficulty, its stars) and a skull
+	// on the next; the flag opens the level's panel, whose difficulty button cycles and whose go
+	// button starts travelling to the level on the chosen difficulty.
+	[Fact]
+	public void TheMapShowsFlagsAndSkullsAndTheLevelPanelStartsTravellingOnTheChosenDifficulty()
+	{
+		GameController game = NewGame();
+		game.SetStageFinished("Level01", 900, 2, 100, true, GameController.DIFFICULT.MEDIUM);
+		ScreenControllerGUI screens = MenuScene();
+
+		MapElementButton flag = Find<MapElementButton>(screens.playerMenu, "0_button_completedLevel");
+		MapElementButton skull = Find<MapElementButton>(screens.playerMenu, "0_button_noCompletedLevel");
+		Assert.Equal("Level01", flag.transform.parent.name);
+		Assert.Equal("Level02", skull.transform.parent.name);
+		Assert.Equal("MediumFlag", flag.element.imageTexture.name);
+		// The level just won: its flag falls once the menus are in, then its stars light up.
+		RunUntil(() => flag.stars[1].imageTexture.name == "FullStar");
+		EngineHost.Frames(20, 0.02f);
+		Assert.False(PlayerPrefs.HasKey("1lastWinGame"));
+		Assert.Equal(new[] { "FullStar", "FullStar", "EmptyStar" }, Array.ConvertAll(flag.stars, star => star.imageTexture.name));
+
+		flag.element.OnClickAction(null, null);
+		LevelInfoPanel panel = Find<LevelInfoPanel>(screens.playerMenu, "6_box_loadLevelInfoMenu");
+		Assert.True(panel.gameObject.activeSelf);
+		Assert.True(panel.starsCollectedImages[1].gameObject.activeSelf);
+		Assert.False(panel.starsCollectedImages[2].gameObject.activeSelf);
+		Assert.True(panel.completeImageMedium.gameObject.activeSelf);
+
+		// Medium -> Hard (allowed: Medium is complete), not completed there.
+		panel.levelButton.OnClickAction(null, null);
+		Assert.False(panel.completeImageHard.gameObject.activeSelf || panel.starsCollectedImages[0].gameObject.activeSelf);
+		panel.goLevelButton.OnClickAction(null, null);
+		RunUntil(() => ScreenControllerGUI.state == ScreenControllerGUI.State.ARMORSELECTION);
+		Assert.Equal("Level01", LevelController.GetInstance().getLevelName());
+		Assert.Equal(GameController.DIFFICULT.HARD, LevelController.GetInstance().GetDifficult());
+		Assert.False(panel.gameObject.activeSelf);
+	}
+
+	// Job 9's rule: Hard is closed until Medium is complete; its go button shows the lock and
+	// gives a message instead of travelling.
+	[Fact]
+	public void HardCannotBeChosenBeforeMediumIsComplete()
+	{
+		GameController game = NewGame();
+		game.SetStageFinished("Level01", 500, 1, 50, true, GameController.DIFFICULT.EASY);
+		ScreenControllerGUI screens = MenuScene();
+		// The message panel, as the menu tutorial's activation sets it up (MenuTutorialState).
+		TutorialGUIFactory.Init();
+		MapElementButton flag = Find<MapElementButton>(screens.playerMenu, "0_button_completedLevel");
+		Assert.Equal("EasyFlag", flag.element.imageTexture.name);
+
+		flag.element.OnClickAction(null, null);
+		LevelInfoPanel panel = Find<LevelInfoPanel>(screens.playerMenu, "6_box_loadLevelInfoMenu");
+		panel.levelButton.OnClickAction(null, null);
+		Assert.Equal("GoLocked", panel.goLevelButton.imageTexture.name);
+		panel.goLevelButton.OnClickAction(null, null);
+		EngineHost.Frames(10, 0.02f);
+		Assert.Equal(ScreenControllerGUI.State.MAINMENU, ScreenControllerGUI.state);
+		Assert.True(panel.gameObject.activeSelf);
+		Assert.NotNull(GameObject.Find("MessagePanel_Tutorial"));
+
+		// Back on Easy the level can be played.
+		panel.levelButton.OnClickAction(null, null);
+		panel.goLevelButton.OnClickAction(null, null);
+		RunUntil(() => ScreenControllerGUI.state == ScreenControllerGUI.State.ARMORSELECTION);
+		Assert.Equal(GameController.DIFFICULT.EASY, LevelController.GetInstance().GetDifficult());
+	}
+
+	// Job 7: from the map the book button slides the dark book in and the map out; the book's back
+	// button slides them back.
+	[Fact]
+	public void TheScreensMoveFromTheMapToTheDarkBookAndBack()
+	{
+		NewGame();
+		ScreenControllerGUI screens = MenuScene();
+		GameObject map = screens.playerMenu.gameObject, book = screens.bookMenu.gameObject;
+
+		Find<SGButton>(screens.playerMenu, "1_button_Book").OnClickAction(null, null);
+		Assert.Equal(ScreenControllerGUI.State.BOOKMENU, ScreenControllerGUI.state);
+		RunUntil(() => !map.activeSelf);
+		Assert.True(book.activeSelf);
+
+		Find<SGButton>(screens.bookMenu, "6_button_BackButton").OnClickAction(null, null);
+		Assert.Equal(ScreenControllerGUI.State.MAINMENU, ScreenControllerGUI.state);
+		RunUntil(() => !book.activeSelf);
+		Assert.True(map.activeSelf);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// Job 13: a list of the book shows the owned items unlocked and the others locked; an
+	// unlocked one opens its page, a locked one a message.
+	[Fact]
+	public void TheDarkBookShowsOwnedItemsUnlockedAndOpensOnlyTheirPages()
+	{
+		NewGame();
+		ScreenControllerGUI screens = MenuScene();
+		screens.bookMenu.Show();
+
+		Find<SGButton>(screens.bookMenu, "5_button_Bows").OnClickAction(null, null);
+		RunUntil(() => Find<ItemBook>(screens.bookMenu, "1_item_Item") != null && Find<ItemBook>(screens.bookMenu, "1_item_Item").itemObject != null);
+		ItemBook[] bows = Find<SGScroll>(screens.bookMenu, "Bows").GetComponentsInChildren<ItemBook>(true);
+		ItemBook bone = Array.Find(bows, b => b.itemObject.name == "BONE_BOW"), horus = Array.Find(bows, b => b.itemObject.name == "HORUS_BOW");
+		Assert.True(bone.IsAvaible());
+		Assert.False(horus.IsAvaible());
+		Assert.Equal("Blank", bone.imageTexture.name);
+
+		BookItemPanel page = Find<BookItemPanel>(screens.bookMenu, "2_box_Element");
+		horus.OnClickAction(null, null);
+		EngineHost.Frames(3, 0.02f);
+		Assert.False(page.gameObject.activeSelf);
+		bone.OnClickAction(null, null);
+		RunUntil(() => page.gameObject.activeSelf);
+		Assert.Equal("!BONE_BOW_NAME", page.bookElementName.text);
+	}
+}
