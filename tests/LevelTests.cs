@@ -131,7 +131,6 @@ public class LevelTests
 		GameObject gui = new GameObject("GameGUI");
 		gui.AddComponent<GameGUI>().enabled = false;
 		GameObject sg = new GameObject("SGController");
-		sg.SetActive(false);
 		SGObject.sgController = sg.AddComponent<SGController>();
 		// The HUD's counters, as GameGUI.Init would have made them.
 		GameObject hud = new GameObject("PlayerInfo");
