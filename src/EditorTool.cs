@@ -54,7 +54,7 @@ public class EditorTool : MonoBehaviour {
 		// Stored rather than queued, so calling this again only replaces the reset, and the reset
 		// still runs once, ahead of every queued action.
 		this.chargeLevelAction = () => {
-			this.gameController.DeleteBySlot("PartidaEditor");
+			this.gameController.DeleteBySlot("100");
 			this.gameController.NewGameEditor("PartidaEditor", 100);
 			
 			this.gameGUI.ReloadPotionsBag();

@@ -149,13 +149,11 @@ public class GameController : PersistenceManager.PersistantObject
 	}
 
 	/// <summary>
-	/// A new game for the editor tool, saved under its name, with the money given and every
-	/// arrow.
+	/// A new game for the editor tool in the slot given, with every arrow.
 	/// </summary>
-	public void NewGameEditor(string name, int startMoney)
+	public void NewGameEditor(string name, int slot)
 	{
-		StartGame(name, name);
-		money = startMoney;
+		StartGame(name, slot.ToString());
 		foreach (DictionaryEntry entry in PrefabManager.Instance.GetPrefabsTable(PrefabManager.GameElement.ARROW)) {
 			inventory[(Item.TYPE)entry.Key] = Item.GLOBAL_TYPE.ARROW;
 		}
