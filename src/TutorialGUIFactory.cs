@@ -63,6 +63,14 @@ public static class TutorialGUIFactory
             messagePanel.gameObject.SetActive(false);
         }
 
+        // Only a detached arrow outlives its scene: one left up under the old controller went with
+        // it, and a new one takes its place.
+        for (int i = 0; i < arrowsList.Count; i++)
+        {
+            if (arrowsList[i] == null)
+                arrowsList[i] = SGUtils.CreateSGObject<TutorialArrow>(tutorialArrowBaseName + i, tutorialArrowPath);
+        }
+
         if (arrowsList.Count == 0)
         {
             CreateArrows();

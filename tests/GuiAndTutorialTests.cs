@@ -178,6 +178,37 @@ public class GuiAndTutorialTests : IDisposable
 		Assert.False(first.Completed || second.Completed);
 	}
 
+	// A message step hides its arrow only when its message hides: left by the start button
+	// (ArmorSelectionGUI.cs:159) while up, as the menu's step 3 can be, the arrow goes with the
+	// menu's controller when the level loads, and the next scene's arrow step needs a new one.
+	[Fact]
+	public void AnArrowLeftUpWhenTheSceneChangesIsMadeAgainForTheNextScene()
+	{
+		EngineHost.SetScreen(1136, 640);
+		EngineHost.LoadLevelHook = level => new GameObject("SGController").AddComponent<SGController>();
+		new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+		TutorialController tutorial = TutorialController.Instance;
+		tutorial.GameSlot = 2;
+		tutorial.Init();
+		GUIMessageData message = GUIMessageData.Create(0.2f, 0.2f, false);
+		message.forceText = "Equip it";
+		MessageTutorialStep step = new MessageTutorialStep("arrowStep", tutorial, message);
+		step.AddArrow(GUIArrowData.Create(0, 0f, 0.1f, 0.5f));
+		tutorial.RootState.Get("menuTutorial").Add(step);
+
+		tutorial.SetTutorialState("menuTutorial:arrowStep");
+		EngineHost.Frames(5, 0.02f);
+		tutorial.SetNoTutorial();
+		Application.LoadLevel("Cap01_Level");
+		EngineHost.Frame(0.02f);
+
+		tutorial.SetTutorialState("menuTutorial:menuTutorialStep1");
+		TutorialArrow arrow = GameObject.Find("TutorialArrow_Tutorial0").GetComponent<TutorialArrow>();
+		Assert.Same(UnityEngine.Object.FindObjectOfType(typeof(SGController)), arrow.transform.parent.GetComponent<SGController>());
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	[Fact]
 	public void AnEaseStartsAtBeginAndEndsExactlyAtBeginPlusChange()
 	{

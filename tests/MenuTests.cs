@@ -1,7 +1,8 @@
 // Tests of the menu jobs: the screens (ScreenControllerGUI), the world map's level choice
 // (MapElementButton, LevelInfoPanel), the shop (Shop, ShopSlotButton, ShopBuyPanel), the dark book
 // (BookListIPhone, ItemBook) and the options panel, through the project's classes on the engine
-// stand-in. The panels' views are plain prefab descriptions in a Resources folder of the test.
+// stand-in. The panels' views are plain prefab descriptions in a Resources folder of the test;
+// the items, their texts and the font are the shipped ones.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -12,13 +13,6 @@ using Xunit;
 
 public class MenuTests : IDisposable
 {
-	const string FontDescriptor =
-		"info face=\"Menu Test\" size=32\n" +
-		"common lineHeight=30 base=24 scaleW=128 scaleH=64 pages=1\n" +
-		"page id=0 file=\"MenuTestFont.png\"\n" +
-		"chars count=1\n" +
-		"char id=65 x=10 y=4 width=20 height=24 xoffset=1 yoffset=3 xadvance=22 page=0 chnl=15\n";
-
 	readonly string resourcesPath = EngineHost.ResourcesPath;
 	readonly string folder = Path.Combine(Path.GetTempPath(), "menutests-" + Guid.NewGuid().ToString("N"));
 	SGController controller;
@@ -36,8 +30,8 @@ public class MenuTests : IDisposable
 				File.Copy(file, copy);
 			}
 		}
-		Directory.CreateDirectory(Path.Combine(EngineHost.ResourcesPath, "FontData"));
-		File.WriteAllText(Path.Combine(EngineHost.ResourcesPath, "FontData", "MenuTestFont.txt"), FontDescriptor);
+		// The shipped texts, as the boot loads them (the first load holds for the whole run).
+		Lang.initialize(Resources.Load("LangPack", typeof(TextAsset)) as TextAsset, "eng");
 		PersistenceManager.ResetPersistenceManager();
 		TutorialController.Instance.Reset();
 		EngineHost.SetScreen(960, 640);
@@ -88,7 +82,7 @@ public class MenuTests : IDisposable
 		return ",\"" + field + "\":{\"asset\":\"Textures/Blank\"}";
 	}
 
-	const string LabelFields = ",\"fontAsset\":{\"asset\":\"FontData/MenuTestFont\"},\"text\":\"\"";
+	const string LabelFields = ",\"fontAsset\":{\"asset\":\"FontData/GuiFont\"},\"text\":\"\"";
 
 	static string Label(string name)
 	{
@@ -190,37 +184,30 @@ public class MenuTests : IDisposable
 
 	// ---- The game: the prefab tables as the boot scene loads them, and a new game in slot 1 ----
 
-	// An item prefab as the boot scene loads it from Resources: its component and its icons.
-	string ItemPrefab(string name, string component, string fields)
-	{
-		string icons = "";
-		foreach (string icon in new string[] { "shopIcon", "shopIconPushed", "shopIconDisabled", "bookIcon", "bookIconPushed", "bookIconDisabled", "bookIconDisabledPushed" }) {
-			icons += Tex(icon);
-		}
-		Prefab("Items/" + name, Node(name, Comp(component, fields) + "," + Comp("ObjectGuiInfo", icons + ",\"shopObjectName\":\"" + name + "_NAME\",\"objectName\":\"" + name + "_NAME\",\"shopObjectDescription\":\"" + name + "_TEXT\",\"objectDescription\":\"" + name + "_TEXT\""), Node("Model", ""), Node("Model_DER", "")));
-		return name;
-	}
-
-	string ItemOf(Item.TYPE type, string component, Item.GLOBAL_TYPE globalType, int price)
-	{
-		return ItemPrefab(type.ToString(), component, ",\"type\":\"" + type + "\",\"globalType\":\"" + globalType + "\",\"price\":" + price);
-	}
+	// The PrefabLoad components of scene "0_init" in PrefabManager.GameElement order, with the shipped prefabs.
+	static readonly string[][] loaders = {
+		new[] { "Prefabs/Items/Arrows/", "NormalArrow", "FireArrow" },
+		new[] { "Prefabs/Items/Bows/", "BoneBow", "HorusBow" },
+		new[] { "Prefabs/Items/Bracers/", "SoftLeatherBracer", "HardLeatherBracer" },
+		new[] { "Prefabs/Towers/", "FireTower" },
+		new[] { "Prefabs/Strategic/", "Barricade" },
+		new[] { "Prefabs/Potions/", "HealthPotion", "FirePotion" },
+		new[] { "Prefabs/Items/Special/", "AllBows" },
+		new[] { "Prefabs/Enemies/", "Medieval" },
+		new[] { "Prefabs/Enemies/", "LegionarioRomano" },
+		new[] { "Prefabs/Enemies/", "Vikingo" },
+		new[] { "Prefabs/Enemies/", "Fraile" },
+	};
 
 	// The prefab tables as the boot scene loads them (PrefabManager's loaders, in the order of
 	// its kinds), then a new game in slot 1.
 	GameController NewGame()
 	{
-		string[][] names = new string[11][];
-		names[(int)PrefabManager.GameElement.ARROW] = new string[] { ItemOf(Item.TYPE.NORMAL_0, "Arrow", Item.GLOBAL_TYPE.ARROW, 0), ItemOf(Item.TYPE.FIRE, "Arrow", Item.GLOBAL_TYPE.ARROW, 120) };
-		names[(int)PrefabManager.GameElement.BOW] = new string[] { ItemOf(Item.TYPE.BONE_BOW, "Bow", Item.GLOBAL_TYPE.BOW, 0), ItemOf(Item.TYPE.HORUS_BOW, "Bow", Item.GLOBAL_TYPE.BOW, 300) };
-		names[(int)PrefabManager.GameElement.BRACER] = new string[] { ItemOf(Item.TYPE.SOFT_LEATHER_BRACER, "Bracer", Item.GLOBAL_TYPE.BRACER, 0), ItemOf(Item.TYPE.HARD_LEATHER_BRACER, "Bracer", Item.GLOBAL_TYPE.BRACER, 250) };
-		names[(int)PrefabManager.GameElement.SPECIAL] = new string[] { ItemOf(Item.TYPE.ALL_BOWS, "Item", Item.GLOBAL_TYPE.SPECIAL, 200) };
-		names[(int)PrefabManager.GameElement.POTION] = new string[] { ItemPrefab("IcePotion", "Potion", ",\"type\":\"ICE\",\"price\":50") };
 		GameObject managerObject = new GameObject("PrefabManager");
-		foreach (string[] kind in names) {
+		foreach (string[] kind in loaders) {
 			PrefabLoad loader = managerObject.AddComponent<PrefabLoad>();
-			loader.path = "Items/";
-			loader.prefabNames = new List<string>(kind ?? new string[0]);
+			loader.path = kind[0];
+			loader.prefabNames = new List<string>(kind[1..]);
 		}
 		PrefabManager manager = managerObject.AddComponent<PrefabManager>();
 		manager.Init();
@@ -263,8 +250,8 @@ public class MenuTests : IDisposable
 				Node("Character", Comp("CharacterShop", Ref("parentBow", "Shop3D/Character/Bow") + Ref("parentBracerDer", "Shop3D/Character/BracerR") +
 						Ref("parentBracerIzq", "Shop3D/Character/BracerL") + Ref("parentDamagePotion", "Shop3D/Character/Damage") +
 						Ref("parentHealthPotion", "Shop3D/Character/Health") + Ref("parentArrowLarge", "Shop3D/Character/Arrow")) + "," + Comp("LinearMove"),
-					Node("Model", Comp("Animation")), Node("Bow", "", Node("HORUS_BOW", "")), Node("BracerR", ""), Node("BracerL", ""),
-					Node("Damage", "", Node("IcePotion", "")), Node("Health", ""), Node("Arrow", "")),
+					Node("Model", Comp("Animation")), Node("Bow", "", Node("HorusBow", "")), Node("BracerR", ""), Node("BracerL", ""),
+					Node("Damage", "", Node("FirePotion", "")), Node("Health", ""), Node("Arrow", "")),
 				Node("Points", Comp("ShoppingArmPoints", ",\"armTransform\":[{\"ref\":\"Shop3D/Points/From\"},{\"ref\":\"Shop3D/Points/To\"}]"),
 					Node("From", ""), Node("To", "")))));
 		ShopControllerGUI gui = SGUtils.CreateSGObject<SGImage>("ShopGUI", view).GetComponent<ShopControllerGUI>();
@@ -303,25 +290,25 @@ public class MenuTests : IDisposable
 	public void BuyingAnItemAndPotionsFromTheShopDebitsTheMoneyAndPutsThemInTheInventory()
 	{
 		GameController game = NewGame();
-		game.SetStageFinished("Level01", 0, 0, 500, false, GameController.DIFFICULT.EASY);
+		game.SetStageFinished("Level01", 0, 0, 3300, false, GameController.DIFFICULT.EASY);
 		game.addToAvailableInShop(Item.TYPE.HORUS_BOW, Item.GLOBAL_TYPE.BOW);
 		ShopControllerGUI gui = ShopScreen();
 		Shop potions = gui.shopArray[0], bows = gui.shopArray[1];
 		potions.Init();
 		bows.Init();
 		// The starting bow is not for sale.
-		Assert.Null(Slot(bows, "BONE_BOW"));
+		Assert.Null(Slot(bows, "BoneBow"));
 
-		Buy(gui, Slot(bows, "HORUS_BOW"));
-		Assert.Equal(200, game.getMoney());
+		Buy(gui, Slot(bows, "HorusBow"));
+		Assert.Equal(300, game.getMoney());
 		Assert.True(game.Inventory.ContainsKey(Item.TYPE.HORUS_BOW));
-		Assert.Equal(ShopSlotButton.STATE.SOLD, Slot(bows, "HORUS_BOW").state);
-		Assert.Equal("200", gui.moneyLabel.text);
+		Assert.Equal(ShopSlotButton.STATE.SOLD, Slot(bows, "HorusBow").state);
+		Assert.Equal("300", gui.moneyLabel.text);
 
-		// Two potions at 50 each; the quantity picker is the buy panel's plus button.
-		Buy(gui, Slot(potions, "IcePotion"), 1);
+		// Two potions at 100 each; the quantity picker is the buy panel's plus button.
+		Buy(gui, Slot(potions, "HealthPotion"), 1);
 		Assert.Equal(100, game.getMoney());
-		Assert.Equal(2, game.getPotionQuantity(Potion.TYPE.ICE));
+		Assert.Equal(2, game.getPotionQuantity(Potion.TYPE.HEALTH));
 
 		// The purchases are saved with the slot.
 		PersistenceManager.ResetPersistenceManager();
@@ -329,7 +316,7 @@ public class MenuTests : IDisposable
 		Assert.Equal(100, game.getMoney());
 		Assert.True(game.Inventory.ContainsKey(Item.TYPE.HORUS_BOW));
 		Assert.Equal(Item.TYPE.HORUS_BOW, game.getBowDefault().GetComponent<Item>().type);
-		Assert.Equal(2, game.getPotionQuantity(Potion.TYPE.ICE));
+		Assert.Equal(2, game.getPotionQuantity(Potion.TYPE.HEALTH));
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -339,23 +326,23 @@ public class MenuTests : IDisposable
 	public void TheShopSellsOnlyWhatTheMoneyCovers()
 	{
 		GameController game = NewGame();
-		game.SetStageFinished("Level01", 0, 0, 120, false, GameController.DIFFICULT.EASY);
+		game.SetStageFinished("Level01", 0, 0, 250, false, GameController.DIFFICULT.EASY);
 		game.addToAvailableInShop(Item.TYPE.HORUS_BOW, Item.GLOBAL_TYPE.BOW);
 		ShopControllerGUI gui = ShopScreen();
 		Shop potions = gui.shopArray[0], bows = gui.shopArray[1];
 		potions.Init();
 		bows.Init();
 
-		Slot(bows, "HORUS_BOW").iconButton.OnClickAction(null, null);
+		Slot(bows, "HorusBow").iconButton.OnClickAction(null, null);
 		Assert.True(gui.buyPanel.buyButton.properties.disabled);
 
-		Slot(potions, "IcePotion").iconButton.OnClickAction(null, null);
+		Slot(potions, "HealthPotion").iconButton.OnClickAction(null, null);
 		for (int i = 0; i < 3; i++) {
 			gui.buyPanel.plusButton.OnTouchDownAction(null);
 			gui.buyPanel.plusButton.OnTouchUpAction(null);
 		}
 		Assert.Equal("2", gui.buyPanel.quantityLabel.text);
-		Assert.Equal("100", gui.buyPanel.buyPanelObjectPrice.text);
+		Assert.Equal("200", gui.buyPanel.buyPanelObjectPrice.text);
 		Assert.False(gui.buyPanel.buyButton.properties.disabled);
 	}
 
@@ -364,17 +351,17 @@ public class MenuTests : IDisposable
 	public void BuyAllBuysEveryItemOnSaleForThePacksPriceAndIsSaved()
 	{
 		GameController game = NewGame();
-		game.SetStageFinished("Level01", 0, 0, 500, false, GameController.DIFFICULT.EASY);
+		game.SetStageFinished("Level01", 0, 0, 2800, false, GameController.DIFFICULT.EASY);
 		game.addToAvailableInShop(Item.TYPE.HORUS_BOW, Item.GLOBAL_TYPE.BOW);
 		ShopControllerGUI gui = ShopScreen();
 		Shop bows = gui.shopArray[1];
 		bows.Init();
 
-		Buy(gui, Slot(bows, "ALL_BOWS"));
+		Buy(gui, Slot(bows, "AllBows"));
 		Assert.Equal(300, game.getMoney());
 		Assert.True(game.Inventory.ContainsKey(Item.TYPE.HORUS_BOW));
-		Assert.Equal(ShopSlotButton.STATE.SOLD, Slot(bows, "HORUS_BOW").state);
-		Assert.Equal(ShopSlotButton.STATE.SOLD, Slot(bows, "ALL_BOWS").state);
+		Assert.Equal(ShopSlotButton.STATE.SOLD, Slot(bows, "HorusBow").state);
+		Assert.Equal(ShopSlotButton.STATE.SOLD, Slot(bows, "AllBows").state);
 
 		PersistenceManager.ResetPersistenceManager();
 		game.LoadGame(1);
@@ -592,10 +579,10 @@ public class MenuTests : IDisposable
 		Find<SGButton>(screens.bookMenu, "5_button_Bows").OnClickAction(null, null);
 		RunUntil(() => Find<ItemBook>(screens.bookMenu, "1_item_Item") != null && Find<ItemBook>(screens.bookMenu, "1_item_Item").itemObject != null);
 		ItemBook[] bows = Find<SGScroll>(screens.bookMenu, "Bows").GetComponentsInChildren<ItemBook>(true);
-		ItemBook bone = Array.Find(bows, b => b.itemObject.name == "BONE_BOW"), horus = Array.Find(bows, b => b.itemObject.name == "HORUS_BOW");
+		ItemBook bone = Array.Find(bows, b => b.itemObject.name == "BoneBow"), horus = Array.Find(bows, b => b.itemObject.name == "HorusBow");
 		Assert.True(bone.IsAvaible());
 		Assert.False(horus.IsAvaible());
-		Assert.Equal("Blank", bone.imageTexture.name);
+		Assert.Equal("BoneBow", bone.imageTexture.name);
 
 		BookItemPanel page = Find<BookItemPanel>(screens.bookMenu, "2_box_Element");
 		horus.OnClickAction(null, null);
@@ -603,6 +590,6 @@ public class MenuTests : IDisposable
 		Assert.False(page.gameObject.activeSelf);
 		bone.OnClickAction(null, null);
 		RunUntil(() => page.gameObject.activeSelf);
-		Assert.Equal("!BONE_BOW_NAME", page.bookElementName.text);
+		Assert.Equal("Bone Bow", page.bookElementName.text);
 	}
 }
