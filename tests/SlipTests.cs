@@ -124,7 +124,7 @@ public class SlipTests : IDisposable
 	public void EnemyWithoutSavedHealthFactorStartsWithItsScaledPrefabHealth()
 	{
 		EngineHost.Reset();
-		PlayerPrefs.DeleteAll();
+		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "slips-" + Guid.NewGuid().ToString("N"));
 		LevelController.ResetStageController();
 		Assert.Equal(GameController.DIFFICULT.HARD, LevelController.GetInstance().GetDifficult());
 		new GameObject("PointCartelPool");

@@ -80,14 +80,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DeleteAll ()
-		{
-			lock (sync) {
-				Values.Clear ();
-				dirty = true;
-			}
-		}
-
 		public static void SetInt (string key, int value)
 		{
 			Set (key, "int", value.ToString (CultureInfo.InvariantCulture));
