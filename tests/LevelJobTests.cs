@@ -1,0 +1,361 @@
+// Tests of the level jobs: enter a level (17), aim and shoot (19), the bracer skill (24) and
+// drinking a potion (25), through the project's classes on the engine stand-in.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class LevelJobTests
+{
+	const float Dt = 0.02f;
+
+	// Prefabs are kept under an inactive holder: out of play, and their copies wake as the
+	// engine's do.
+	static GameObject assets;
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		return go;
+	}
+
+	static void SetPrivate(object o, string field, object value)
+	{
+		o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
+	}
+
+	// A GUI object as a scene holds it under the GUI controller.
+	static T Gui<T>(string name, Transform parent) where T : SGObject
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		T sg = go.AddComponent<T>();
+		sg.properties = new SGObject.Properties();
+		sg.guiPositions = new SGObject.GuiPositions();
+		sg.guiSizes = new SGObject.GuiSizes();
+		return sg;
+	}
+
+	// The level chosen on the map (Level05, hard), no tutorial.
+	static void Travel()
+	{
+		EngineHost.Reset();
+		LevelController.ResetStageController();
+		TutorialController.Instance.IsInit = false;
+		LevelController level = LevelController.GetInstance();
+		LevelDetail.LevelDetailInfo info = new LevelDetail.LevelDetailInfo();
+		info.logicName = "Level05";
+		info.maxLostEnemysHard = 10;
+		level.setLevelName(info.logicName);
+		level.setStageDetail(info);
+		level.setStageScoreInfo(new GameController.ScoreInfo());
+	}
+
+	/// <summary>
+	/// What scene "Cap01_Level05" holds: the GUI controller with the level's GUI (the parts its
+	/// Init would make are set), the stamina of "Collector", "PoolFX", "StageInfo" with one path and
+	/// one wave of one late enemy, the archer's spot, the archer and the input controller.
+	/// </summary>
+	static CharacterIAController LevelScene()
+	{
+		assets = new GameObject("Assets");
+		assets.SetActive(false);
+
+		// The GUI comes first: it reads the frame's touches before the input controller does.
+		GameObject sg = new GameObject("SGController");
+		SGObject.sgController = sg.AddComponent<SGController>();
+		GameGUI gui = sg.AddComponent<GameGUI>();
+		gui.enabled = false;
+		// Kept out of the controller's tree, whose Start would init them as a whole GUI.
+		GameObject parts = new GameObject("GameGUIParts");
+		SetPrivate(gui, "menuContext", Gui<BoxMenuContext>("menuContext", parts.transform));
+		GameObject infinity = Child(parts, "0_fx_StaminaMax");
+		infinity.AddComponent<MeshRenderer>();
+		SetPrivate(gui, "staminaInfinityEffect", infinity.AddComponent<ParticleSystem>());
+
+		new GameObject("Collector").AddComponent<StaminaLogic>();
+		GameObject pool = new GameObject("PoolFX");
+		Child(pool, "cache");
+		pool.AddComponent<PoolFX>().effectList = new GameObject[0];
+
+		GameObject path = new GameObject("Path");
+		path.SetActive(false);
+		path.AddComponent<PathLogic>().wayPointsInit = new Transform[] { Child(path, "wp0").transform };
+		GameObject enemy = new GameObject("Medieval");
+		enemy.SetActive(false);
+		enemy.AddComponent<EnemyIAController>().type = EnemyIAController.ENEMY_TYPE.SMALL_MEDIEVAL;
+		enemy.AddComponent<EnemyInfo>().experience = 7;
+		enemy.transform.parent = assets.transform;
+		GameObject stageGO = new GameObject("StageInfo");
+		stageGO.SetActive(false);
+		StageInfo stage = stageGO.AddComponent<StageInfo>();
+		stage.paths = new List<GameObject> { path };
+		StageInfo.PairGroup pair = new StageInfo.PairGroup();
+		pair.enemy = enemy;
+		pair.seconds = 100f;
+		StageInfo.Group group = new StageInfo.Group();
+		group.pairsGroup = new List<StageInfo.PairGroup> { pair };
+		stage.groups = new List<StageInfo.Group> { group };
+		StageInfo.Wave wave = new StageInfo.Wave();
+		wave.pathIndex = new int[] { 0 };
+		wave.groupIndex = new int[] { 0 };
+		wave.time = 1f;
+		stage.waves = new List<StageInfo.Wave> { wave };
+		stageGO.SetActive(true);
+
+		GameObject spot = new GameObject("CharacterPos");
+		Child(spot, "iPhonePos").transform.localPosition = new Vector3(0, 1, 0);
+		Child(spot, "iPadPos").transform.localPosition = new Vector3(0, 1, 0);
+
+		GameObject arrow = new GameObject("NormalArrow");
+		arrow.transform.parent = assets.transform;
+		Arrow arrowScript = arrow.AddComponent<Arrow>();
+		arrowScript.type = Item.TYPE.NORMAL_0;
+		arrowScript.staminaCost = 5;
+		arrowScript.damage = new Damage();
+		SoundController sound = arrow.AddComponent<SoundController>();
+		sound.clipGroup = new SoundController.SoundClipList[] { new SoundController.SoundClipList() };
+		sound.clipGroup[0].clips = new List<SoundController.SoundClip>();
+
+		GameObject go = new GameObject("Character");
+		go.SetActive(false);
+		GameObject model = Child(go, "Model");
+		model.AddComponent<Animation>();
+		model.AddComponent<AnimationEventController>();
+		GameObject eye = Child(go, "MainCamera");
+		eye.tag = "MainCamera";
+		eye.AddComponent<Camera>();
+		eye.AddComponent<CameraFX>();
+		CharacterIAController archer = go.AddComponent<CharacterIAController>();
+		go.AddComponent<CharacterAnimationController>();
+		archer.moveBowDelimeter = new CharacterIAController.MoveDelimeter();
+		archer.bowParent = Child(go, "Bows").transform;
+		Child(archer.bowParent.gameObject, "BoneBow").AddComponent<Animation>();
+		archer.bracerLeftParent = Child(go, "BracersLeft").transform;
+		archer.bracerRightParent = Child(go, "BracersRight").transform;
+		archer.potionHealthParent = Child(go, "HealthPotion").transform;
+		archer.potionHealthStoppleParent = Child(go, "HealthPotionStopple").transform;
+		archer.potionsDamageParent = Child(go, "DamagePotions").transform;
+		archer.instantArrowParent = Child(go, "ArrowParent");
+		archer.arrow = arrow;
+		archer.timeTense = 1f;
+		archer.timeToWait = 10f;
+		archer.bracerSkillFX = new ParticleSystem[0];
+		go.SetActive(true);
+		// As GameGUI.Init hands itself on.
+		archer.gameGUI = gui;
+
+		new GameObject("InputController").AddComponent<InputController>();
+		return archer;
+	}
+
+	// The prefab registry as the boot leaves it (kept across scenes, as its prefabs are): a bone
+	// bow, a hard leather bracer of armour 3 and the shipped potions.
+	static PrefabManager Registry()
+	{
+		GameObject prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+		UnityEngine.Object.DontDestroyOnLoad(prefabs);
+		GameObject bow = Child(prefabs, "BoneBow");
+		bow.AddComponent<Bow>().type = Item.TYPE.BONE_BOW;
+		GameObject bracer = Child(prefabs, "HardLeatherBracer");
+		bracer.AddComponent<Bracer>().type = Item.TYPE.HARD_LEATHER_BRACER;
+		bracer.GetComponent<Bracer>().armor = 3f;
+
+		GameObject go = new GameObject("PrefabManager");
+		for (int i = 0; i < 11; i++) {
+			PrefabLoad loader = go.AddComponent<PrefabLoad>();
+			loader.prefabNames = new List<string>();
+			loader.prefabList = new List<GameObject>();
+		}
+		PrefabLoad[] loaders = go.GetComponents<PrefabLoad>();
+		loaders[(int)PrefabManager.GameElement.BOW].prefabList.Add(bow);
+		loaders[(int)PrefabManager.GameElement.BRACER].prefabList.Add(bracer);
+		loaders[(int)PrefabManager.GameElement.POTION].path = "Prefabs/Potions/";
+		loaders[(int)PrefabManager.GameElement.POTION].prefabNames.Add("HealthPotion");
+		PrefabManager manager = go.AddComponent<PrefabManager>();
+		manager.LoadAllPrefabsInEditor();
+		UnityEngine.Object.DontDestroyOnLoad(go);
+		return manager;
+	}
+
+	[Fact]
+	public void EnteringALevelLoadsItsSceneArmsTheArcherWithTheDefaultBowAndBracerAndBuildsWaveZero()
+	{
+		Travel();
+		new GameObject("CoroutineController").AddComponent<CoroutineController>();
+		PrefabManager registry = Registry();
+		List<string> scenes = new List<string>();
+		CharacterIAController archer = null;
+		EngineHost.LoadLevelHook = name => {
+			scenes.Add(name);
+			archer = LevelScene();
+		};
+
+		LevelController.GetInstance().LoadLevel();
+		EngineHost.Frames(3, Dt);
+
+		Assert.Equal(new[] { "Cap01_Level05" }, scenes.ToArray());
+		// No bow or bracer chosen: the registry's bone bow and hard leather bracer.
+		Assert.Same(registry.GetPrefabItem(PrefabManager.GameElement.BOW, Item.TYPE.BONE_BOW), archer.bow);
+		Assert.Same(registry.GetPrefabItem(PrefabManager.GameElement.BRACER, Item.TYPE.HARD_LEATHER_BRACER), archer.bracer);
+		Assert.Equal(3f, archer.armor);
+		Assert.Equal(Item.TYPE.HARD_LEATHER_BRACER, archer.bracerInstance.GetComponent<Bracer>().type);
+		Assert.Equal(new Vector3(0, 1, 0), archer.transform.position);
+		Assert.Same(archer.instantArrowParent.transform, archer.instantArrow.transform.parent);
+
+		// Wave 0 is built: its enemy waits, inactive, at the path's start.
+		StageInfo stage = LevelController.GetInstance().Stage;
+		Assert.NotNull(stage);
+		GameObject enemy = Assert.Single(stage.waves[0].enemies);
+		Assert.False(enemy.activeSelf);
+		Assert.Equal(1, stage.totalEnemy);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ATouchHeldAndReleasedDrawsTheBowAndThrowsTheArrow()
+	{
+		Travel();
+		CharacterIAController archer = LevelScene();
+		StaminaLogic stamina = GameObject.Find("Collector").GetComponent<StaminaLogic>();
+		EngineHost.Frames(3, Dt);
+		Arrow nocked = archer.instantArrow.GetComponent<Arrow>();
+		Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+
+		EngineHost.SetTouches(new Touch(0, centre, TouchPhase.Began));
+		EngineHost.Frame(Dt);
+		for (int i = 0; i < 100 && archer.state != CharacterIAController.CHARACTER_STATE.TENSE_WITH_THROW; i++) {
+			EngineHost.SetTouches(new Touch(0, centre, TouchPhase.Stationary));
+			EngineHost.Frame(Dt);
+		}
+		Assert.Equal(CharacterIAController.CHARACTER_STATE.TENSE_WITH_THROW, archer.state);
+		Assert.False(nocked.isFlaying());
+
+		EngineHost.SetTouches(new Touch(0, centre, TouchPhase.Ended));
+		EngineHost.Frames(3, Dt);
+		Assert.True(nocked.isFlaying());
+		Assert.Null(nocked.transform.parent);
+		Assert.InRange(stamina.currentStamina, 94f, 96f);
+
+		// It flies off ahead of the archer.
+		Vector3 from = nocked.transform.position;
+		EngineHost.Frames(5, Dt);
+		Assert.True(nocked.transform.position.z > from.z + 1f);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void TheChargedBracerSkillButtonCastsTheBracersSkillAndRecharges()
+	{
+		Travel();
+		GameObject holder = new GameObject("Items");
+		holder.SetActive(false);
+		GameObject bracer = new GameObject("GodBracer");
+		bracer.transform.parent = holder.transform;
+		Bracer bracerScript = bracer.AddComponent<Bracer>();
+		bracerScript.hasSkill = true;
+		bracerScript.timeReloadSkill = 10f;
+		bracer.AddComponent<SkillStamina>().timeStaminaUp = 3f;
+		bracer.AddComponent<ObjectGuiInfo>();
+		LevelController.GetInstance().SetBracer(bracer);
+		CharacterIAController archer = LevelScene();
+		StaminaLogic stamina = GameObject.Find("Collector").GetComponent<StaminaLogic>();
+
+		BracerSkillButton button = Gui<BracerSkillButton>("skillButton", GameObject.Find("GameGUIParts").transform);
+		Gui<SGImage>("1_image_Background", button.transform);
+		Gui<SGImage>("0_image_LoadBar", button.transform);
+		EngineHost.Frames(3, Dt);
+		button.Init();
+		stamina.SpendStamina(60f);
+		Assert.Equal(40f, stamina.currentStamina, 0);
+
+		// Charged: pressed, the bracer's skill gives infinite stamina for its time.
+		Assert.False(button.properties.disabled);
+		button.OnTouchDownAction(null);
+		EngineHost.Frame(Dt);
+		Assert.Equal(100f, stamina.currentStamina);
+		stamina.SpendStamina(30f);
+		Assert.Equal(100f, stamina.currentStamina);
+		Assert.True(button.properties.disabled);
+
+		// After its time spending counts again; the button waits for the recharge.
+		EngineHost.Frames(160, Dt);
+		stamina.SpendStamina(30f);
+		Assert.InRange(stamina.currentStamina, 69f, 71f);
+		Assert.True(button.properties.disabled);
+		EngineHost.Frames(360, Dt);
+		Assert.False(button.properties.disabled);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void TheDrinkablePotionPickedInThePanelGivesInfiniteStaminaAndCountsDown()
+	{
+		Travel();
+		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "leveljobs-" + Guid.NewGuid().ToString("N"));
+		PersistenceManager.ResetPersistenceManager();
+		PrefabManager registry = Registry();
+		GameController game = GameController.GetInstance();
+		game.NewGame("Game1", 1);
+		// A game holding two of them (set straight, as a loaded save would, without the
+		// achievement a purchase checks).
+		((Dictionary<Potion.TYPE, int>)typeof(GameController).GetField("potions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game))[Potion.TYPE.HEALTH] = 2;
+		CharacterIAController archer = LevelScene();
+		StaminaLogic stamina = GameObject.Find("Collector").GetComponent<StaminaLogic>();
+
+		// The potions drawer as GameGUI makes it: one button a potion kind in the scroll.
+		PotionsPanel panel = Gui<PotionsPanel>("potionsPanel", GameObject.Find("GameGUIParts").transform);
+		SGScroll scroll = Gui<SGScroll>("0_scroll_Items", panel.transform);
+		Gui<SGButton>("1_button_ShowPotions", panel.transform);
+		Gui<SGButton>("2_button_HidePotions", panel.transform);
+		TextAsset font = (TextAsset)Resources.Load("FontData/GuiFont", typeof(TextAsset));
+		List<GamePotionButton> buttons = new List<GamePotionButton>();
+		for (int i = 0; i < 7; i++) {
+			buttons.Add(Gui<GamePotionButton>(i + "_item_bagItem", scroll.transform));
+			SGLabel label = Gui<SGLabel>("1_label_quantity", buttons[i].transform);
+			label.fontAsset = font;
+			label.text = "";
+		}
+		foreach (string name in new[] { "showM", "hideM" }) {
+			SGMoveAnimation move = panel.gameObject.AddComponent<SGMoveAnimation>();
+			move.animationName = name;
+			move.totalTime = 0.1f;
+			move.initPositions = new SGObject.GuiPositions();
+			move.endPositions = new SGObject.GuiPositions();
+		}
+		EngineHost.Frames(3, Dt);
+		panel.Init();
+		panel.loadPotionList();
+		SetPrivate(archer.gameGUI, "potionsPanel", panel);
+		GamePotionButton drink = buttons.Find(b => b.slotItemObject == registry.GetPrefabPotion(Potion.TYPE.HEALTH));
+		Assert.Equal(2, drink.quantity);
+
+		// The first touch opens the drawer (its slide runs on the GUI's real-time clock), the
+		// second drinks.
+		drink.OnClickAction(null, null);
+		SGAnimation slide = SGAnimation.GetAnimation(panel.gameObject, "showM");
+		for (int i = 0; i < 200 && slide.IsPlaying(); i++) {
+			System.Threading.Thread.Sleep(10);
+			EngineHost.Frame(Dt);
+		}
+		stamina.SpendStamina(60f);
+		drink.OnClickAction(null, null);
+		EngineHost.Frames(100, Dt);
+
+		Assert.Equal(1, game.getPotionQuantity(Potion.TYPE.HEALTH));
+		Assert.Equal(1, drink.quantity);
+		Assert.Equal(100f, stamina.currentStamina);
+		stamina.SpendStamina(30f);
+		Assert.Equal(100f, stamina.currentStamina);
+		// The archer puts the flask away and takes up the bow again.
+		EngineHost.Frames(100, Dt);
+		Assert.NotNull(archer.instantArrow);
+		Assert.Equal(1, game.getPotionQuantity(Potion.TYPE.HEALTH));
+		Assert.Empty(EngineHost.Errors);
+	}
+}

@@ -1,0 +1,858 @@
+// Tests of the level's rules (jobs 22, 23, 26, 27): towers built, upgraded and sold from the build
+// spot's menu, the explosive barrel and the poison mushroom, the end of a level and the pause,
+// through the project's classes on the engine stand-in. The scene is set up as in LevelTests.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class LevelRuleTests : IDisposable
+{
+	const float Dt = 0.02f;
+	readonly string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "leveltests-" + Guid.NewGuid().ToString("N"));
+
+	// The saved games of each test go to a folder of its own.
+	public LevelRuleTests()
+	{
+		EngineHost.DataPath = folder;
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		if (System.IO.Directory.Exists(folder)) {
+			System.IO.Directory.Delete(folder, true);
+		}
+	}
+
+	static GameObject assets;
+	static CharacterIAController archer;
+
+	static GameObject Prefab(GameObject go)
+	{
+		go.transform.parent = assets.transform;
+		go.SetActive(true);
+		return go;
+	}
+
+	// The damage numbers' prefab, which enemies load once into a static field.
+	class PointsPrefab : EnemyIAController
+	{
+		public static void Set(GameObject prefab)
+		{
+			PointCartelObject = prefab;
+			parentPointCartePool = null;
+		}
+	}
+
+	static void SetPrivate(object o, string field, object value)
+	{
+		o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
+	}
+
+	static GameObject Child(GameObject parent, string name, Vector3 localPos, string layer = null)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = localPos;
+		if (layer != null) {
+			go.layer = LayerMask.NameToLayer(layer);
+		}
+		return go;
+	}
+
+	static SoundController Sound(GameObject go, int bags)
+	{
+		SoundController sound = go.AddComponent<SoundController>();
+		sound.clipGroup = new SoundController.SoundClipList[bags];
+		for (int i = 0; i < bags; i++) {
+			sound.clipGroup[i] = new SoundController.SoundClipList();
+			sound.clipGroup[i].clips = new List<SoundController.SoundClip>();
+		}
+		return sound;
+	}
+
+	static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger)
+	{
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.center = center;
+		box.size = size;
+		box.isTrigger = trigger;
+		return box;
+	}
+
+	static void RunUntil(Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done(); t += Dt) {
+			EngineHost.Frame(Dt);
+		}
+	}
+
+	/// <summary>
+	/// A level scene as LevelTests holds it ("PoolFX", "PointCartelPool", "Character", the GUI,
+	/// "Collector"), with one path along +z from 0 to 30 and one wave of the given enemies.
+	/// </summary>
+	static StageInfo Level(params float[] healths)
+	{
+		EngineHost.Reset();
+		LevelController.ResetStageController();
+		TutorialController.Instance.IsInit = false;
+		ScreenControllerGUI.state = ScreenControllerGUI.State.INITMENU;
+		PlayerPrefs.SetFloat(ValuesManager.ENEMYSHEALTH_PREFIX + "HARD", 1f);
+		PlayerPrefs.SetInt(ValuesManager.PERCENTAGEDROP_PREFIX + "HARD", -1);
+		LevelController level = LevelController.GetInstance();
+		LevelDetail.LevelDetailInfo info = new LevelDetail.LevelDetailInfo();
+		info.logicName = "Level05";
+		info.maxLostEnemysHard = 10;
+		level.setLevelName(info.logicName);
+		level.setStageDetail(info);
+		level.setStageScoreInfo(new GameController.ScoreInfo());
+		assets = new GameObject("Assets");
+		assets.SetActive(false);
+
+		GameObject pool = new GameObject("PoolFX");
+		pool.SetActive(false);
+		new GameObject("cache").transform.parent = pool.transform;
+		GameObject[] fx = new GameObject[Enum.GetValues(typeof(PoolFX.FX_TYPE)).Length];
+		for (int i = 0; i < fx.Length; i++) {
+			fx[i] = Prefab(new GameObject("FX" + i));
+			fx[i].AddComponent<ParticleSystem>();
+		}
+		pool.AddComponent<PoolFX>().effectList = fx;
+		pool.SetActive(true);
+
+		new GameObject("PointCartelPool");
+		GameObject points = Prefab(new GameObject("Points"));
+		PointsCartel cartel = points.AddComponent<PointsCartel>();
+		cartel.numChild = Child(points, "num", Vector3.zero);
+		cartel.numChild.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+		cartel.numChild.AddComponent<TextMesh>();
+		cartel.skullShot = Child(points, "skull", Vector3.zero);
+		PointsPrefab.Set(points);
+
+		new GameObject("Character").transform.position = new Vector3(0, 0, 40);
+		GameObject archerGO = new GameObject("Archer");
+		archerGO.SetActive(false);
+		archer = archerGO.AddComponent<CharacterIAController>();
+		level.Character = archer;
+		new GameObject("GameGUI").AddComponent<GameGUI>().enabled = false;
+		SGObject.sgController = new GameObject("SGController").AddComponent<SGController>();
+		GameObject collector = new GameObject("Collector");
+		collector.AddComponent<Collector>();
+		collector.AddComponent<StaminaLogic>();
+
+		GameObject path = new GameObject("Path");
+		path.SetActive(false);
+		Transform[] wps = new Transform[2];
+		for (int i = 0; i < 2; i++) {
+			GameObject wp = Child(path, "wp" + i, new Vector3(0, 0, i * 30));
+			Box(wp, new Vector3(0, 1, 0), new Vector3(1, 2, 0.5f), true);
+			WayPointLogic logic = wp.AddComponent<WayPointLogic>();
+			logic.totalRails = 1;
+			logic.exitState = i == 0 ? EnemyIAController.ENEMY_STATE.MOVING_IN_LINE : EnemyIAController.ENEMY_STATE.FINISH_PATH;
+			wps[i] = wp.transform;
+		}
+		PathLogic pathLogic = path.AddComponent<PathLogic>();
+		pathLogic.railsCount = 1;
+		pathLogic.wayPointsInit = wps;
+		path.SetActive(true);
+
+		GameObject go = new GameObject("StageInfo");
+		go.SetActive(false);
+		StageInfo stage = go.AddComponent<StageInfo>();
+		stage.paths = new List<GameObject> { path };
+		StageInfo.Group group = new StageInfo.Group();
+		group.pairsGroup = new List<StageInfo.PairGroup>();
+		for (int e = 0; e < healths.Length; e++) {
+			StageInfo.PairGroup pair = new StageInfo.PairGroup();
+			pair.enemy = EnemyPrefab("Medieval" + e, healths[e]);
+			pair.seconds = e * 3f;
+			group.pairsGroup.Add(pair);
+		}
+		stage.groups = new List<StageInfo.Group> { group };
+		StageInfo.Wave wave = new StageInfo.Wave();
+		wave.pathIndex = new int[] { 0 };
+		wave.groupIndex = new int[] { 0 };
+		wave.time = 1f;
+		stage.waves = new List<StageInfo.Wave> { wave };
+		go.SetActive(true);
+		return stage;
+	}
+
+	/// <summary>A small enemy prefab walking at 2 units a second (as LevelTests' one).</summary>
+	static GameObject EnemyPrefab(string name, float health)
+	{
+		GameObject root = new GameObject(name);
+		root.SetActive(false);
+		root.tag = "enemy";
+		GameObject model = Child(root, "Model", Vector3.zero);
+		model.AddComponent<Animation>();
+		model.AddComponent<AnimationEventController>();
+		GameObject bar = Child(root, "LifeBar", new Vector3(0, 2.5f, 0));
+		LifeBar lifeBar = bar.AddComponent<LifeBar>();
+		lifeBar.greenBar = Child(bar, "green", Vector3.zero);
+		lifeBar.targetPosition = root.transform;
+		Box(Child(root, "Body", Vector3.zero, "HitNormal"), new Vector3(0, 1, 0), new Vector3(1, 2, 1), false);
+		Box(Child(root, "Detector", new Vector3(0, 1, 0), "CollisionDetector"), Vector3.zero, new Vector3(0.2f, 0.2f, 0.2f), true);
+		Rigidbody body = root.AddComponent<Rigidbody>();
+		body.isKinematic = true;
+		body.useGravity = false;
+		Sound(root, 4);
+		EnemyInfo info = root.AddComponent<EnemyInfo>();
+		info.souls = 5;
+		info.experience = 7;
+		info.drop = new EnemyInfo.Drop();
+		root.AddComponent<LightMapColor>().rendererObjects = new Renderer[0];
+		Prefab(root);
+		EnemyIAController enemy = root.AddComponent<EnemyIAController>();
+		enemy.type = EnemyIAController.ENEMY_TYPE.SMALL_MEDIEVAL;
+		enemy.health = health;
+		enemy.timeMoving = 1000f;
+		enemy.resistences = new EnemyIAController.DamageResistence();
+		enemy.soundController = root.GetComponent<SoundController>();
+		MoveEnemyController move = root.AddComponent<MoveEnemyController>();
+		move.speedMoving = 2;
+		move.easingType = EasingType.Linear;
+		move.collisionDetector = root.transform.FindChild("Detector").GetComponent<Collider>();
+		root.AddComponent<AnimationEnemyController>();
+		return root;
+	}
+
+	static EnemyIAController Released(StageInfo stage, int index)
+	{
+		return stage.waves[0].enemies[index].GetComponent<EnemyIAController>();
+	}
+
+	/// <summary>An arrow in flight toward the point, as Arrow.throwAction leaves it.</summary>
+	static Arrow FlyingArrow(Damage.TYPE type, Vector3 from, Vector3 to)
+	{
+		GameObject go = new GameObject("Arrow");
+		go.SetActive(false);
+		go.tag = "arrow";
+		go.transform.position = from;
+		Child(go, "Model", Vector3.zero);
+		Arrow arrow = go.AddComponent<Arrow>();
+		arrow.type = Item.TYPE.NORMAL_0;
+		arrow.damage = new Damage();
+		arrow.damage.type = type;
+		arrow.damage.originDamage = Damage.ORIGIN_DAMAGE.ARROW;
+		arrow.soundController = Sound(go, 4);
+		go.AddComponent<DesactiveArrow>();
+		Box(go, Vector3.zero, new Vector3(0.1f, 0.1f, 0.6f), true);
+		go.SetActive(true);
+		Rigidbody body = go.AddComponent<Rigidbody>();
+		body.useGravity = false;
+		body.collisionDetectionMode = CollisionDetectionMode.Continuous;
+		body.AddForce((to - from).normalized * 40f, ForceMode.Impulse);
+		return arrow;
+	}
+
+	/// <summary>A strategic object standing on a build spot, as BaseElement.CreateElement leaves it.</summary>
+	static GameObject Strategic(StrategicObject.TYPE type, Vector3 at, out BoxCollider spotCollider)
+	{
+		GameObject spot = new GameObject("BaseElement");
+		spot.SetActive(false);
+		spotCollider = spot.AddComponent<BoxCollider>();
+		spotCollider.enabled = false;
+		BaseElement baseElement = spot.AddComponent<BaseElement>();
+		GameObject go = new GameObject(type.ToString());
+		go.transform.position = at;
+		StrategicObject strategic = go.AddComponent<StrategicObject>();
+		strategic.type = type;
+		strategic.emerge = false;
+		strategic.baseElement = baseElement;
+		return go;
+	}
+
+	// ------------------------------------------------------------------ job 22: towers
+
+	// A GUI object as a scene holds it.
+	static T Gui<T>(string name, GameObject parent) where T : SGObject
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) {
+			go.transform.parent = parent.transform;
+		}
+		T sg = go.AddComponent<T>();
+		sg.properties = new SGObject.Properties();
+		sg.guiPositions = new SGObject.GuiPositions();
+		sg.guiSizes = new SGObject.GuiSizes();
+		return sg;
+	}
+
+	static readonly TextAsset font = (TextAsset)Resources.Load("FontData/GuiFont");
+
+	static SGLabel Label(string name, GameObject parent)
+	{
+		SGLabel label = Gui<SGLabel>(name, parent);
+		label.fontAsset = font;
+		label.text = "";
+		return label;
+	}
+
+	/// <summary>One of the tower menu's views: its arrows and its options box with these buttons,
+	/// each with its souls cost and level labels.</summary>
+	static GameObject MenuView(params string[] buttons)
+	{
+		SGImage menu = Gui<SGImage>("Menu", assets);
+		Gui<SGImage>("0_image_ArrowUp", menu.gameObject);
+		SGImage options = Gui<SGImage>("1_box_Options", menu.gameObject);
+		foreach (string name in buttons) {
+			SGButton button = Gui<SGButton>(name, options.gameObject);
+			Label("1_label_SoulCost", button.gameObject);
+			Label("2_label_TowerLevel", button.gameObject);
+		}
+		Gui<SGImage>("2_image_ArrowDown", menu.gameObject);
+		return menu.gameObject;
+	}
+
+	static GameObject TowerPrefab(Towers.TYPE type, int cost, GameObject levelUp)
+	{
+		GameObject go = Prefab(new GameObject(type.ToString()));
+		Towers tower = go.AddComponent<Towers>();
+		tower.type = type;
+		tower.createSoulsCost = cost;
+		tower.levelUpObject = levelUp;
+		go.AddComponent<ObjectGuiInfo>();
+		return go;
+	}
+
+	static SGButton Button(BoxMenuContext menu, string view, string button)
+	{
+		return menu.FindChild(view).FindChild("1_box_Options").FindChild<SGButton>(button);
+	}
+
+	[Fact]
+	public void ATowerIsBuiltOnItsSpotFromTheMenuForItsSoulsUpgradedAndSoldForHalf()
+	{
+		Level(1000);
+		EngineHost.SetScreen(960, 640);
+		GameObject cameraGO = new GameObject("MainCamera");
+		cameraGO.tag = "MainCamera";
+		cameraGO.transform.position = new Vector3(0, 10, -10);
+		cameraGO.AddComponent<Camera>();
+		PersistenceManager.ResetPersistenceManager();
+
+		// The towers' table as the boot scene loads it, both levels unlocked in a new game.
+		GameObject managerObject = new GameObject("PrefabManager");
+		for (int i = 0; i < 11; i++) {
+			PrefabLoad loader = managerObject.AddComponent<PrefabLoad>();
+			loader.prefabNames = new List<string>();
+			loader.prefabList = new List<GameObject>();
+		}
+		GameObject fire1 = TowerPrefab(Towers.TYPE.FIRE_1, 80, null);
+		GameObject fire0 = TowerPrefab(Towers.TYPE.FIRE_0, 50, fire1);
+		managerObject.GetComponents<PrefabLoad>()[(int)PrefabManager.GameElement.TOWER].prefabList.AddRange(new[] { fire0, fire1 });
+		PrefabManager manager = managerObject.AddComponent<PrefabManager>();
+		manager.Init();
+		manager.LoadAllPrefabsInEditor();
+		GameController game = GameController.GetInstance();
+		game.NewGame("Game1", 1);
+		game.addTowerToInventory(Towers.TYPE.FIRE_0);
+		game.addTowerToInventory(Towers.TYPE.FIRE_1);
+
+		// The context menu as GameGUI.Init makes it, and the souls counter it updates.
+		GameGUI gui = (GameGUI)UnityEngine.Object.FindObjectOfType(typeof(GameGUI));
+		GameObject menuView = Gui<BoxMenuContext>("MenuContext", assets).gameObject;
+		BoxMenuContext menuPrefab = menuView.GetComponent<BoxMenuContext>();
+		menuPrefab.newTowerMenuPrefab = MenuView("0_button");
+		menuPrefab.updateTowerMenuPrefab = MenuView("0_button_towerUpdate", "1_button_towerDelete");
+		menuPrefab.deleteTowerMenuPrefab = MenuView("0_button_towerDelete");
+		menuPrefab.newStrategicMenuPrefab = MenuView("0_button", "1_button");
+		menuPrefab.deleteStrategicMenuPrefab = MenuView("0_button_strategicDelete");
+		BoxMenuContext menu = SGUtils.CreateSGObject<BoxMenuContext>("9_box_menuContextBox", menuView);
+		menu.transform.parent = SGObject.sgController.transform;
+		menu.Init();
+		PlayerInfo playerInfo = new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
+		playerInfo.ectoPlasmLabel = Label("souls", playerInfo.gameObject);
+		playerInfo.ectoplasmUpEffect = playerInfo.gameObject.AddComponent<ParticleSystem>();
+		SetPrivate(gui, "menuContext", menu);
+		SetPrivate(gui, "playerInfo", playerInfo);
+		SetPrivate(gui, "initialized", true);
+		Collector collector = GameObject.Find("Collector").GetComponent<Collector>();
+		collector.initSouls = 200;
+
+		// The build spot.
+		GameObject spotGO = new GameObject("BaseElement");
+		spotGO.SetActive(false);
+		spotGO.tag = "baseElement";
+		spotGO.transform.position = new Vector3(3, 0, 10);
+		Box(spotGO, Vector3.zero, new Vector3(1, 1, 1), false);
+		Sound(spotGO, 2);
+		BaseElement spot = spotGO.AddComponent<BaseElement>();
+		spot.type = BaseElement.TYPE.TOWERS;
+		spot.towerModel = Child(spotGO, "TowerModel", Vector3.zero);
+		spot.towerModel.AddComponent<MeshRenderer>();
+		spot.strategicModel = Child(spotGO, "StrategicModel", Vector3.zero);
+		spot.activeMaterial = new Material(Shader.Find("Diffuse"));
+		spot.desactiveMaterial = new Material(Shader.Find("Diffuse"));
+		spot.smoke = spotGO.AddComponent<ParticleSystem>();
+		spot.activeParticles = spot.towerModel.AddComponent<ParticleSystem>();
+		spot.towerArea = Child(spotGO, "TowerArea", Vector3.zero).transform;
+		spotGO.SetActive(true);
+		EngineHost.Frames(3, Dt);
+		Assert.Equal(200, collector.GetSouls());
+
+		// A tap on the spot opens the build menu; its tower button builds the tower for 50 souls,
+		// rising from below the spot.
+		spot.touched();
+		Assert.Equal("50", Button(menu, "0_menu_newTowerMenu", "0_button").FindChild<SGLabel>("1_label_SoulCost").text);
+		Button(menu, "0_menu_newTowerMenu", "0_button").OnClickAction(null, null);
+		Assert.Equal(Towers.TYPE.FIRE_0, spot.GetTower().type);
+		Assert.Equal(150, collector.GetSouls());
+		EngineHost.Frames(20, Dt);
+		Assert.InRange(spot.tower.transform.position.y, -0.1f, 0f);
+		Assert.False(spot.IsEmpty());
+
+		// The spot's next tap closes, the one after opens the upgrade menu: the next level for
+		// its 80 souls.
+		spot.touched();
+		spot.touched();
+		GameObject first = spot.tower;
+		Button(menu, "1_menu_updateTowerMenu", "0_button_towerUpdate").OnClickAction(null, null);
+		Assert.Equal(Towers.TYPE.FIRE_1, spot.GetTower().type);
+		Assert.Equal(70, collector.GetSouls());
+		EngineHost.Frame(Dt);
+		Assert.True(first == null);
+
+		// The last level can only be sold: half of its cost back, and the spot is empty again.
+		spot.touched();
+		spot.touched();
+		GameObject second = spot.tower;
+		Button(menu, "2_menu_deleteTowerMenu", "0_button_towerDelete").OnClickAction(null, null);
+		Assert.True(spot.IsEmpty());
+		EngineHost.Frames(2, Dt);
+		Assert.Equal(110, collector.GetSouls());
+		Assert.True(second == null);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// ------------------------------------------------------------------ jobs 26, 27: the end of a level
+
+	static T Anim<T>(SGObject owner, string name) where T : SGAnimation
+	{
+		T anim = owner.gameObject.AddComponent<T>();
+		anim.animationName = name;
+		anim.totalTime = 0.05f;
+		return anim;
+	}
+
+	static SGImage AnimatedBox(string name, GameObject parent)
+	{
+		SGImage box = Gui<SGImage>(name, parent);
+		foreach (string move in new[] { "movein", "moveout" }) {
+			SGMoveAnimation anim = Anim<SGMoveAnimation>(box, move);
+			anim.initPositions = new SGObject.GuiPositions();
+			anim.endPositions = new SGObject.GuiPositions();
+		}
+		return box;
+	}
+
+	/// <summary>
+	/// The end-of-level parts of the GUI as GameGUI.Init leaves them (the HUD's other parts are
+	/// other jobs): the shade that fades in, the banner, the victory and game-over panels, and
+	/// the controllers it reads. A new game in slot 1 holds the results.
+	/// </summary>
+	static GameGUI EndGui(StageInfo stage, out GameVictoryPanel victory, out GameOverPanel over)
+	{
+		PersistenceManager.ResetPersistenceManager();
+		GameObject managerObject = new GameObject("PrefabManager");
+		for (int i = 0; i < 11; i++) {
+			PrefabLoad loader = managerObject.AddComponent<PrefabLoad>();
+			loader.prefabNames = new List<string>();
+			loader.prefabList = new List<GameObject>();
+		}
+		PrefabManager manager = managerObject.AddComponent<PrefabManager>();
+		manager.Init();
+		manager.LoadAllPrefabsInEditor();
+		GameController game = GameController.GetInstance();
+		game.NewGame("Game1", 1);
+
+		GameGUI gui = (GameGUI)UnityEngine.Object.FindObjectOfType(typeof(GameGUI));
+		GameObject root = gui.gameObject;
+		SGImage shade = Gui<SGImage>("1_image_ShadeBackground", root);
+		SGFadeAnimation fade = Anim<SGFadeAnimation>(shade, "fadein");
+		fade.renderers = new MeshRenderer[0];
+		shade.Init();
+		SGImage banner = Gui<SGImage>("8_image_infoImage", root);
+		SGImage message = Gui<SGImage>("0_image_Message", banner.gameObject);
+		banner.Init();
+		gui.gameOverLostLifePanels = new Texture2D[] { new Texture2D(4, 4) };
+		gui.gameOverLostPositionPanels = new Texture2D[] { new Texture2D(4, 4) };
+
+		victory = Gui<GameVictoryPanel>("GameVictoryPanel", root);
+		AnimatedBox("0_box_GameVictory", victory.gameObject);
+		victory.starImages = new SGImage[3];
+		for (int i = 0; i < 3; i++) {
+			victory.starImages[i] = Gui<SGImage>("star" + i, victory.gameObject);
+		}
+		victory.totalCoinsLabel = Label("totalCoins", victory.gameObject);
+		victory.scoreLabel = Label("score", victory.gameObject);
+		victory.scoreRecordImage = Gui<SGImage>("record", victory.gameObject);
+		victory.collectedCoinsLabel = Label("coins", victory.gameObject);
+		victory.playerLevelLabel = Label("level", victory.gameObject);
+		victory.playerLevelBar = Gui<SGImage>("levelBar", victory.gameObject);
+		victory.totalPlayerLevelBar = Gui<SGImage>("totalBar", victory.gameObject);
+		victory.playerLevelUpImage = Gui<SGImage>("levelUp", victory.gameObject);
+		victory.difficultyLabel = Label("difficulty", victory.gameObject);
+		victory.continueButton = Gui<SGButton>("continue", victory.gameObject);
+		victory.maximumLevelLabel = Label("maxLevel", victory.gameObject);
+		victory.levelUpEffect = victory.gameObject.AddComponent<ParticleSystem>();
+		victory.timeRecolectedScore = 0.2f;
+		victory.timeRecolectedCoins = 0.2f;
+
+		over = Gui<GameOverPanel>("GameOverPanel", root);
+		AnimatedBox("0_box_GameOver", over.gameObject);
+		over.totalCoinsLabel = Label("totalCoins", over.gameObject);
+		over.collectedCoinsLabel = Label("coins", over.gameObject);
+		over.quit = Gui<SGButton>("quit", over.gameObject);
+		over.tryAgain = Gui<SGButton>("tryAgain", over.gameObject);
+		over.timeRecolectedGold = 0.2f;
+		victory.Hide();
+		over.Hide();
+
+		SetPrivate(gui, "shadeImage", shade);
+		SetPrivate(gui, "fadeInBackground", fade);
+		SetPrivate(gui, "bannerInfo", banner);
+		SetPrivate(gui, "bannerInfoMessage", message);
+		SetPrivate(gui, "gameVictory", victory);
+		SetPrivate(gui, "gameOver", over);
+		SetPrivate(gui, "gamePrizes", PrizesPanel(root));
+		SetPrivate(gui, "stageInfo", stage);
+		SetPrivate(gui, "gameController", game);
+		SetPrivate(gui, "levelController", LevelController.GetInstance());
+		SetPrivate(gui, "characterController", archer);
+		return gui;
+	}
+
+	/// <summary>The prizes panel's view: the prize's icon, name and where it is available, the
+	/// rank-up image, and the hint to open the chest.</summary>
+	static GamePrizesPanel PrizesPanel(GameObject root)
+	{
+		GamePrizesPanel panel = Gui<GamePrizesPanel>("PrizesForStage", root);
+		foreach (string fade in new[] { "showFade", "hideFade" }) {
+			Anim<SGFadeAnimation>(panel, fade).renderers = new MeshRenderer[0];
+		}
+		panel.potionPrizeTextures = new Texture2D[7];
+		for (int i = 0; i < 7; i++) {
+			panel.potionPrizeTextures[i] = new Texture2D(4, 4);
+		}
+		panel.iconBright = panel.gameObject.AddComponent<ParticleSystem>();
+		panel.iconShine = Child(panel.gameObject, "shine", Vector3.zero).AddComponent<ParticleSystem>();
+		panel.iconShineExplode = Child(panel.gameObject, "explode", Vector3.zero).AddComponent<ParticleSystem>();
+		panel.descriptionBox = Gui<SGImage>("description", panel.gameObject);
+		panel.prizeIcon = Gui<SGImage>("icon", panel.gameObject);
+		SGMoveAnimation move = Anim<SGMoveAnimation>(panel.prizeIcon, "moveOut");
+		move.initPositions = new SGObject.GuiPositions();
+		move.endPositions = new SGObject.GuiPositions();
+		panel.prizeName = Label("name", panel.gameObject);
+		panel.avaibleIn = Gui<SGImage>("availableIn", panel.gameObject);
+		panel.levelUpPrizeImage = Gui<SGImage>("levelUp", panel.gameObject);
+		foreach (string fade in new[] { "showFade", "hideFade" }) {
+			Anim<SGFadeAnimation>(panel.levelUpPrizeImage, fade).renderers = new MeshRenderer[0];
+		}
+		panel.levelUpPrizeLevelLabel = Label("level", panel.gameObject);
+		panel.touchToOpenChestLabel = Label("touchToOpen", panel.gameObject);
+		return panel;
+	}
+
+	/// <summary>The prize chest's prefab: its Model plays the down, open and up clips.</summary>
+	static GameObject ChestPrefab()
+	{
+		GameObject chest = Prefab(new GameObject("Chest"));
+		Child(chest, "Model", Vector3.zero).AddComponent<Animation>();
+		Sound(chest, 1);
+		chest.AddComponent<ChestController>();
+		return chest;
+	}
+
+	// Runs frames, with real time passing for the GUI's clock (SGTime), until the condition holds.
+	static void RealUntil(Func<bool> done, float seconds)
+	{
+		System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+		while (!done() && watch.Elapsed.TotalSeconds < seconds) {
+			System.Threading.Thread.Sleep(10);
+			EngineHost.Frame(Dt);
+		}
+	}
+
+	[Fact]
+	public void AWonLevelShowsAndSavesItsScoreStarsAndCoinsThenGoesBackToTheMenu()
+	{
+		StageInfo stage = Level(5);
+		LevelController level = LevelController.GetInstance();
+		level.GetLevelInfoDetail().prize = new LevelDetail.Prize();
+		level.GetLevelInfoDetail().prize.coinsPrize = 100;
+		level.GetLevelInfoDetail().prize.potionFirePrize = 2;
+		level.GetLevelInfoDetail().prize.prizesListGame = new GameObject[0];
+		level.GetLevelInfoDetail().prize.prizesListShop = new GameObject[0];
+		GameVictoryPanel victory;
+		GameOverPanel over;
+		GameGUI gui = EndGui(stage, out victory, out over);
+		gui.gamePrizesChestPrefab = ChestPrefab();
+		string loaded = null;
+		EngineHost.LoadLevelHook = name => loaded = name;
+
+		RunUntil(() => stage.waves[0].enemies.Count == 1 && stage.waves[0].enemies[0].activeSelf, 1f);
+		EngineHost.Frames(3, Dt);
+		Damage kill = new Damage();
+		kill.damage = 50;
+		Released(stage, 0).damageEnemy(kill);
+		RunUntil(() => stage.IsEndGame(), 3f);
+		Assert.True(stage.IsEndGame());
+
+		// 2.5 s after the win the game stops, the shade fades in and the result is saved: the
+		// enemy's 7 points, the stars, and the first win's share of the level's coins.
+		RunUntil(() => Time.timeScale == 0, 3f);
+		GameController game = GameController.GetInstance();
+		RealUntil(() => game.GetScoreOf("Level05", GameController.DIFFICULT.HARD).complete, 2f);
+		GameController.ScoreInfo score = game.GetScoreOf("Level05", GameController.DIFFICULT.HARD);
+		Assert.True(score.complete);
+		Assert.Equal(7, score.bestScore);
+		Assert.Equal(level.GetStageStars(), score.stars);
+		Assert.True(score.gold > 0);
+		Assert.Equal(score.gold, game.getMoney());
+		Assert.Equal(1f, Time.timeScale);
+
+		// The panel shows the stars one by one, counts the score and the coins up.
+		RealUntil(() => victory.collectedCoinsLabel.text == score.gold.ToString(), 6f);
+		Assert.Equal("7", victory.scoreLabel.text);
+		Assert.Equal(score.gold.ToString(), victory.collectedCoinsLabel.text);
+		Assert.Equal(score.gold.ToString(), victory.totalCoinsLabel.text);
+		for (int i = 0; i < 3; i++) {
+			Assert.Equal(i < score.stars, victory.starImages[i].gameObject.activeSelf);
+		}
+
+		// The first win's prize bag is given and saved.
+		Assert.Equal(2, game.GetTotalPotionsOfType(Potion.TYPE.FIRE));
+
+		// Continue: the chest comes down; taps open it and show its prize, and once it has gone
+		// back up the menu's map is loaded.
+		victory.continueButton.OnClickAction(null, null);
+		GamePrizesPanel prizes = gui.GetComponentInChildren<GamePrizesPanel>();
+		ChestController chest = GameObject.Find("Chest(Clone)").GetComponent<ChestController>();
+		// The chest down, the first prize of the slot is marked: a tap opens it.
+		RealUntil(() => PlayerPrefs.HasKey(game.GetSlotGame() + "_firstPrize"), 5f);
+		Assert.Same(prizes, chest.guiBasic);
+		prizes.OnClickAction(null, null);
+		RealUntil(() => (prizes.prizeName.text ?? "").EndsWith("x2"), 3f);
+		Assert.EndsWith("x2", prizes.prizeName.text);
+		RealUntil(() => {
+			if (loaded == null) {
+				prizes.OnClickAction(null, null);
+			}
+			return loaded != null;
+		}, 5f);
+		Assert.Equal("1_MainMenu", loaded);
+		Assert.Equal(ScreenControllerGUI.State.MAINMENU, ScreenControllerGUI.state);
+		Assert.Empty(EngineHost.Errors);
+
+		// The slot's save, written on a worker thread, holds the result and the prize.
+		bool saved = false;
+		for (int i = 0; i < 150 && !saved; i++) {
+			System.Threading.Thread.Sleep(20);
+			PersistenceManager.ResetPersistenceManager();
+			game.LoadGame(1);
+			saved = game.IsLevelComplete("Level05");
+		}
+		Assert.True(saved);
+		Assert.Equal(score.gold, game.getMoney());
+		Assert.Equal(2, game.GetTotalPotionsOfType(Potion.TYPE.FIRE));
+	}
+
+	[Fact]
+	public void ALostLevelShowsTheGameOverPanelAndTryAgainSavesTheCoinsAndReturnsToTheArmory()
+	{
+		StageInfo stage = Level(1000);
+		GameVictoryPanel victory;
+		GameOverPanel over;
+		EndGui(stage, out victory, out over);
+		string loaded = null;
+		EngineHost.LoadLevelHook = name => loaded = name;
+		RunUntil(() => stage.waves[0].enemies.Count == 1, 1f);
+		// The coins picked up in the level (DropClick adds them).
+		stage.stageMoney = 30;
+
+		LevelController.GetInstance().LosedLevel();
+		Assert.True(stage.IsEndGame());
+		// The banner, then the game stops and the shade fades in over it to the panel, which
+		// counts the level's coins into the total.
+		RunUntil(() => Time.timeScale == 0, 3f);
+		RealUntil(() => over.collectedCoinsLabel.text == "30", 3f);
+		Assert.Equal("30", over.collectedCoinsLabel.text);
+		Assert.Equal("30", over.totalCoinsLabel.text);
+		Assert.Equal(1f, Time.timeScale);
+
+		// Try again: the coins are saved, the level stays incomplete, and the menu opens on the
+		// armory to play it again.
+		over.tryAgain.OnClickAction(null, null);
+		RealUntil(() => loaded != null, 5f);
+		Assert.Equal("1_MainMenu", loaded);
+		Assert.Equal(ScreenControllerGUI.State.ARMORSELECTION, ScreenControllerGUI.state);
+		Assert.Equal(30, GameController.GetInstance().getMoney());
+		Assert.False(GameController.GetInstance().IsLevelComplete("Level05"));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	/// <summary>The pause menu as GameGUI.Init makes it, in the game's mode.</summary>
+	static OptionsPanel PauseMenu(GameGUI gui)
+	{
+		OptionsPanel panel = Gui<OptionsPanel>("4_box_pauseMenu", gui.gameObject);
+		SGImage box = AnimatedBox("0_box_Options", panel.gameObject);
+		panel.shadowImage = Gui<SGImage>("Shadow", panel.gameObject);
+		foreach (string fade in new[] { "fadein", "fadeout" }) {
+			Anim<SGFadeAnimation>(panel.shadowImage, fade).renderers = new MeshRenderer[0];
+		}
+		panel.musicVolumeLabel = Label("MusicLabel", box.gameObject);
+		panel.effectsVolumeLabel = Label("EffectsLabel", box.gameObject);
+		panel.vibrationLabel = Label("VibrationLabel", box.gameObject);
+		panel.musicVolumeButton = Gui<SGButton>("MusicButton", box.gameObject);
+		panel.musicVolumeSlider = Gui<SGImage>("MusicSlider", panel.musicVolumeButton.gameObject);
+		panel.effectsVolumeButton = Gui<SGButton>("EffectsButton", box.gameObject);
+		panel.effectsVolumeSlider = Gui<SGImage>("EffectsSlider", panel.effectsVolumeButton.gameObject);
+		panel.vibrationButtonYes = Gui<SGButton>("Yes", box.gameObject);
+		panel.vibrationButtonNo = Gui<SGButton>("No", box.gameObject);
+		panel.backButton = Gui<SGButton>("Back", box.gameObject);
+		panel.resumeButton = Gui<SGButton>("Resume", box.gameObject);
+		panel.quitButton = Gui<SGButton>("Quit", box.gameObject);
+		panel.restartButton = Gui<SGButton>("Restart", box.gameObject);
+		panel.creditsButton = Gui<SGButton>("Credits", box.gameObject);
+		return panel;
+	}
+
+	/// <summary>A level with its pause menu open, as its pause button opens it (GameGUI.Init
+	/// configures the menu with the GUI and its pause actions, which need the whole HUD).</summary>
+	static OptionsPanel Paused(List<string> loaded)
+	{
+		StageInfo stage = Level(1000);
+		GameVictoryPanel victory;
+		GameOverPanel over;
+		GameGUI gui = EndGui(stage, out victory, out over);
+		OptionsPanel pause = PauseMenu(gui);
+		pause.Configure(OptionsPanel.GAMEMODE, gui, null, null);
+		pause.Init();
+		pause.Hide();
+		// Kept alive from the boot scene.
+		new GameObject("CoroutineController").AddComponent<CoroutineController>();
+		EngineHost.LoadLevelHook = name => loaded.Add(name);
+		EngineHost.Frames(3, Dt);
+		pause.ShowPanel();
+		RealUntil(() => false, 0.3f);
+		return pause;
+	}
+
+	[Fact]
+	public void ThePauseMenuInALevelOffersResumeRestartAndQuitWhichLoadTheirScenes()
+	{
+		List<string> loaded = new List<string>();
+		int pauses = 0;
+		Action paused = () => pauses++;
+		OptionsPanel.OnPauseRaiseEvent += paused;
+		OptionsPanel pause;
+		try {
+			pause = Paused(loaded);
+		} finally {
+			OptionsPanel.OnPauseRaiseEvent -= paused;
+		}
+		Assert.Equal(1, pauses);
+		Assert.True(pause.resumeButton.gameObject.activeSelf && pause.restartButton.gameObject.activeSelf && pause.quitButton.gameObject.activeSelf);
+		Assert.False(pause.backButton.gameObject.activeSelf || pause.creditsButton.gameObject.activeSelf);
+
+		// Resume closes it; restart loads the level's scene again.
+		pause.resumeButton.OnClickAction(null, null);
+		RealUntil(() => !pause.gameObject.activeSelf, 2f);
+		Assert.False(pause.gameObject.activeSelf);
+		pause.ShowPanel();
+		pause.restartButton.OnClickAction(null, null);
+		RealUntil(() => loaded.Count == 1, 5f);
+		Assert.Equal(new[] { "Cap01_Level05" }, loaded);
+
+		Assert.Empty(EngineHost.Errors);
+
+		// Quit goes back to the menu's map.
+		loaded.Clear();
+		Paused(loaded).quitButton.OnClickAction(null, null);
+		RealUntil(() => loaded.Count == 1, 5f);
+		Assert.Equal(new[] { "1_MainMenu" }, loaded);
+		Assert.Equal(ScreenControllerGUI.State.MAINMENU, ScreenControllerGUI.state);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// ------------------------------------------------------------------ job 23: strategic objects
+
+	[Fact]
+	public void AFireArrowSetsTheBarrelOffHurtingTheEnemiesAroundItAndFreeingItsSpot()
+	{
+		StageInfo stage = Level(50, 50);
+		BoxCollider spot;
+		GameObject strategic = Strategic(StrategicObject.TYPE.EXPLOSIVE, new Vector3(2, 0, 5), out spot);
+		GameObject barrelGO = Child(strategic, "Barrel", Vector3.zero);
+		barrelGO.SetActive(false);
+		Box(barrelGO, new Vector3(0, 1, 0), new Vector3(1, 2, 1), true);
+		barrelGO.AddComponent<GizmoSphere>();
+		ExplosiveBarrelLogic barrel = barrelGO.AddComponent<ExplosiveBarrelLogic>();
+		barrel.parts = Child(barrelGO, "Parts", Vector3.zero).AddComponent<EjectParts>();
+		barrel.parts.gameObject.SetActive(false);
+		barrelGO.SetActive(true);
+
+		// The first enemy comes near the barrel, the second is still far behind it.
+		RunUntil(() => stage.waves[0].enemies.Count == 2 && Released(stage, 0).transform.position.z > 4f, 5f);
+		EnemyIAController near = Released(stage, 0);
+		EnemyIAController far = Released(stage, 1);
+		Assert.True(Vector3.Distance(far.transform.position, barrelGO.transform.position) > 4f);
+
+		// A normal arrow does nothing to it; a fire arrow sets it off.
+		Vector3 at = barrelGO.transform.position + Vector3.up;
+		FlyingArrow(Damage.TYPE.NORMAL, at + new Vector3(4, 0, 0), at);
+		EngineHost.Frames(10, Dt);
+		Assert.Equal(50, near.health);
+		Assert.True(barrelGO.activeSelf);
+		FlyingArrow(Damage.TYPE.FIRE, at + new Vector3(4, 0, 0), at);
+		RunUntil(() => near.health < 50, 0.5f);
+
+		Assert.Equal(40, near.health);
+		Assert.Equal(50, far.health);
+		Assert.True(barrel.parts.gameObject.activeSelf);
+		EngineHost.Frames(20, Dt);
+		Assert.True(spot.enabled);
+		Assert.True(strategic == null);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void AMushroomPoisonsTheEnemiesInsideItAndWithersAfterItsSprays()
+	{
+		StageInfo stage = Level(1000);
+		BoxCollider spot;
+		GameObject strategic = Strategic(StrategicObject.TYPE.MUSHROOM, new Vector3(0, 0, 6), out spot);
+		GameObject mushroomGO = Child(strategic, "Mushroom", Vector3.zero);
+		mushroomGO.SetActive(false);
+		mushroomGO.AddComponent<SphereCollider>().isTrigger = true;
+		MushroomLogic mushroom = mushroomGO.AddComponent<MushroomLogic>();
+		mushroom.animationMushroom = mushroomGO.AddComponent<Animation>();
+		mushroom.damagePoison = new Damage();
+		mushroom.damagePoison.damage = 10;
+		mushroom.damagePoison.timeTotalEffect = 3f;
+		mushroom.damagePoison.timeRepeatEffect = 0.5f;
+		mushroom.timeToRecharge = 1f;
+		mushroom.totalAttakcs = 2;
+		mushroomGO.SetActive(true);
+
+		RunUntil(() => stage.waves[0].enemies.Count == 1, 1f);
+		EnemyIAController enemy = Released(stage, 0);
+		// Walking into the sphere (radius 3 around z 6), it is sprayed with poison: the spray's
+		// damage, then the poison's ticks while it keeps walking.
+		RunUntil(() => enemy.health < 1000, 6f);
+		Assert.Contains(enemy, mushroom.enemies);
+		Assert.Equal(990, enemy.health);
+		EngineHost.Frames(30, Dt);
+		Assert.True(enemy.health < 990);
+
+		// After its two sprays it shrinks away and gives its spot back.
+		RunUntil(() => strategic == null, 8f);
+		Assert.True(strategic == null);
+		Assert.True(spot.enabled);
+		Assert.Empty(EngineHost.Errors);
+	}
+}

@@ -1,0 +1,503 @@
+// Tests of the menu jobs 8, 10, 12 and 14: the save slots (GameLoadButton, InitControllerGUI and
+// ScreenControllerGUI's INITMENU path), the equip screen (ArmorSelectionGUI), the bank panel
+// (BankPanel, SkullStore) and the achievements panel (AchievementsPanel), through the project's
+// GUI classes on the engine stand-in. Views are plain prefab descriptions in the test's Resources.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class MenuJobTests : IDisposable
+{
+	readonly string resourcesPath = EngineHost.ResourcesPath;
+	readonly string folder = Path.Combine(Path.GetTempPath(), "menujobtests-" + Guid.NewGuid().ToString("N"));
+	SGController controller;
+
+	public MenuJobTests()
+	{
+		EngineHost.Reset();
+		EngineHost.DataPath = Path.Combine(folder, "data");
+		// The shipped Resources, with the test's views beside them.
+		EngineHost.ResourcesPath = Path.Combine(folder, "Resources");
+		if (Directory.Exists(resourcesPath)) {
+			foreach (string file in Directory.GetFiles(resourcesPath, "*", SearchOption.AllDirectories)) {
+				string copy = Path.Combine(EngineHost.ResourcesPath, Path.GetRelativePath(resourcesPath, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
+		}
+		Lang.initialize(Resources.Load("LangPack", typeof(TextAsset)) as TextAsset, "eng");
+		PersistenceManager.ResetPersistenceManager();
+		TutorialController.Instance.Reset();
+		EngineHost.SetScreen(960, 640);
+		controller = new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+	}
+
+	public void Dispose()
+	{
+		TutorialController.Instance.Reset();
+		LevelController.ResetStageController();
+		CarcajInventory.Instance.Reset();
+		EngineHost.ResourcesPath = resourcesPath;
+		EngineHost.Reset();
+		if (Directory.Exists(folder)) {
+			Directory.Delete(folder, true);
+		}
+	}
+
+	// ---- Views as plain prefab descriptions ----
+
+	static string Node(string name, string components, params string[] children)
+	{
+		return "{\"name\":\"" + name + "\",\"components\":[" + components + "],\"children\":[" + string.Join(",", children) + "]}";
+	}
+
+	static string Sg(string type, string fields = "")
+	{
+		return "{\"type\":\"" + type + "\",\"fields\":{\"properties\":{},\"guiPositions\":{},\"guiSizes\":{}" + fields + "}}";
+	}
+
+	static string Anim(string type, string name)
+	{
+		string extra = type == "SGMoveAnimation" ? ",\"initPositions\":{},\"endPositions\":{}" : type == "SGFadeAnimation" ? ",\"renderers\":[]" : "";
+		return "{\"type\":\"" + type + "\",\"fields\":{\"animationName\":\"" + name + "\"" + extra + "}}";
+	}
+
+	static string Ref(string field, string path)
+	{
+		return ",\"" + field + "\":{\"ref\":\"" + path + "\"}";
+	}
+
+	static string Refs(string field, params string[] paths)
+	{
+		return ",\"" + field + "\":[" + string.Join(",", Array.ConvertAll(paths, p => "{\"ref\":\"" + p + "\"}")) + "]";
+	}
+
+	static string Asset(string field, string path)
+	{
+		return ",\"" + field + "\":{\"asset\":\"" + path + "\"}";
+	}
+
+	static string Tex(string field)
+	{
+		return Asset(field, "Textures/Blank");
+	}
+
+	const string LabelFields = ",\"fontAsset\":{\"asset\":\"FontData/GuiFont\"},\"text\":\"\"";
+
+	static string Label(string name)
+	{
+		return Node(name, Sg("SGLabel", LabelFields));
+	}
+
+	static string Image(string name, params string[] children)
+	{
+		return Node(name, Sg("SGImage", Tex("imageTexture")), children);
+	}
+
+	static string Button(string name, string extra = "", params string[] children)
+	{
+		return Node(name, Sg("SGButton", Tex("imageTexture") + Tex("pressedTexture") + Tex("selectedTexture") + Tex("disabledTexture") + extra), children);
+	}
+
+	static string Moves(string show, string hide)
+	{
+		return "," + Anim("SGMoveAnimation", show) + "," + Anim("SGMoveAnimation", hide);
+	}
+
+	static string Fades(string show, string hide)
+	{
+		return "," + Anim("SGFadeAnimation", show) + "," + Anim("SGFadeAnimation", hide);
+	}
+
+	GameObject Prefab(string path, string json)
+	{
+		string file = Path.Combine(EngineHost.ResourcesPath, path + ".prefab");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, json);
+		return (GameObject)Resources.Load(path);
+	}
+
+	// Runs frames, with real time passing for the GUI's clock (SGTime), until the condition holds.
+	static void RunUntil(Func<bool> condition, float seconds = 3f)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!condition() && watch.Elapsed.TotalSeconds < seconds) {
+			Thread.Sleep(15);
+			EngineHost.Frame(0.02f);
+		}
+		Assert.True(condition(), "condition not reached in " + seconds + " s " + string.Join("\n", EngineHost.Errors));
+	}
+
+	static T Find<T>(Component under, string name) where T : Component
+	{
+		foreach (T found in under.GetComponentsInChildren<T>(true)) {
+			if (found.name == name) {
+				return found;
+			}
+		}
+		return null;
+	}
+
+	// The PrefabLoad components of scene "0_init" in PrefabManager.GameElement order, with the shipped prefabs.
+	static readonly string[][] loaders = {
+		new[] { "Prefabs/Items/Arrows/", "NormalArrow", "FireArrow" },
+		new[] { "Prefabs/Items/Bows/", "BoneBow", "HorusBow" },
+		new[] { "Prefabs/Items/Bracers/", "SoftLeatherBracer", "HardLeatherBracer" },
+		new[] { "Prefabs/Towers/", "FireTower" },
+		new[] { "Prefabs/Strategic/", "Barricade" },
+		new[] { "Prefabs/Potions/", "HealthPotion", "FirePotion" },
+		new[] { "Prefabs/Items/Special/", "AllBows" },
+		new[] { "Prefabs/Enemies/", "Medieval" },
+		new[] { "Prefabs/Enemies/", "LegionarioRomano" },
+		new[] { "Prefabs/Enemies/", "Vikingo" },
+		new[] { "Prefabs/Enemies/", "Fraile" },
+	};
+
+	// The prefab tables as the boot scene loads them.
+	void LoadPrefabs()
+	{
+		GameObject managerObject = new GameObject("PrefabManager");
+		foreach (string[] kind in loaders) {
+			PrefabLoad loader = managerObject.AddComponent<PrefabLoad>();
+			loader.path = kind[0];
+			loader.prefabNames = new List<string>(kind[1..]);
+		}
+		PrefabManager manager = managerObject.AddComponent<PrefabManager>();
+		// Kept across scenes, as InitScene keeps it.
+		UnityEngine.Object.DontDestroyOnLoad(managerObject);
+		manager.Init();
+		manager.InitLoad();
+		RunUntil(() => manager.LoadComplete);
+	}
+
+	// A new game in slot 1, as the menu starts one (ScreenControllerGUI, INITMENU -> MAINMENU).
+	GameController NewGame()
+	{
+		LoadPrefabs();
+		GameController game = GameController.GetInstance();
+		game.NewGame("Game1", 1);
+		AchievementController.GetInstance().NewAchievements(1);
+		return game;
+	}
+
+	// ---- Job 14: achievements ----
+
+	[Fact]
+	public void TheAchievementsPanelListsEveryAchievementWithItsUnlockedState()
+	{
+		GameController game = NewGame();
+		game.addMoney(15000);
+		AchievementController.GetInstance().CheckAchievements("ACHIEVEMENTS_NAME_UNCLESCROGE");
+
+		string stars = Refs("starsImages", "S0", "S1", "S2");
+		Prefab("Views/AchievementItem", Node("AchievementItem", Sg("AchievementsPanelItem", Tex("imageTexture") + Ref("typeImage", "Type") +
+				Ref("nameLabel", "Name") + Ref("descriptionLabel", "Description") + stars),
+			Image("Type"), Label("Name"), Label("Description"), Image("S0"), Image("S1"), Image("S2")));
+		GameObject view = Prefab("Views/Achievements", Node("Achievements", Sg("AchievementsPanel", Tex("imageTexture") + Asset("achievementItem", "Views/AchievementItem") +
+				Ref("achievementScroll", "0_box_Achievements/Scroll") + Ref("backButton", "0_box_Achievements/Back") + Ref("shadowImage", "Shadow") +
+				Asset("lockTexture", "Textures/Locked") + Asset("unlockTexture", "Textures/Unlocked")),
+			Node("Shadow", Sg("SGImage", Tex("imageTexture")) + Fades("fadein", "fadeout")),
+			Node("0_box_Achievements", Sg("SGImage", Tex("imageTexture")) + Moves("movein", "moveout"),
+				Node("Scroll", Sg("SGScroll", ",\"items\":[]")), Button("Back"))));
+
+		// As the map's achievements button opens it (PlayerControllerGUI.ShowAchievementsPanel).
+		AchievementsPanel panel = SGUtils.CreateSGObject<AchievementsPanel>("5_box_achievementsMenu", view);
+		panel.transform.parent = controller.transform;
+		panel.Init();
+		panel.Hide();
+		panel.properties.canShow = false;
+		panel.ShowPanel();
+		EngineHost.Frame(0.02f);
+
+		AchievementsPanelItem[] items = panel.achievementScroll.GetComponentsInChildren<AchievementsPanelItem>(true);
+		Assert.Equal(AchievementController.GetInstance().GetAchievements().Count, items.Length);
+		AchievementsPanelItem rich = Find<AchievementsPanelItem>(panel, "ACHIEVEMENTS_NAME_UNCLESCROGE");
+		Assert.Equal("Unlocked", rich.imageTexture.name);
+		Assert.Equal(Lang.getText("ACHIEVEMENTS_NAME_UNCLESCROGE"), rich.nameLabel.text);
+		Assert.False(rich.starsImages[0].gameObject.activeSelf);
+
+		// A locked one shows as many stars as it is worth.
+		Achievement pulse = (Achievement)AchievementController.GetInstance().GetAchievements()["ACHIEVEMENTS_NAME_BADPULSE"];
+		AchievementsPanelItem locked = Find<AchievementsPanelItem>(panel, "ACHIEVEMENTS_NAME_BADPULSE");
+		Assert.Equal("Locked", locked.imageTexture.name);
+		Assert.Equal(pulse.GetStars() >= 1, locked.starsImages[0].gameObject.activeSelf);
+		Assert.Equal(pulse.GetStars() >= 3, locked.starsImages[2].gameObject.activeSelf);
+		Assert.Equal(Lang.getText(pulse.GetDescription()), locked.descriptionLabel.text);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// ---- Job 12: the bank ----
+
+	[Fact]
+	public void BuyingAPackFromTheBankPanelUnpaidGivesNoCoins()
+	{
+		GameController game = NewGame();
+		string bags = "";
+		for (int i = 0; i < 6; i++) {
+			bags += (i == 0 ? "" : ",") + Button(i + "_button_CoinBag", "", Label("0_label_Price"), Label("1_label_Coins"));
+		}
+		Prefab("Prefabs/GUI/scenes/Bank/BankPanel", Node("BankPanel", Sg("BankPanel", Tex("imageTexture") + Ref("buttonsBox", "0_box_Bank/Bags") +
+				Ref("backButton", "0_box_Bank/Back") + Ref("moneyLabel", "0_box_Bank/Money") + Ref("shadowImage", "Shadow")),
+			Node("Shadow", Sg("SGImage", Tex("imageTexture")) + Fades("fadein", "fadeout")),
+			Node("0_box_Bank", Sg("SGImage", Tex("imageTexture")) + Moves("movein", "moveout"),
+				Image("Bags", bags), Button("Back"), Label("Money"))));
+		ScreenControllerGUI screens = SGUtils.CreateSGObject<ScreenControllerGUI>("ScreenControllerGUI", Prefab("Views/Screens", Node("Screens", Sg("ScreenControllerGUI", Tex("imageTexture")))));
+		screens.transform.parent = controller.transform;
+
+		// What the store's successful opening calls (ArmorSelectionGUI.ShowBankPanel).
+		bool closed = false;
+		screens.ShowBankPanel(() => closed = true, Vector2.zero);
+		BankPanel bank = screens.bankPanel;
+		RunUntil(() => bank.gameObject.activeSelf);
+		SGButton bag = bank.buttonsBox.FindChild<SGButton>("2_button_CoinBag");
+		Assert.Equal(SkullStore.Instance.SkullBankAssets.GetSkullCoinPack(2).coins.ToString(), bag.FindChild<SGLabel>("1_label_Coins").text.Replace(",", ""));
+		Assert.Equal("0", bank.moneyLabel.text);
+
+		Assert.False(Billing.paid);
+		bag.OnClickAction(null, null);
+		Assert.Equal(0, game.getMoney());
+		Assert.Equal("0", bank.moneyLabel.text);
+		Assert.Equal(0, game.HackMoneyControl(game.GetBySlot("1")));
+
+		bank.backButton.OnClickAction(null, null);
+		RunUntil(() => closed);
+		Assert.False(bank.gameObject.activeSelf);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// ---- Job 8: save slots ----
+
+	// A map marker: the flag or skull button with its three stars, shadow and effects.
+	string Marker(string name, string type)
+	{
+		Prefab("Views/" + name, Node(name, Sg("MapElementButton", ",\"type\":\"" + type + "\"" + Ref("element", "Element") + Ref("shadow", "Shadow") + Refs("stars", "S0", "S1", "S2") +
+				Ref("fallAnimation", "") + Refs("particleSystems", "Fx0", "Fx1") + Asset("fullStar", "Textures/FullStar") + Asset("emptyStar", "Textures/EmptyStar") +
+				Asset("easyFlagNormal", "Textures/EasyFlag") + Asset("normalFlagNormal", "Textures/MediumFlag") + Asset("hardFlagNormal", "Textures/HardFlag") + Tex("imageTexture")) +
+				"," + Anim("SGMoveAnimation", "fall"),
+			Button("Element"), Image("Shadow"), Image("S0"), Image("S1"), Image("S2"), Node("Fx0", "{\"type\":\"ParticleSystem\",\"fields\":{\"m_Duration\":0.1}}"), Node("Fx1", "{\"type\":\"ParticleSystem\",\"fields\":{\"m_Duration\":0.1}}")));
+		return "Views/" + name;
+	}
+
+	static string Slot(int slot)
+	{
+		string at = slot + "_button_Slot/";
+		return Node(slot + "_button_Slot", Sg("GameLoadButton", Tex("imageTexture") + ",\"gameSlot\":" + slot + Ref("newGame", at + "NewGame") + Ref("level", at + "0_image_Block/Level") +
+				Ref("gold", at + "0_image_Block/Gold") + Ref("stars", at + "0_image_Block/Stars") + Ref("deleteBox", at + "0_image_Block/DeleteBox") + Ref("deleteButton", at + "0_image_Block/Delete")),
+			Image("0_image_Block", Label("Level"), Label("Gold"), Label("Stars"), Button("Delete"),
+				Button("DeleteBox", "", Label("0_label_DeleteTitle"), Button("1_button_Yes"), Button("2_button_No"))),
+			Label("NewGame"));
+	}
+
+	// The menu scene on its title screen: the init menu with two save slots, and the map.
+	ScreenControllerGUI TitleScene()
+	{
+		Prefab("Views/Logo", Node("Logo", Sg("SGImage", Tex("imageTexture")) + "," + Anim("SGMoveAnimation", "moveIn")));
+		Prefab("Views/InitButton", Node("InitButton", Sg("SGButton", Tex("imageTexture")) + "," + Anim("SGMoveAnimation", "moveIn")));
+		Prefab("Views/GamesBox", Node("GamesBox", Sg("SGImage", Tex("imageTexture")) + "," + Anim("SGMoveAnimation", "moveIn"), Slot(1), Slot(2)));
+
+		Prefab("Views/LevelInfo", Node("LevelInfo", Sg("LevelInfoPanel", Tex("imageTexture") + Ref("nameLabel", "0_box_Preview/Name") + Ref("levelImage", "0_box_Preview/Image") +
+				Ref("descriptionLabel", "0_box_Preview/Description") + Ref("completeImageEasy", "0_box_Preview/Easy") + Ref("completeImageMedium", "0_box_Preview/Medium") +
+				Ref("completeImageHard", "0_box_Preview/Hard") + Ref("levelButton", "0_box_Preview/Difficulty") + Refs("starsCollectedImages", "0_box_Preview/S0", "0_box_Preview/S1", "0_box_Preview/S2") +
+				Ref("bestScoreLabel", "0_box_Preview/Best") + Ref("goldCollectedLabel", "0_box_Preview/Gold") + Ref("backButton", "0_box_Preview/Back") + Ref("goLevelButton", "0_box_Preview/Go") +
+				Tex("levelEasyNormal") + Tex("levelMediumNormal") + Tex("levelHardNormal") + Tex("goLevelNormal") + Asset("goLevelNormalLocked", "Textures/GoLocked")),
+			Node("0_box_Preview", Sg("SGImage", Tex("imageTexture")) + Moves("movein", "moveout"),
+				Label("Name"), Image("Image"), Label("Description"), Image("Easy"), Image("Medium"), Image("Hard"), Button("Difficulty"),
+				Image("S0"), Image("S1"), Image("S2"), Label("Best"), Label("Gold"), Button("Back"), Button("Go"))));
+		Prefab("Views/Info", Node("Info", Sg("InfoPlayerMenu", Tex("imageTexture")) + Moves("showAnimation", "hideAnimation"),
+			Image("0_box_LevelBox", Label("0_label_Level"), Image("1_box_Level", Image("0_image_Background", Image("0_image_Content")))),
+			Image("1_box_GoldBox", Label("1_label_Quantity")), Image("2_box_StarBox", Label("1_label_Quantity"))));
+		Prefab("Views/MapMenu", Node("MapMenu", Sg("SGImage", Tex("imageTexture")) + Moves("showAnimation", "hideAnimation"),
+			Button("0_button_Shop"), Button("1_button_Book"), Button("2_button_Achievements"), Button("3_button_Options")));
+		Prefab("Views/MapBack", Node("MapBack", Sg("SGButton", Tex("imageTexture")) + Moves("showAnimation", "hideAnimation")));
+		Prefab("Views/Map", Node("Map", Sg("SGScroll", ",\"items\":[]"), Image("Level01"), Image("Level01Transition")));
+
+		GameObject view = Prefab("Views/Menus", Node("ScreenController", Sg("ScreenControllerGUI", Tex("imageTexture") + Ref("initMenu", "Init") + Ref("playerMenu", "Player")),
+			Node("Init", Sg("SGImage", Tex("imageTexture")) + ",{\"type\":\"InitControllerGUI\",\"fields\":{" + (Asset("initLogoPrefab", "Views/Logo") +
+					Asset("initButtonPrefab", "Views/InitButton") + Asset("initGamesBoxPrefab", "Views/GamesBox")).TrimStart(',') + "}}"),
+			Node("Player", Sg("SGImage", Tex("imageTexture")) + ",{\"type\":\"PlayerControllerGUI\",\"fields\":{" + (Asset("levelInfoPanelPrefab", "Views/LevelInfo") +
+					Asset("playerInfoPrefab", "Views/Info") + Asset("playerMenuPrefab", "Views/MapMenu") + Asset("playerBackButtonPrefab", "Views/MapBack") +
+					Asset("playerMapPrefab", "Views/Map") + Asset("playerMapSkullPrefab", Marker("Skull", "SKULL")) + Asset("playerMapFlagPrefab", Marker("Flag", "FLAG"))).TrimStart(',') + "}}" +
+				Moves("showM", "hideM"))));
+		new GameObject("Level_0").AddComponent<LevelDetail>().levelDetailInfo = new LevelDetail.LevelDetailInfo { logicName = "Level01", name = "LEVEL01", description = "LEVEL01_TEXT", nextLevels = new GameObject[0], enemies = new GameObject[0] };
+
+		ScreenControllerGUI screens = SGUtils.CreateSGObject<ScreenControllerGUI>("ScreenControllerGUI", view);
+		screens.transform.parent = controller.transform;
+		ScreenControllerGUI.state = ScreenControllerGUI.State.INITMENU;
+		if (!string.IsNullOrEmpty(ValuesManager.GetServerMessage())) {
+			PlayerPrefs.SetString("ServerMessage", ValuesManager.GetServerMessage());
+		}
+		// As the first UpdateMenuState on INITMENU: the menus initialized, the map hidden, the title animated.
+		screens.initMenu.Init();
+		screens.playerMenu.Init();
+		screens.playerMenu.Hide();
+		screens.initMenu.AnimateMenu();
+		TutorialGUIFactory.Init();
+		EngineHost.Frame(0.02f);
+		return screens;
+	}
+
+	[Fact]
+	public void SaveSlotsStartANewGameLoadItAndDeleteIt()
+	{
+		LoadPrefabs();
+		GameController game = GameController.GetInstance();
+		ScreenControllerGUI screens = TitleScene();
+		GameLoadButton slot = Find<GameLoadButton>(screens.initMenu, "1_button_Slot");
+		Assert.Equal(Lang.getText("INITCONTROLLER_NEWGAME_LABEL"), slot.newGame.text);
+		Assert.True(slot.newGame.gameObject.activeSelf);
+		Assert.False(slot.level.gameObject.activeSelf);
+
+		// An empty slot starts a new game there and goes to the map.
+		slot.OnTouchDownAction(null);
+		RunUntil(() => screens.playerMenu.gameObject.activeSelf && !screens.initMenu.gameObject.activeSelf);
+		Assert.Equal(ScreenControllerGUI.State.MAINMENU, ScreenControllerGUI.state);
+		Assert.NotNull(game.GetBySlot("1"));
+		Assert.Null(game.GetBySlot("2"));
+		game.addMoney(250);
+		game.CallPersist();
+
+		// Back on the title screen the slot shows the saved game; tapping it loads what was saved.
+		screens.UpdateMenuState(ScreenControllerGUI.State.INITMENU);
+		RunUntil(() => screens.initMenu.gameObject.activeSelf && !screens.playerMenu.gameObject.activeSelf && !LoadingScreen.GetInstance().gameObject.activeSelf);
+		Assert.Equal("250", slot.gold.text);
+		Assert.False(slot.newGame.gameObject.activeSelf);
+		game.addMoney(100);
+		PersistenceManager.ResetPersistenceManager();
+		slot.OnTouchDownAction(null);
+		RunUntil(() => screens.playerMenu.gameObject.activeSelf && !screens.initMenu.gameObject.activeSelf);
+		Assert.Equal(250, game.getMoney());
+
+		// Deleting the slot asks first, then empties it.
+		screens.UpdateMenuState(ScreenControllerGUI.State.INITMENU);
+		RunUntil(() => screens.initMenu.gameObject.activeSelf && !LoadingScreen.GetInstance().gameObject.activeSelf);
+		slot.deleteButton.OnClickAction(null, null);
+		Assert.True(slot.deleteBox.gameObject.activeSelf);
+		Assert.Equal(Lang.getText("INITCONTROLLER_DELETEGAME_LABEL") + "1 ?", slot.deleteBox.FindChild<SGLabel>("0_label_DeleteTitle").text);
+		slot.deleteBox.FindChild<SGButton>("1_button_Yes").OnClickAction(null, null);
+		Assert.Null(game.GetBySlot("1"));
+		Assert.True(slot.newGame.gameObject.activeSelf);
+		Assert.False(slot.deleteBox.gameObject.activeSelf);
+		PersistenceManager.ResetPersistenceManager();
+		Assert.Null(game.GetBySlot("1"));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// ---- Job 10: equip ----
+
+	// The equip screen as the menu scene holds it: its GUI and potion panel views, and the archer's preview camera.
+	ArmorSelectionGUI ArmorScreen()
+	{
+		string quiver = "", potions = "";
+		string textures = Tex("imageTexture") + Tex("pressedTexture") + Tex("selectedTexture") + Tex("disabledTexture");
+		for (int i = 0; i < CarcajInventory.MAX_SLOTS; i++) {
+			quiver += (i == 0 ? "" : ",") + Image(i + "_image_SlotImage", Node("0_button_ArrowSlot", Sg("GameSlotButton", textures)));
+		}
+		for (int i = 0; i < 7; i++) {
+			potions += (i == 0 ? "" : ",") + Node(i + "_item_bagItem", Sg("GamePotionButton", Tex("imageTexture")), Label("1_label_quantity"));
+		}
+		Func<string, string> arrowRow = name => Image(name, Node("0_slot_ArrowSlot", Sg("GameSlotButton", textures)), Node("1_slot_ArrowSlot", Sg("GameSlotButton", textures)));
+		Func<string, string> generic = name => Node(name, Sg("GenericSlotButton", textures + ",\"selectable\":true"));
+		Prefab("Views/Potions", Node("Potions", Sg("PotionsPanel", Tex("imageTexture")) + Moves("showM", "hideM"),
+			Node("0_scroll_Items", Sg("SGScroll", ",\"items\":[]"), potions), Button("1_button_ShowPotions"), Button("2_button_HidePotions")));
+		Prefab("Views/Armor", Node("Armor", Sg("SGImage", Tex("imageTexture")),
+			Node("0_box_MainSelector", Sg("SGImage", Tex("imageTexture")) + Moves("showM", "hideM"),
+				Image("0_box_ElementSelector",
+					Image("0_box_MenuBox", Button("1_button_TabArrows"), Button("3_button_TabBows"), Button("4_button_TabBracers"), Image("5_image_SelectorImage")),
+					Image("1_box_ItemsLists",
+						Node("0_scroll_ArrowInventory", Sg("SGScroll", ",\"items\":[]"), arrowRow("0_slot_DoubleSlot"), arrowRow("1_slot_DoubleSlot")),
+						Node("1_scroll_BowInventory", Sg("SGScroll", ",\"items\":[]"), generic("0_slot_BowSlot"), generic("1_slot_BowSlot")),
+						Node("2_scroll_BraceletInventory", Sg("SGScroll", ",\"items\":[]"), generic("0_slot_BracerSlot"), generic("1_slot_BracerSlot"))),
+					Image("2_box_SelectedName", Label("0_label_Text")),
+					Button("3_button_MarketButton"), Button("4_button_BookButton", "", Button("0_button_BookArrow")))),
+			Image("1_box_QuiverBox", Node("0_scroll_Items", Sg("SGScroll", ",\"items\":[]"), quiver)),
+			Button("2_button_MoneyButton", "", Label("1_label_Text")), Button("4_button_BackButton"), Button("5_button_StartButton")));
+
+		GameObject camera = (GameObject)UnityEngine.Object.Instantiate(Prefab("Views/ArcherCamera", Node("ArcherCamera", "{\"type\":\"Camera\",\"fields\":{}},{\"type\":\"CharacterPreview\",\"fields\":{" +
+				(Ref("parentBow", "Bow") + Ref("parentBracerDer", "BracerR") + Ref("parentBracerIzq", "BracerL")).TrimStart(',') + "}}",
+			Node("Model", "{\"type\":\"Animation\",\"fields\":{}},{\"type\":\"AnimationEventController\",\"fields\":{}}"),
+			Node("Bow", "", Node("BoneBow", ""), Node("HorusBow", "")), Node("BracerR", "", Node("SoftLeatherBracer", "")), Node("BracerL", "", Node("SoftLeatherBracer", "")))));
+		camera.name = "ArcherCamera";
+		GameObject view = Prefab("Views/ArmorScreen", Node("ArmorScreen", Sg("SGImage", Tex("imageTexture")) + ",{\"type\":\"ArmorSelectionGUI\",\"fields\":{" +
+			(Asset("armorSelectionGUIPrefab", "Views/Armor") + Asset("potionGUIPrefab", "Views/Potions")).TrimStart(',') + "}}"));
+		SGImage screen = SGUtils.CreateSGObject<SGImage>("3_box_ArmorSelection", view);
+		screen.transform.parent = controller.transform;
+		ArmorSelectionGUI armor = screen.GetComponent<ArmorSelectionGUI>();
+		armor.archerCamera = camera.GetComponent<Camera>();
+		armor.Init();
+		// The menus' own init (ScreenControllerGUI's base.Init) then inits the screen and the panels built into it.
+		screen.Init();
+		return armor;
+	}
+
+	[Fact]
+	public void TheEquipScreenFillsTheQuiverAndStartsTheLevelWithTheChosenBowAndArrows()
+	{
+		GameController game = NewGame();
+		game.addToInventory(Item.TYPE.FIRE, Item.GLOBAL_TYPE.ARROW);
+		game.addToInventory(Item.TYPE.HORUS_BOW, Item.GLOBAL_TYPE.BOW);
+		game.setCarcajSlot(2);
+		game.addPotions(Potion.TYPE.FIRE, 3);
+		// The level chosen on the map (LevelController.initTravelingToLevel, without its screen change).
+		LevelDetail.LevelDetailInfo level = new LevelDetail.LevelDetailInfo { logicName = "Level01", name = "LEVEL01", description = "LEVEL01_TEXT", nextLevels = new GameObject[0], enemies = new GameObject[0],
+			tips = new LevelDetail.Tips { toLevelTips = new Vector2(1, 2) } };
+		LevelController.GetInstance().setLevelName(level.logicName);
+		LevelController.GetInstance().setStageDetail(level);
+		new GameObject("CoroutineController").AddComponent<CoroutineController>();
+		string loaded = null;
+		EngineHost.LoadLevelHook = name => loaded = name;
+
+		// As the map's go button enters the screen (ScreenControllerGUI, MAINMENU -> ARMORSELECTION).
+		ArmorSelectionGUI armor = ArmorScreen();
+		armor.Show();
+		armor.UpdateGUI(true);
+		armor.PrepareMenu();
+		EngineHost.Frame(0.02f);
+		armor.ShowMenu();
+		EngineHost.Frame(0.02f);
+
+		// The default bow and bracer, the owned bows, a quiver of two empty slots, the potions with their counts.
+		GenericSlotButton bone = Find<GenericSlotButton>(armor, "0_slot_BowSlot"), horus = Find<GenericSlotButton>(armor, "1_slot_BowSlot");
+		Assert.Equal(new[] { "BoneBow", "HorusBow" }, new[] { bone.GetItem().name, horus.GetItem().name });
+		Assert.Equal("SoftLeatherBracer", Find<GenericSlotButton>(armor, "0_slot_BracerSlot").GetItem().name);
+		Assert.Null(Find<GenericSlotButton>(armor, "1_slot_BracerSlot").GetItem());
+		GameSlotButton[] quiver = Array.ConvertAll(new[] { 0, 1, 2 }, i => Find<SGImage>(armor, i + "_image_SlotImage").FindChild<GameSlotButton>("0_button_ArrowSlot"));
+		// (the scroll shows the slots it may show as they come into view)
+		Assert.True(Find<SGImage>(armor, "1_image_SlotImage").properties.canShow);
+		Assert.False(Find<SGImage>(armor, "2_image_SlotImage").properties.canShow);
+		Assert.Null(quiver[0].slotItemObject);
+		GamePotionButton fire = Find<GamePotionButton>(armor, (int)Potion.TYPE.FIRE + "_item_bagItem");
+		Assert.Equal("x3", fire.FindChild<SGLabel>("1_label_quantity").text);
+		Assert.Equal("x0", Find<GamePotionButton>(armor, (int)Potion.TYPE.ICE + "_item_bagItem").FindChild<SGLabel>("1_label_quantity").text);
+
+		// Tapping arrows fills the quiver's free slots once each; tapping a quiver slot takes its arrow out.
+		GameSlotButton normalArrow = Find<GameSlotButton>(armor, "0_slot_ArrowSlot"), fireArrow = Find<GameSlotButton>(armor, "1_slot_ArrowSlot");
+		fireArrow.OnClickAction(null, null);
+		fireArrow.OnClickAction(null, null);
+		normalArrow.OnClickAction(null, null);
+		Assert.Equal(new[] { "FireArrow", "NormalArrow" }, new[] { quiver[0].slotItemObject.name, quiver[1].slotItemObject.name });
+		quiver[0].OnClickAction(null, null);
+		Assert.Equal("NormalArrow", quiver[0].slotItemObject.name);
+		Assert.Null(quiver[1].slotItemObject);
+		fireArrow.OnClickAction(null, null);
+
+		// Choosing the Horus bow, then start: the quiver, bow and bracer are kept and the level loads.
+		Find<SGButton>(armor, "3_button_TabBows").OnTouchDownAction(null);
+		horus.OnClickAction(null, null);
+		Find<SGButton>(armor, "5_button_StartButton").OnClickAction(null, null);
+		RunUntil(() => loaded != null, 5f);
+		Assert.Equal("Cap01_Level01", loaded);
+		Assert.Equal("NormalArrow", CarcajInventory.Instance.GetItem(0).GetItemGameObject().name);
+		Assert.Equal("FireArrow", CarcajInventory.Instance.GetItem(1).GetItemGameObject().name);
+		Assert.Equal(Item.TYPE.HORUS_BOW, game.getBowDefault().GetComponent<Bow>().type);
+		Assert.Equal(Item.TYPE.SOFT_LEATHER_BRACER, game.getBracerDefault().GetComponent<Bracer>().type);
+		PersistenceManager.ResetPersistenceManager();
+		game.LoadGame(1);
+		Assert.Equal(Item.TYPE.HORUS_BOW, game.getBowDefault().GetComponent<Bow>().type);
+		Assert.Empty(EngineHost.Errors);
+	}
+}
