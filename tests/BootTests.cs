@@ -5,37 +5,19 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static MenuScene;
 
 public class BootTests : IDisposable
 {
 	readonly string folder = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
 
-	// The PrefabLoad components of scene "0_init" in PrefabManager.GameElement order; the last four are the enemy lists.
-	static readonly string[][] loaders = {
-		new[] { "Prefabs/Items/Arrows/", "NormalArrow", "FireArrow" },
-		new[] { "Prefabs/Items/Bows/", "BoneBow", "HorusBow" },
-		new[] { "Prefabs/Items/Bracers/", "SoftLeatherBracer", "HardLeatherBracer" },
-		new[] { "Prefabs/Towers/", "FireTower" },
-		new[] { "Prefabs/Strategic/", "Barricade" },
-		new[] { "Prefabs/Potions/", "HealthPotion", "FirePotion" },
-		new[] { "Prefabs/Items/Special/", "AllBows" },
-		new[] { "Prefabs/Enemies/", "Medieval" },
-		new[] { "Prefabs/Enemies/", "LegionarioRomano" },
-		new[] { "Prefabs/Enemies/", "Vikingo" },
-		new[] { "Prefabs/Enemies/", "Fraile" },
-	};
-
 	// A fresh engine and data folder; the statics a run fills once are emptied, so the boot fills them.
 	public BootTests()
 	{
-		EngineHost.Reset();
-		EngineHost.DataPath = folder;
-		PersistenceManager.ResetPersistenceManager();
+		FreshEngine(folder);
 		typeof(AchievementController).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		typeof(Lang).GetField("langDictionary", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		typeof(SoundPool).GetField("soundTable", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -44,24 +26,13 @@ public class BootTests : IDisposable
 
 	public void Dispose()
 	{
-		EngineHost.Reset();
-		if (Directory.Exists(folder)) {
-			Directory.Delete(folder, true);
-		}
-	}
-
-	// An object as a scene holds it: the inspector fields are set before it wakes (on SetActive(true)).
-	static T Make<T>(string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		return go.AddComponent<T>();
+		Drop(folder);
 	}
 
 	static PrefabManager PrefabManagerObject()
 	{
 		PrefabLoad loader = null;
-		foreach (string[] l in loaders) {
+		foreach (string[] l in Loaders) {
 			loader = loader == null ? Make<PrefabLoad>("PrefabManager") : loader.gameObject.AddComponent<PrefabLoad>();
 			loader.path = l[0];
 			loader.prefabNames = new List<string>(l[1..]);
@@ -82,15 +53,6 @@ public class BootTests : IDisposable
 			EngineHost.Frame(1f / 30f);
 		}
 		Assert.True(done());
-	}
-
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
 	}
 
 	[Fact]

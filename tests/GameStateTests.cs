@@ -9,16 +9,14 @@ using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static MenuScene;
 
 public class GameStateTests
 {
 	// A fresh engine and a fresh data folder: no saved game, no PlayerPrefs.
 	static GameController Fresh()
 	{
-		EngineHost.Reset();
-		string dataPath = Path.Combine(Path.GetTempPath(), "gamestate-" + Guid.NewGuid().ToString("N"));
-		EngineHost.DataPath = dataPath;
-		PersistenceManager.ResetPersistenceManager();
+		FreshEngine(Path.Combine(Path.GetTempPath(), "gamestate-" + Guid.NewGuid().ToString("N")));
 
 		Prefabs();
 		return GameController.GetInstance();
@@ -34,14 +32,6 @@ public class GameStateTests
 		queue.GetType().GetMethod("Enqueue").Invoke(queue, new object[] { Activator.CreateInstance(data) });
 	}
 
-	static GameObject Prefab<T>(string name, Action<T> set) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		set(go.AddComponent<T>());
-		return go;
-	}
-
 	static GameObject ItemPrefab<T>(Item.TYPE type, Item.GLOBAL_TYPE globalType) where T : Item
 	{
 		return Prefab<T>(type.ToString(), (T item) => {
@@ -53,10 +43,7 @@ public class GameStateTests
 	// The prefab tables as the boot scene loads them: two bows, two bracers, every potion.
 	static void Prefabs()
 	{
-		List<GameObject>[] lists = new List<GameObject>[11];
-		for (int i = 0; i < lists.Length; i++) {
-			lists[i] = new List<GameObject>();
-		}
+		List<GameObject>[] lists = Tables();
 		lists[(int)PrefabManager.GameElement.ARROW].Add(ItemPrefab<Arrow>(Item.TYPE.NORMAL_0, Item.GLOBAL_TYPE.ARROW));
 		lists[(int)PrefabManager.GameElement.ARROW].Add(ItemPrefab<Arrow>(Item.TYPE.FIRE, Item.GLOBAL_TYPE.ARROW));
 		lists[(int)PrefabManager.GameElement.BOW].Add(ItemPrefab<Bow>(Item.TYPE.BONE_BOW, Item.GLOBAL_TYPE.BOW));
@@ -69,16 +56,7 @@ public class GameStateTests
 		foreach (Potion.TYPE type in new Potion.TYPE[] { Potion.TYPE.STAMINA, Potion.TYPE.ICE, Potion.TYPE.FIRE, Potion.TYPE.ELECTRIC, Potion.TYPE.POISON, Potion.TYPE.STUN, Potion.TYPE.EXPLOSIVE }) {
 			lists[(int)PrefabManager.GameElement.POTION].Add(Prefab<Potion>(type.ToString(), (Potion p) => { p.type = type; }));
 		}
-
-		GameObject managerObject = new GameObject("PrefabManager");
-		foreach (List<GameObject> list in lists) {
-			PrefabLoad loader = managerObject.AddComponent<PrefabLoad>();
-			loader.prefabNames = new List<string>();
-			loader.prefabList = list;
-		}
-		PrefabManager manager = managerObject.AddComponent<PrefabManager>();
-		manager.Init();
-		manager.LoadAllPrefabsInEditor();
+		LoadTables(lists);
 	}
 
 	static bool Unlocked(string name)

@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static MenuScene;
 
 public class GuiAndTutorialTests : IDisposable
 {
@@ -25,9 +26,7 @@ public class GuiAndTutorialTests : IDisposable
 
 	public GuiAndTutorialTests()
 	{
-		EngineHost.Reset();
-		EngineHost.DataPath = Path.Combine(folder, "data");
-		PersistenceManager.ResetPersistenceManager();
+		FreshEngine(Path.Combine(folder, "data"));
 		TutorialController.Instance.Reset();
 		// The tutorial's arrows outlive a scene; the ones an earlier test's scene dropped go.
 		TutorialGUIFactory.DestroyTutorialArrow();
@@ -35,12 +34,7 @@ public class GuiAndTutorialTests : IDisposable
 
 	public void Dispose()
 	{
-		TutorialController.Instance.Reset();
-		EngineHost.ResourcesPath = resourcesPath;
-		EngineHost.Reset();
-		if (Directory.Exists(folder)) {
-			Directory.Delete(folder, true);
-		}
+		Close(folder, resourcesPath);
 	}
 
 	// The descriptor as a text asset of a Resources folder (the texture, Fonts/GuiTestFont, is

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 public class ItemTests
 {
@@ -59,10 +60,7 @@ public class ItemTests
 		arrow.damage = new Damage();
 		arrow.damage.type = Damage.TYPE.FIRE;
 		arrow.damage.damage = damage;
-		SoundController sound = go.AddComponent<SoundController>();
-		SoundController.SoundClipList bag = new SoundController.SoundClipList();
-		bag.clips = new List<SoundController.SoundClip>();
-		sound.clipGroup = new SoundController.SoundClipList[] { bag };
+		Sound(go, 1);
 		go.SetActive(true);
 		return go;
 	}

@@ -6,55 +6,10 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 public class LevelJobTests
 {
-	const float Dt = 0.02f;
-
-	// Prefabs are kept under an inactive holder: out of play, and their copies wake as the
-	// engine's do.
-	static GameObject assets;
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = Vector3.zero;
-		return go;
-	}
-
-	static void SetPrivate(object o, string field, object value)
-	{
-		o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-	}
-
-	// A GUI object as a scene holds it under the GUI controller.
-	static T Gui<T>(string name, Transform parent) where T : SGObject
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		T sg = go.AddComponent<T>();
-		sg.properties = new SGObject.Properties();
-		sg.guiPositions = new SGObject.GuiPositions();
-		sg.guiSizes = new SGObject.GuiSizes();
-		return sg;
-	}
-
-	// The level chosen on the map (Level05, hard), no tutorial.
-	static void Travel()
-	{
-		EngineHost.Reset();
-		LevelController.ResetStageController();
-		TutorialController.Instance.IsInit = false;
-		LevelController level = LevelController.GetInstance();
-		LevelDetail.LevelDetailInfo info = new LevelDetail.LevelDetailInfo();
-		info.logicName = "Level05";
-		info.maxLostEnemysHard = 10;
-		level.setLevelName(info.logicName);
-		level.setStageDetail(info);
-		level.setStageScoreInfo(new GameController.ScoreInfo());
-	}
-
 	/// <summary>
 	/// What scene "Cap01_Level05" holds: the GUI controller with the level's GUI (the parts its
 	/// Init would make are set), the stamina of "Collector", "PoolFX", "StageInfo" with one path and
@@ -62,8 +17,8 @@ public class LevelJobTests
 	/// </summary>
 	static CharacterIAController LevelScene()
 	{
-		assets = new GameObject("Assets");
-		assets.SetActive(false);
+		Assets = new GameObject("Assets");
+		Assets.SetActive(false);
 
 		// The GUI comes first: it reads the frame's touches before the input controller does.
 		GameObject sg = new GameObject("SGController");
@@ -89,7 +44,7 @@ public class LevelJobTests
 		enemy.SetActive(false);
 		enemy.AddComponent<EnemyIAController>().type = EnemyIAController.ENEMY_TYPE.SMALL_MEDIEVAL;
 		enemy.AddComponent<EnemyInfo>().experience = 7;
-		enemy.transform.parent = assets.transform;
+		enemy.transform.parent = Assets.transform;
 		GameObject stageGO = new GameObject("StageInfo");
 		stageGO.SetActive(false);
 		StageInfo stage = stageGO.AddComponent<StageInfo>();
@@ -112,14 +67,12 @@ public class LevelJobTests
 		Child(spot, "iPadPos").transform.localPosition = new Vector3(0, 1, 0);
 
 		GameObject arrow = new GameObject("NormalArrow");
-		arrow.transform.parent = assets.transform;
+		arrow.transform.parent = Assets.transform;
 		Arrow arrowScript = arrow.AddComponent<Arrow>();
 		arrowScript.type = Item.TYPE.NORMAL_0;
 		arrowScript.staminaCost = 5;
 		arrowScript.damage = new Damage();
-		SoundController sound = arrow.AddComponent<SoundController>();
-		sound.clipGroup = new SoundController.SoundClipList[] { new SoundController.SoundClipList() };
-		sound.clipGroup[0].clips = new List<SoundController.SoundClip>();
+		Sound(arrow, 1);
 
 		GameObject go = new GameObject("Character");
 		go.SetActive(false);
@@ -167,12 +120,7 @@ public class LevelJobTests
 		bracer.GetComponent<Bracer>().armor = 3f;
 
 		GameObject go = new GameObject("PrefabManager");
-		for (int i = 0; i < 11; i++) {
-			PrefabLoad loader = go.AddComponent<PrefabLoad>();
-			loader.prefabNames = new List<string>();
-			loader.prefabList = new List<GameObject>();
-		}
-		PrefabLoad[] loaders = go.GetComponents<PrefabLoad>();
+		PrefabLoad[] loaders = PrefabLoaders(go);
 		loaders[(int)PrefabManager.GameElement.BOW].prefabList.Add(bow);
 		loaders[(int)PrefabManager.GameElement.BRACER].prefabList.Add(bracer);
 		loaders[(int)PrefabManager.GameElement.POTION].path = "Prefabs/Potions/";
@@ -186,7 +134,7 @@ public class LevelJobTests
 	[Fact]
 	public void EnteringALevelLoadsItsSceneArmsTheArcherWithTheDefaultBowAndBracerAndBuildsWaveZero()
 	{
-		Travel();
+		Travel(10);
 		new GameObject("CoroutineController").AddComponent<CoroutineController>();
 		PrefabManager registry = Registry();
 		List<string> scenes = new List<string>();
@@ -220,7 +168,7 @@ public class LevelJobTests
 	[Fact]
 	public void ATouchHeldAndReleasedDrawsTheBowAndThrowsTheArrow()
 	{
-		Travel();
+		Travel(10);
 		CharacterIAController archer = LevelScene();
 		StaminaLogic stamina = GameObject.Find("Collector").GetComponent<StaminaLogic>();
 		EngineHost.Frames(3, Dt);
@@ -252,7 +200,7 @@ public class LevelJobTests
 	[Fact]
 	public void TheChargedBracerSkillButtonCastsTheBracersSkillAndRecharges()
 	{
-		Travel();
+		Travel(10);
 		GameObject holder = new GameObject("Items");
 		holder.SetActive(false);
 		GameObject bracer = new GameObject("GodBracer");
@@ -296,7 +244,7 @@ public class LevelJobTests
 	[Fact]
 	public void TheDrinkablePotionPickedInThePanelGivesInfiniteStaminaAndCountsDown()
 	{
-		Travel();
+		Travel(10);
 		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "leveljobs-" + Guid.NewGuid().ToString("N"));
 		PersistenceManager.ResetPersistenceManager();
 		PrefabManager registry = Registry();

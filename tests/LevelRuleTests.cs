@@ -3,13 +3,12 @@
 // through the project's classes on the engine stand-in. The scene is set up as in LevelTests.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 public class LevelRuleTests : IDisposable
 {
-	const float Dt = 0.02f;
 	readonly string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "leveltests-" + Guid.NewGuid().ToString("N"));
 
 	// The saved games of each test go to a folder of its own.
@@ -26,226 +25,23 @@ public class LevelRuleTests : IDisposable
 		}
 	}
 
-	static GameObject assets;
 	static CharacterIAController archer;
 
-	static GameObject Prefab(GameObject go)
-	{
-		go.transform.parent = assets.transform;
-		go.SetActive(true);
-		return go;
-	}
-
-	// The damage numbers' prefab, which enemies load once into a static field.
-	class PointsPrefab : EnemyIAController
-	{
-		public static void Set(GameObject prefab)
-		{
-			PointCartelObject = prefab;
-			parentPointCartePool = null;
-		}
-	}
-
-	static void SetPrivate(object o, string field, object value)
-	{
-		o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-	}
-
-	static GameObject Child(GameObject parent, string name, Vector3 localPos, string layer = null)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = localPos;
-		if (layer != null) {
-			go.layer = LayerMask.NameToLayer(layer);
-		}
-		return go;
-	}
-
-	static SoundController Sound(GameObject go, int bags)
-	{
-		SoundController sound = go.AddComponent<SoundController>();
-		sound.clipGroup = new SoundController.SoundClipList[bags];
-		for (int i = 0; i < bags; i++) {
-			sound.clipGroup[i] = new SoundController.SoundClipList();
-			sound.clipGroup[i].clips = new List<SoundController.SoundClip>();
-		}
-		return sound;
-	}
-
-	static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger)
-	{
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.center = center;
-		box.size = size;
-		box.isTrigger = trigger;
-		return box;
-	}
-
-	static void RunUntil(Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += Dt) {
-			EngineHost.Frame(Dt);
-		}
-	}
-
 	/// <summary>
-	/// A level scene as LevelTests holds it ("PoolFX", "PointCartelPool", "Character", the GUI,
-	/// "Collector"), with one path along +z from 0 to 30 and one wave of the given enemies.
+	/// A level scene as LevelTests holds it (without the HUD), with one path along +z from 0 to 30
+	/// and one wave of the given enemies, 3 seconds apart, headless, walking at 2 units a second.
 	/// </summary>
 	static StageInfo Level(params float[] healths)
 	{
-		EngineHost.Reset();
-		LevelController.ResetStageController();
-		TutorialController.Instance.IsInit = false;
 		ScreenControllerGUI.state = ScreenControllerGUI.State.INITMENU;
-		PlayerPrefs.SetFloat(ValuesManager.ENEMYSHEALTH_PREFIX + "HARD", 1f);
-		PlayerPrefs.SetInt(ValuesManager.PERCENTAGEDROP_PREFIX + "HARD", -1);
-		LevelController level = LevelController.GetInstance();
-		LevelDetail.LevelDetailInfo info = new LevelDetail.LevelDetailInfo();
-		info.logicName = "Level05";
-		info.maxLostEnemysHard = 10;
-		level.setLevelName(info.logicName);
-		level.setStageDetail(info);
-		level.setStageScoreInfo(new GameController.ScoreInfo());
-		assets = new GameObject("Assets");
-		assets.SetActive(false);
-
-		GameObject pool = new GameObject("PoolFX");
-		pool.SetActive(false);
-		new GameObject("cache").transform.parent = pool.transform;
-		GameObject[] fx = new GameObject[Enum.GetValues(typeof(PoolFX.FX_TYPE)).Length];
-		for (int i = 0; i < fx.Length; i++) {
-			fx[i] = Prefab(new GameObject("FX" + i));
-			fx[i].AddComponent<ParticleSystem>();
-		}
-		pool.AddComponent<PoolFX>().effectList = fx;
-		pool.SetActive(true);
-
-		new GameObject("PointCartelPool");
-		GameObject points = Prefab(new GameObject("Points"));
-		PointsCartel cartel = points.AddComponent<PointsCartel>();
-		cartel.numChild = Child(points, "num", Vector3.zero);
-		cartel.numChild.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-		cartel.numChild.AddComponent<TextMesh>();
-		cartel.skullShot = Child(points, "skull", Vector3.zero);
-		PointsPrefab.Set(points);
-
-		new GameObject("Character").transform.position = new Vector3(0, 0, 40);
-		GameObject archerGO = new GameObject("Archer");
-		archerGO.SetActive(false);
-		archer = archerGO.AddComponent<CharacterIAController>();
-		level.Character = archer;
-		new GameObject("GameGUI").AddComponent<GameGUI>().enabled = false;
-		SGObject.sgController = new GameObject("SGController").AddComponent<SGController>();
-		GameObject collector = new GameObject("Collector");
-		collector.AddComponent<Collector>();
-		collector.AddComponent<StaminaLogic>();
-
-		GameObject path = new GameObject("Path");
-		path.SetActive(false);
-		Transform[] wps = new Transform[2];
-		for (int i = 0; i < 2; i++) {
-			GameObject wp = Child(path, "wp" + i, new Vector3(0, 0, i * 30));
-			Box(wp, new Vector3(0, 1, 0), new Vector3(1, 2, 0.5f), true);
-			WayPointLogic logic = wp.AddComponent<WayPointLogic>();
-			logic.totalRails = 1;
-			logic.exitState = i == 0 ? EnemyIAController.ENEMY_STATE.MOVING_IN_LINE : EnemyIAController.ENEMY_STATE.FINISH_PATH;
-			wps[i] = wp.transform;
-		}
-		PathLogic pathLogic = path.AddComponent<PathLogic>();
-		pathLogic.railsCount = 1;
-		pathLogic.wayPointsInit = wps;
-		path.SetActive(true);
-
-		GameObject go = new GameObject("StageInfo");
-		go.SetActive(false);
-		StageInfo stage = go.AddComponent<StageInfo>();
-		stage.paths = new List<GameObject> { path };
-		StageInfo.Group group = new StageInfo.Group();
-		group.pairsGroup = new List<StageInfo.PairGroup>();
+		archer = LevelScene.Level(10, false);
+		GameObject path = WayPath("Path", new float[] { 0, 30 }, new[] {
+			EnemyIAController.ENEMY_STATE.MOVING_IN_LINE, EnemyIAController.ENEMY_STATE.FINISH_PATH });
+		GameObject[] enemies = new GameObject[healths.Length];
 		for (int e = 0; e < healths.Length; e++) {
-			StageInfo.PairGroup pair = new StageInfo.PairGroup();
-			pair.enemy = EnemyPrefab("Medieval" + e, healths[e]);
-			pair.seconds = e * 3f;
-			group.pairsGroup.Add(pair);
+			enemies[e] = EnemyPrefab("Medieval" + e, healths[e], 2, false);
 		}
-		stage.groups = new List<StageInfo.Group> { group };
-		StageInfo.Wave wave = new StageInfo.Wave();
-		wave.pathIndex = new int[] { 0 };
-		wave.groupIndex = new int[] { 0 };
-		wave.time = 1f;
-		stage.waves = new List<StageInfo.Wave> { wave };
-		go.SetActive(true);
-		return stage;
-	}
-
-	/// <summary>A small enemy prefab walking at 2 units a second (as LevelTests' one).</summary>
-	static GameObject EnemyPrefab(string name, float health)
-	{
-		GameObject root = new GameObject(name);
-		root.SetActive(false);
-		root.tag = "enemy";
-		GameObject model = Child(root, "Model", Vector3.zero);
-		model.AddComponent<Animation>();
-		model.AddComponent<AnimationEventController>();
-		GameObject bar = Child(root, "LifeBar", new Vector3(0, 2.5f, 0));
-		LifeBar lifeBar = bar.AddComponent<LifeBar>();
-		lifeBar.greenBar = Child(bar, "green", Vector3.zero);
-		lifeBar.targetPosition = root.transform;
-		Box(Child(root, "Body", Vector3.zero, "HitNormal"), new Vector3(0, 1, 0), new Vector3(1, 2, 1), false);
-		Box(Child(root, "Detector", new Vector3(0, 1, 0), "CollisionDetector"), Vector3.zero, new Vector3(0.2f, 0.2f, 0.2f), true);
-		Rigidbody body = root.AddComponent<Rigidbody>();
-		body.isKinematic = true;
-		body.useGravity = false;
-		Sound(root, 4);
-		EnemyInfo info = root.AddComponent<EnemyInfo>();
-		info.souls = 5;
-		info.experience = 7;
-		info.drop = new EnemyInfo.Drop();
-		root.AddComponent<LightMapColor>().rendererObjects = new Renderer[0];
-		Prefab(root);
-		EnemyIAController enemy = root.AddComponent<EnemyIAController>();
-		enemy.type = EnemyIAController.ENEMY_TYPE.SMALL_MEDIEVAL;
-		enemy.health = health;
-		enemy.timeMoving = 1000f;
-		enemy.resistences = new EnemyIAController.DamageResistence();
-		enemy.soundController = root.GetComponent<SoundController>();
-		MoveEnemyController move = root.AddComponent<MoveEnemyController>();
-		move.speedMoving = 2;
-		move.easingType = EasingType.Linear;
-		move.collisionDetector = root.transform.FindChild("Detector").GetComponent<Collider>();
-		root.AddComponent<AnimationEnemyController>();
-		return root;
-	}
-
-	static EnemyIAController Released(StageInfo stage, int index)
-	{
-		return stage.waves[0].enemies[index].GetComponent<EnemyIAController>();
-	}
-
-	/// <summary>An arrow in flight toward the point, as Arrow.throwAction leaves it.</summary>
-	static Arrow FlyingArrow(Damage.TYPE type, Vector3 from, Vector3 to)
-	{
-		GameObject go = new GameObject("Arrow");
-		go.SetActive(false);
-		go.tag = "arrow";
-		go.transform.position = from;
-		Child(go, "Model", Vector3.zero);
-		Arrow arrow = go.AddComponent<Arrow>();
-		arrow.type = Item.TYPE.NORMAL_0;
-		arrow.damage = new Damage();
-		arrow.damage.type = type;
-		arrow.damage.originDamage = Damage.ORIGIN_DAMAGE.ARROW;
-		arrow.soundController = Sound(go, 4);
-		go.AddComponent<DesactiveArrow>();
-		Box(go, Vector3.zero, new Vector3(0.1f, 0.1f, 0.6f), true);
-		go.SetActive(true);
-		Rigidbody body = go.AddComponent<Rigidbody>();
-		body.useGravity = false;
-		body.collisionDetectionMode = CollisionDetectionMode.Continuous;
-		body.AddForce((to - from).normalized * 40f, ForceMode.Impulse);
-		return arrow;
+		return Stage(new List<GameObject> { path }, 3f, enemies);
 	}
 
 	/// <summary>A strategic object standing on a build spot, as BaseElement.CreateElement leaves it.</summary>
@@ -295,7 +91,7 @@ public class LevelRuleTests : IDisposable
 	/// each with its souls cost and level labels.</summary>
 	static GameObject MenuView(params string[] buttons)
 	{
-		SGImage menu = Gui<SGImage>("Menu", assets);
+		SGImage menu = Gui<SGImage>("Menu", Assets);
 		Gui<SGImage>("0_image_ArrowUp", menu.gameObject);
 		SGImage options = Gui<SGImage>("1_box_Options", menu.gameObject);
 		foreach (string name in buttons) {
@@ -336,14 +132,10 @@ public class LevelRuleTests : IDisposable
 
 		// The towers' table as the boot scene loads it, both levels unlocked in a new game.
 		GameObject managerObject = new GameObject("PrefabManager");
-		for (int i = 0; i < 11; i++) {
-			PrefabLoad loader = managerObject.AddComponent<PrefabLoad>();
-			loader.prefabNames = new List<string>();
-			loader.prefabList = new List<GameObject>();
-		}
+		PrefabLoad[] loaders = PrefabLoaders(managerObject);
 		GameObject fire1 = TowerPrefab(Towers.TYPE.FIRE_1, 80, null);
 		GameObject fire0 = TowerPrefab(Towers.TYPE.FIRE_0, 50, fire1);
-		managerObject.GetComponents<PrefabLoad>()[(int)PrefabManager.GameElement.TOWER].prefabList.AddRange(new[] { fire0, fire1 });
+		loaders[(int)PrefabManager.GameElement.TOWER].prefabList.AddRange(new[] { fire0, fire1 });
 		PrefabManager manager = managerObject.AddComponent<PrefabManager>();
 		manager.Init();
 		manager.LoadAllPrefabsInEditor();
@@ -354,7 +146,7 @@ public class LevelRuleTests : IDisposable
 
 		// The context menu as GameGUI.Init makes it, and the souls counter it updates.
 		GameGUI gui = (GameGUI)UnityEngine.Object.FindObjectOfType(typeof(GameGUI));
-		GameObject menuView = Gui<BoxMenuContext>("MenuContext", assets).gameObject;
+		GameObject menuView = Gui<BoxMenuContext>("MenuContext", Assets).gameObject;
 		BoxMenuContext menuPrefab = menuView.GetComponent<BoxMenuContext>();
 		menuPrefab.newTowerMenuPrefab = MenuView("0_button");
 		menuPrefab.updateTowerMenuPrefab = MenuView("0_button_towerUpdate", "1_button_towerDelete");
@@ -458,11 +250,7 @@ public class LevelRuleTests : IDisposable
 	{
 		PersistenceManager.ResetPersistenceManager();
 		GameObject managerObject = new GameObject("PrefabManager");
-		for (int i = 0; i < 11; i++) {
-			PrefabLoad loader = managerObject.AddComponent<PrefabLoad>();
-			loader.prefabNames = new List<string>();
-			loader.prefabList = new List<GameObject>();
-		}
+		PrefabLoaders(managerObject);
 		PrefabManager manager = managerObject.AddComponent<PrefabManager>();
 		manager.Init();
 		manager.LoadAllPrefabsInEditor();
@@ -598,7 +386,7 @@ public class LevelRuleTests : IDisposable
 		EngineHost.Frames(3, Dt);
 		Damage kill = new Damage();
 		kill.damage = 50;
-		Released(stage, 0).damageEnemy(kill);
+		Released(stage, 0, 0).damageEnemy(kill);
 		RunUntil(() => stage.IsEndGame(), 3f);
 		Assert.True(stage.IsEndGame());
 
@@ -797,18 +585,18 @@ public class LevelRuleTests : IDisposable
 		barrelGO.SetActive(true);
 
 		// The first enemy comes near the barrel, the second is still far behind it.
-		RunUntil(() => stage.waves[0].enemies.Count == 2 && Released(stage, 0).transform.position.z > 4f, 5f);
-		EnemyIAController near = Released(stage, 0);
-		EnemyIAController far = Released(stage, 1);
+		RunUntil(() => stage.waves[0].enemies.Count == 2 && Released(stage, 0, 0).transform.position.z > 4f, 5f);
+		EnemyIAController near = Released(stage, 0, 0);
+		EnemyIAController far = Released(stage, 0, 1);
 		Assert.True(Vector3.Distance(far.transform.position, barrelGO.transform.position) > 4f);
 
 		// A normal arrow does nothing to it; a fire arrow sets it off.
 		Vector3 at = barrelGO.transform.position + Vector3.up;
-		FlyingArrow(Damage.TYPE.NORMAL, at + new Vector3(4, 0, 0), at);
+		FlyingArrow(Damage.TYPE.NORMAL, 0, at + new Vector3(4, 0, 0), at);
 		EngineHost.Frames(10, Dt);
 		Assert.Equal(50, near.health);
 		Assert.True(barrelGO.activeSelf);
-		FlyingArrow(Damage.TYPE.FIRE, at + new Vector3(4, 0, 0), at);
+		FlyingArrow(Damage.TYPE.FIRE, 0, at + new Vector3(4, 0, 0), at);
 		RunUntil(() => near.health < 50, 0.5f);
 
 		Assert.Equal(40, near.health);
@@ -840,7 +628,7 @@ public class LevelRuleTests : IDisposable
 		mushroomGO.SetActive(true);
 
 		RunUntil(() => stage.waves[0].enemies.Count == 1, 1f);
-		EnemyIAController enemy = Released(stage, 0);
+		EnemyIAController enemy = Released(stage, 0, 0);
 		// Walking into the sphere (radius 3 around z 6), it is sprayed with poison: the spray's
 		// damage, then the poison's ticks while it keeps walking.
 		RunUntil(() => enemy.health < 1000, 6f);

@@ -2,290 +2,15 @@
 // own classes (waves, enemies, arrows, towers, barricades, the final boss).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 public class LevelTests
 {
-	const float Dt = 0.02f;
-
-	// Prefabs are kept under an inactive holder: out of play, and their copies wake as the
-	// engine's do.
-	static GameObject assets;
-
-	static GameObject Prefab(GameObject go)
-	{
-		go.transform.parent = assets.transform;
-		go.SetActive(true);
-		return go;
-	}
-
-	// ------------------------------------------------------------------ scene pieces
-
 	// A tower needs a TowerAnimation to name its target; the project's ones also aim models.
 	class PlainTowerAnimation : TowerAnimation
 	{
-	}
-
-	// The damage numbers' prefab, which enemies load once into a static field.
-	class PointsPrefab : EnemyIAController
-	{
-		public static void Set(GameObject prefab)
-		{
-			PointCartelObject = prefab;
-			parentPointCartePool = null;
-		}
-	}
-
-	static void SetPrivate(object o, string field, object value)
-	{
-		o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-	}
-
-	static GameObject Child(GameObject parent, string name, Vector3 localPos, string layer = null)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = localPos;
-		if (layer != null) {
-			go.layer = LayerMask.NameToLayer(layer);
-		}
-		return go;
-	}
-
-	static SoundController Sound(GameObject go, int bags)
-	{
-		SoundController sound = go.AddComponent<SoundController>();
-		sound.clipGroup = new SoundController.SoundClipList[bags];
-		for (int i = 0; i < bags; i++) {
-			sound.clipGroup[i] = new SoundController.SoundClipList();
-			sound.clipGroup[i].clips = new List<SoundController.SoundClip>();
-		}
-		return sound;
-	}
-
-	static ParticleSystem Particles(GameObject parent, string name)
-	{
-		return Child(parent, name, Vector3.zero).AddComponent<ParticleSystem>();
-	}
-
-	static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger)
-	{
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.center = center;
-		box.size = size;
-		box.isTrigger = trigger;
-		return box;
-	}
-
-	/// <summary>
-	/// What every level scene holds: the level's data, "PoolFX", "PointCartelPool", the archer's
-	/// spot "Character", the GUI (its loading screen is another job: only the HUD parts that
-	/// GameGUI.Init would set are set) and the stamina of "Collector".
-	/// </summary>
-	static void Level(int maxLostEnemies)
-	{
-		EngineHost.Reset();
-		LevelController.ResetStageController();
-		// No tutorial: the waves start at once.
-		TutorialController.Instance.IsInit = false;
-		PlayerPrefs.SetFloat(ValuesManager.ENEMYSHEALTH_PREFIX + "HARD", 1f);
-		PlayerPrefs.SetInt(ValuesManager.PERCENTAGEDROP_PREFIX + "HARD", -1);
-		LevelController level = LevelController.GetInstance();
-		LevelDetail.LevelDetailInfo info = new LevelDetail.LevelDetailInfo();
-		info.logicName = "Level05";
-		info.maxLostEnemysHard = maxLostEnemies;
-		level.setLevelName(info.logicName);
-		level.setStageDetail(info);
-		level.setStageScoreInfo(new GameController.ScoreInfo());
-		assets = new GameObject("Assets");
-		assets.SetActive(false);
-
-		GameObject pool = new GameObject("PoolFX");
-		pool.SetActive(false);
-		new GameObject("cache").transform.parent = pool.transform;
-		int fxTypes = Enum.GetValues(typeof(PoolFX.FX_TYPE)).Length;
-		GameObject[] fx = new GameObject[fxTypes];
-		for (int i = 0; i < fxTypes; i++) {
-			fx[i] = Prefab(new GameObject("FX" + i));
-			fx[i].AddComponent<ParticleSystem>();
-		}
-		pool.AddComponent<PoolFX>().effectList = fx;
-		pool.SetActive(true);
-
-		new GameObject("PointCartelPool");
-		GameObject points = Prefab(new GameObject("Points"));
-		PointsCartel cartel = points.AddComponent<PointsCartel>();
-		cartel.numChild = Child(points, "num", Vector3.zero);
-		cartel.numChild.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-		cartel.numChild.AddComponent<TextMesh>();
-		cartel.skullShot = Child(points, "skull", Vector3.zero);
-		PointsPrefab.Set(points);
-
-		new GameObject("Character").transform.position = new Vector3(0, 0, 40);
-		GameObject archer = new GameObject("Archer");
-		archer.SetActive(false);
-		level.Character = archer.AddComponent<CharacterIAController>();
-
-		GameObject gui = new GameObject("GameGUI");
-		gui.AddComponent<GameGUI>().enabled = false;
-		GameObject sg = new GameObject("SGController");
-		SGObject.sgController = sg.AddComponent<SGController>();
-		// The HUD's counters, as GameGUI.Init would have made them.
-		GameObject hud = new GameObject("PlayerInfo");
-		hud.SetActive(false);
-		PlayerInfo playerInfo = hud.AddComponent<PlayerInfo>();
-		playerInfo.shieldEffect = Particles(hud, "shield");
-		playerInfo.lifeEffect = Particles(hud, "life");
-		SetPrivate(gui.GetComponent<GameGUI>(), "playerInfo", playerInfo);
-		SetPrivate(gui.GetComponent<GameGUI>(), "levelController", level);
-
-		GameObject collector = new GameObject("Collector");
-		collector.AddComponent<Collector>();
-		collector.AddComponent<StaminaLogic>();
-	}
-
-	/// <summary>
-	/// A path of waypoints along +z, one rail; each waypoint a trigger box with its exit state.
-	/// </summary>
-	static GameObject Path(string name, float[] zs, EnemyIAController.ENEMY_STATE[] exits, bool boss = false)
-	{
-		GameObject path = new GameObject(name);
-		path.SetActive(false);
-		Transform[] wps = new Transform[zs.Length];
-		for (int i = 0; i < zs.Length; i++) {
-			GameObject wp = Child(path, "wp" + i, new Vector3(0, 0, zs[i]));
-			Box(wp, new Vector3(0, 1, 0), new Vector3(1, 2, 0.5f), true);
-			WayPointLogic logic = boss ? wp.AddComponent<WayPointFBLogic>() : wp.AddComponent<WayPointLogic>();
-			logic.totalRails = 1;
-			logic.exitState = exits[i];
-			wps[i] = wp.transform;
-		}
-		PathLogic pathLogic = path.AddComponent<PathLogic>();
-		pathLogic.railsCount = 1;
-		pathLogic.wayPointsInit = wps;
-		path.SetActive(true);
-		return path;
-	}
-
-	/// <summary>
-	/// An enemy's body as the assets hold it: root tagged "enemy" with a kinematic rigidbody, its
-	/// body on "HitNormal", its head on "HitCritical", the front detector, the life bar, the Model,
-	/// its sounds, its drop and its colours.
-	/// </summary>
-	static GameObject EnemyBody(string name)
-	{
-		GameObject root = new GameObject(name);
-		root.SetActive(false);
-		root.tag = "enemy";
-		GameObject model = Child(root, "Model", Vector3.zero);
-		model.AddComponent<Animation>();
-		model.AddComponent<AnimationEventController>();
-		GameObject bar = Child(root, "LifeBar", new Vector3(0, 2.5f, 0));
-		LifeBar lifeBar = bar.AddComponent<LifeBar>();
-		lifeBar.greenBar = Child(bar, "green", Vector3.zero);
-		lifeBar.targetPosition = root.transform;
-		Box(Child(root, "Body", Vector3.zero, "HitNormal"), new Vector3(0, 1, 0), new Vector3(1, 2, 1), false);
-		Box(Child(root, "Head", Vector3.zero, "HitCritical"), new Vector3(0, 2.25f, 0), new Vector3(0.5f, 0.5f, 0.5f), false);
-		Box(Child(root, "Detector", new Vector3(0, 1, 0), "CollisionDetector"), Vector3.zero, new Vector3(0.2f, 0.2f, 0.2f), true);
-		Rigidbody body = root.AddComponent<Rigidbody>();
-		body.isKinematic = true;
-		body.useGravity = false;
-		Sound(root, 4);
-		EnemyInfo info = root.AddComponent<EnemyInfo>();
-		info.souls = 5;
-		info.experience = 7;
-		info.drop = new EnemyInfo.Drop();
-		root.AddComponent<LightMapColor>().rendererObjects = new Renderer[0];
-		return root;
-	}
-
-	/// <summary>A small enemy prefab: the body with its brain, its legs and its clips.</summary>
-	static GameObject EnemyPrefab(string name, float health, float speed)
-	{
-		GameObject root = Prefab(EnemyBody(name));
-		EnemyIAController enemy = root.AddComponent<EnemyIAController>();
-		enemy.type = EnemyIAController.ENEMY_TYPE.SMALL_MEDIEVAL;
-		enemy.health = health;
-		enemy.enemyDamageCC = 5;
-		enemy.timeMoving = 1000f;
-		enemy.resistences = new EnemyIAController.DamageResistence();
-		enemy.soundController = root.GetComponent<SoundController>();
-		MoveEnemyController move = root.AddComponent<MoveEnemyController>();
-		move.speedMoving = speed;
-		move.easingType = EasingType.Linear;
-		move.collisionDetector = root.transform.FindChild("Detector").GetComponent<Collider>();
-		root.AddComponent<AnimationEnemyController>();
-		return root;
-	}
-
-	/// <summary>
-	/// "StageInfo" with its paths, one group per prefab list and one wave per group.
-	/// </summary>
-	static StageInfo Stage(List<GameObject> paths, params GameObject[][] waves)
-	{
-		GameObject go = new GameObject("StageInfo");
-		go.SetActive(false);
-		StageInfo stage = go.AddComponent<StageInfo>();
-		stage.paths = paths;
-		stage.groups = new List<StageInfo.Group>();
-		stage.waves = new List<StageInfo.Wave>();
-		for (int w = 0; w < waves.Length; w++) {
-			StageInfo.Group group = new StageInfo.Group();
-			group.pairsGroup = new List<StageInfo.PairGroup>();
-			for (int e = 0; e < waves[w].Length; e++) {
-				StageInfo.PairGroup pair = new StageInfo.PairGroup();
-				pair.enemy = waves[w][e];
-				pair.seconds = e * 0.5f;
-				group.pairsGroup.Add(pair);
-			}
-			stage.groups.Add(group);
-			StageInfo.Wave wave = new StageInfo.Wave();
-			wave.pathIndex = new int[] { 0 };
-			wave.groupIndex = new int[] { w };
-			wave.time = 1f;
-			stage.waves.Add(wave);
-		}
-		go.SetActive(true);
-		return stage;
-	}
-
-	static EnemyIAController Released(StageInfo stage, int wave, int index)
-	{
-		return stage.waves[wave].enemies[index].GetComponent<EnemyIAController>();
-	}
-
-	static void RunUntil(Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += Dt) {
-			EngineHost.Frame(Dt);
-		}
-	}
-
-	/// <summary>An arrow in flight toward the point, as Arrow.throwAction leaves it.</summary>
-	static Arrow FlyingArrow(Damage.TYPE type, int damage, Vector3 from, Vector3 to)
-	{
-		GameObject go = new GameObject("Arrow");
-		go.SetActive(false);
-		go.tag = "arrow";
-		go.transform.position = from;
-		Child(go, "Model", Vector3.zero);
-		Arrow arrow = go.AddComponent<Arrow>();
-		arrow.type = Item.TYPE.NORMAL_0;
-		arrow.damage = new Damage();
-		arrow.damage.type = type;
-		arrow.damage.damage = damage;
-		arrow.damage.originDamage = Damage.ORIGIN_DAMAGE.ARROW;
-		arrow.soundController = Sound(go, 4);
-		go.AddComponent<DesactiveArrow>();
-		Box(go, Vector3.zero, new Vector3(0.1f, 0.1f, 0.6f), true);
-		go.SetActive(true);
-		Rigidbody body = go.AddComponent<Rigidbody>();
-		body.useGravity = false;
-		body.collisionDetectionMode = CollisionDetectionMode.Continuous;
-		body.AddForce((to - from).normalized * 40f, ForceMode.Impulse);
-		return arrow;
 	}
 
 	// ------------------------------------------------------------------ waves and walking
@@ -293,12 +18,12 @@ public class LevelTests
 	[Fact]
 	public void AnEnemyReleasedByAWaveWalksItsPathAndAnEscapedOneCountsAsLost()
 	{
-		Level(1);
-		GameObject path = Path("Path", new float[] { 0, 4, 8 }, new[] {
+		Level(1, true);
+		GameObject path = WayPath("Path", new float[] { 0, 4, 8 }, new[] {
 			EnemyIAController.ENEMY_STATE.MOVING_IN_LINE,
 			EnemyIAController.ENEMY_STATE.MOVING_IN_LINE,
 			EnemyIAController.ENEMY_STATE.FINISH_PATH });
-		StageInfo stage = Stage(new List<GameObject> { path }, new[] { EnemyPrefab("Medieval", 10, 4) });
+		StageInfo stage = Stage(new List<GameObject> { path }, 0.5f, new[] { EnemyPrefab("Medieval", 10, 4) });
 
 		EngineHost.Frames(3, Dt);
 		EnemyIAController enemy = Released(stage, 0, 0);
@@ -323,12 +48,12 @@ public class LevelTests
 	[Fact]
 	public void AnArrowHitsAnEnemyByTheTriggerDamagesItByItsTypeAndACriticalOneKillsAndCountsASkullShot()
 	{
-		Level(10);
-		GameObject path = Path("Path", new float[] { 0, 30 }, new[] {
+		Level(10, true);
+		GameObject path = WayPath("Path", new float[] { 0, 30 }, new[] {
 			EnemyIAController.ENEMY_STATE.MOVING_IN_LINE, EnemyIAController.ENEMY_STATE.FINISH_PATH });
 		GameObject prefab = EnemyPrefab("Medieval", 20, 1);
 		prefab.GetComponent<EnemyIAController>().resistences.fire = 0.5f;
-		StageInfo stage = Stage(new List<GameObject> { path }, new[] { prefab });
+		StageInfo stage = Stage(new List<GameObject> { path }, 0.5f, new[] { prefab });
 		EngineHost.Frames(3, Dt);
 		EnemyIAController enemy = Released(stage, 0, 0);
 
@@ -356,11 +81,11 @@ public class LevelTests
 	[Fact]
 	public void TheLastEnemysDeathWinsTheLevel()
 	{
-		Level(10);
-		GameObject path = Path("Path", new float[] { 0, 30 }, new[] {
+		Level(10, true);
+		GameObject path = WayPath("Path", new float[] { 0, 30 }, new[] {
 			EnemyIAController.ENEMY_STATE.MOVING_IN_LINE, EnemyIAController.ENEMY_STATE.FINISH_PATH });
 		GameObject prefab = EnemyPrefab("Medieval", 5, 1);
-		StageInfo stage = Stage(new List<GameObject> { path }, new[] { prefab, prefab });
+		StageInfo stage = Stage(new List<GameObject> { path }, 0.5f, new[] { prefab, prefab });
 		RunUntil(() => stage.waves[0].enemies.Count == 2 && stage.waves[0].enemies[1].activeSelf, 2f);
 
 		Damage kill = new Damage();
@@ -382,10 +107,10 @@ public class LevelTests
 	[Fact]
 	public void ATowerDamagesAnEnemyInItsRangeAndStopsWhenItLeaves()
 	{
-		Level(10);
-		GameObject path = Path("Path", new float[] { 0, 40 }, new[] {
+		Level(10, true);
+		GameObject path = WayPath("Path", new float[] { 0, 40 }, new[] {
 			EnemyIAController.ENEMY_STATE.MOVING_IN_LINE, EnemyIAController.ENEMY_STATE.FINISH_PATH });
-		StageInfo stage = Stage(new List<GameObject> { path }, new[] { EnemyPrefab("Medieval", 1000, 4) });
+		StageInfo stage = Stage(new List<GameObject> { path }, 0.5f, new[] { EnemyPrefab("Medieval", 1000, 4) });
 
 		GameObject towerGO = new GameObject("Tower");
 		towerGO.SetActive(false);
@@ -419,8 +144,8 @@ public class LevelTests
 	[Fact]
 	public void AnEnemyAtABarricadeAttacksItThroughItsAnimationEvent()
 	{
-		Level(10);
-		GameObject path = Path("Path", new float[] { 0, 30 }, new[] {
+		Level(10, true);
+		GameObject path = WayPath("Path", new float[] { 0, 30 }, new[] {
 			EnemyIAController.ENEMY_STATE.MOVING_IN_LINE, EnemyIAController.ENEMY_STATE.FINISH_PATH });
 
 		GameObject barricadeGO = new GameObject("Barricade");
@@ -439,7 +164,7 @@ public class LevelTests
 		barricadeGO.SetActive(true);
 		barricade.SetInitPos(barricadeGO.transform.position);
 
-		StageInfo stage = Stage(new List<GameObject> { path }, new[] { EnemyPrefab("Medieval", 10, 4) });
+		StageInfo stage = Stage(new List<GameObject> { path }, 0.5f, new[] { EnemyPrefab("Medieval", 10, 4) });
 		EngineHost.Frames(3, Dt);
 		EnemyIAController enemy = Released(stage, 0, 0);
 
@@ -459,8 +184,8 @@ public class LevelTests
 	[Fact]
 	public void TheBossSitsDropsItsShieldWalksAndChangesFormAtItsWaypoint()
 	{
-		Level(10);
-		GameObject path = Path("BossPath", new float[] { 0, 3, 30 }, new[] {
+		Level(10, true);
+		GameObject path = WayPath("BossPath", new float[] { 0, 3, 30 }, new[] {
 			EnemyIAController.ENEMY_STATE.IDDLE,
 			EnemyIAController.ENEMY_STATE.CHANGE_MODEL,
 			EnemyIAController.ENEMY_STATE.IDDLE }, true);

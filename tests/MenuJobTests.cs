@@ -3,12 +3,10 @@
 // (BankPanel, SkullStore) and the achievements panel (AchievementsPanel), through the project's
 // GUI classes on the engine stand-in. Views are plain prefab descriptions in the test's Resources.
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
+using static MenuScene;
 
 public class MenuJobTests : IDisposable
 {
@@ -18,167 +16,20 @@ public class MenuJobTests : IDisposable
 
 	public MenuJobTests()
 	{
-		EngineHost.Reset();
-		EngineHost.DataPath = Path.Combine(folder, "data");
-		// The shipped Resources, with the test's views beside them.
-		EngineHost.ResourcesPath = Path.Combine(folder, "Resources");
-		if (Directory.Exists(resourcesPath)) {
-			foreach (string file in Directory.GetFiles(resourcesPath, "*", SearchOption.AllDirectories)) {
-				string copy = Path.Combine(EngineHost.ResourcesPath, Path.GetRelativePath(resourcesPath, file));
-				Directory.CreateDirectory(Path.GetDirectoryName(copy));
-				File.Copy(file, copy);
-			}
-		}
-		Lang.initialize(Resources.Load("LangPack", typeof(TextAsset)) as TextAsset, "eng");
-		PersistenceManager.ResetPersistenceManager();
-		TutorialController.Instance.Reset();
-		EngineHost.SetScreen(960, 640);
-		controller = new GameObject("SGController").AddComponent<SGController>();
-		EngineHost.Frame(0.02f);
+		controller = Open(folder, resourcesPath);
 	}
 
 	public void Dispose()
 	{
-		TutorialController.Instance.Reset();
 		LevelController.ResetStageController();
 		CarcajInventory.Instance.Reset();
-		EngineHost.ResourcesPath = resourcesPath;
-		EngineHost.Reset();
-		if (Directory.Exists(folder)) {
-			Directory.Delete(folder, true);
-		}
-	}
-
-	// ---- Views as plain prefab descriptions ----
-
-	static string Node(string name, string components, params string[] children)
-	{
-		return "{\"name\":\"" + name + "\",\"components\":[" + components + "],\"children\":[" + string.Join(",", children) + "]}";
-	}
-
-	static string Sg(string type, string fields = "")
-	{
-		return "{\"type\":\"" + type + "\",\"fields\":{\"properties\":{},\"guiPositions\":{},\"guiSizes\":{}" + fields + "}}";
-	}
-
-	static string Anim(string type, string name)
-	{
-		string extra = type == "SGMoveAnimation" ? ",\"initPositions\":{},\"endPositions\":{}" : type == "SGFadeAnimation" ? ",\"renderers\":[]" : "";
-		return "{\"type\":\"" + type + "\",\"fields\":{\"animationName\":\"" + name + "\"" + extra + "}}";
-	}
-
-	static string Ref(string field, string path)
-	{
-		return ",\"" + field + "\":{\"ref\":\"" + path + "\"}";
-	}
-
-	static string Refs(string field, params string[] paths)
-	{
-		return ",\"" + field + "\":[" + string.Join(",", Array.ConvertAll(paths, p => "{\"ref\":\"" + p + "\"}")) + "]";
-	}
-
-	static string Asset(string field, string path)
-	{
-		return ",\"" + field + "\":{\"asset\":\"" + path + "\"}";
-	}
-
-	static string Tex(string field)
-	{
-		return Asset(field, "Textures/Blank");
-	}
-
-	const string LabelFields = ",\"fontAsset\":{\"asset\":\"FontData/GuiFont\"},\"text\":\"\"";
-
-	static string Label(string name)
-	{
-		return Node(name, Sg("SGLabel", LabelFields));
-	}
-
-	static string Image(string name, params string[] children)
-	{
-		return Node(name, Sg("SGImage", Tex("imageTexture")), children);
-	}
-
-	static string Button(string name, string extra = "", params string[] children)
-	{
-		return Node(name, Sg("SGButton", Tex("imageTexture") + Tex("pressedTexture") + Tex("selectedTexture") + Tex("disabledTexture") + extra), children);
-	}
-
-	static string Moves(string show, string hide)
-	{
-		return "," + Anim("SGMoveAnimation", show) + "," + Anim("SGMoveAnimation", hide);
-	}
-
-	static string Fades(string show, string hide)
-	{
-		return "," + Anim("SGFadeAnimation", show) + "," + Anim("SGFadeAnimation", hide);
-	}
-
-	GameObject Prefab(string path, string json)
-	{
-		string file = Path.Combine(EngineHost.ResourcesPath, path + ".prefab");
-		Directory.CreateDirectory(Path.GetDirectoryName(file));
-		File.WriteAllText(file, json);
-		return (GameObject)Resources.Load(path);
-	}
-
-	// Runs frames, with real time passing for the GUI's clock (SGTime), until the condition holds.
-	static void RunUntil(Func<bool> condition, float seconds = 3f)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!condition() && watch.Elapsed.TotalSeconds < seconds) {
-			Thread.Sleep(15);
-			EngineHost.Frame(0.02f);
-		}
-		Assert.True(condition(), "condition not reached in " + seconds + " s " + string.Join("\n", EngineHost.Errors));
-	}
-
-	static T Find<T>(Component under, string name) where T : Component
-	{
-		foreach (T found in under.GetComponentsInChildren<T>(true)) {
-			if (found.name == name) {
-				return found;
-			}
-		}
-		return null;
-	}
-
-	// The PrefabLoad components of scene "0_init" in PrefabManager.GameElement order, with the shipped prefabs.
-	static readonly string[][] loaders = {
-		new[] { "Prefabs/Items/Arrows/", "NormalArrow", "FireArrow" },
-		new[] { "Prefabs/Items/Bows/", "BoneBow", "HorusBow" },
-		new[] { "Prefabs/Items/Bracers/", "SoftLeatherBracer", "HardLeatherBracer" },
-		new[] { "Prefabs/Towers/", "FireTower" },
-		new[] { "Prefabs/Strategic/", "Barricade" },
-		new[] { "Prefabs/Potions/", "HealthPotion", "FirePotion" },
-		new[] { "Prefabs/Items/Special/", "AllBows" },
-		new[] { "Prefabs/Enemies/", "Medieval" },
-		new[] { "Prefabs/Enemies/", "LegionarioRomano" },
-		new[] { "Prefabs/Enemies/", "Vikingo" },
-		new[] { "Prefabs/Enemies/", "Fraile" },
-	};
-
-	// The prefab tables as the boot scene loads them.
-	void LoadPrefabs()
-	{
-		GameObject managerObject = new GameObject("PrefabManager");
-		foreach (string[] kind in loaders) {
-			PrefabLoad loader = managerObject.AddComponent<PrefabLoad>();
-			loader.path = kind[0];
-			loader.prefabNames = new List<string>(kind[1..]);
-		}
-		PrefabManager manager = managerObject.AddComponent<PrefabManager>();
-		// Kept across scenes, as InitScene keeps it.
-		UnityEngine.Object.DontDestroyOnLoad(managerObject);
-		manager.Init();
-		manager.InitLoad();
-		RunUntil(() => manager.LoadComplete);
+		Close(folder, resourcesPath);
 	}
 
 	// A new game in slot 1, as the menu starts one (ScreenControllerGUI, INITMENU -> MAINMENU).
 	GameController NewGame()
 	{
-		LoadPrefabs();
+		LoadPrefabs(true);
 		GameController game = GameController.GetInstance();
 		game.NewGame("Game1", 1);
 		AchievementController.GetInstance().NewAchievements(1);
@@ -272,17 +123,6 @@ public class MenuJobTests : IDisposable
 
 	// ---- Job 8: save slots ----
 
-	// A map marker: the flag or skull button with its three stars, shadow and effects.
-	string Marker(string name, string type)
-	{
-		Prefab("Views/" + name, Node(name, Sg("MapElementButton", ",\"type\":\"" + type + "\"" + Ref("element", "Element") + Ref("shadow", "Shadow") + Refs("stars", "S0", "S1", "S2") +
-				Ref("fallAnimation", "") + Refs("particleSystems", "Fx0", "Fx1") + Asset("fullStar", "Textures/FullStar") + Asset("emptyStar", "Textures/EmptyStar") +
-				Asset("easyFlagNormal", "Textures/EasyFlag") + Asset("normalFlagNormal", "Textures/MediumFlag") + Asset("hardFlagNormal", "Textures/HardFlag") + Tex("imageTexture")) +
-				"," + Anim("SGMoveAnimation", "fall"),
-			Button("Element"), Image("Shadow"), Image("S0"), Image("S1"), Image("S2"), Node("Fx0", "{\"type\":\"ParticleSystem\",\"fields\":{\"m_Duration\":0.1}}"), Node("Fx1", "{\"type\":\"ParticleSystem\",\"fields\":{\"m_Duration\":0.1}}")));
-		return "Views/" + name;
-	}
-
 	static string Slot(int slot)
 	{
 		string at = slot + "_button_Slot/";
@@ -300,20 +140,7 @@ public class MenuJobTests : IDisposable
 		Prefab("Views/InitButton", Node("InitButton", Sg("SGButton", Tex("imageTexture")) + "," + Anim("SGMoveAnimation", "moveIn")));
 		Prefab("Views/GamesBox", Node("GamesBox", Sg("SGImage", Tex("imageTexture")) + "," + Anim("SGMoveAnimation", "moveIn"), Slot(1), Slot(2)));
 
-		Prefab("Views/LevelInfo", Node("LevelInfo", Sg("LevelInfoPanel", Tex("imageTexture") + Ref("nameLabel", "0_box_Preview/Name") + Ref("levelImage", "0_box_Preview/Image") +
-				Ref("descriptionLabel", "0_box_Preview/Description") + Ref("completeImageEasy", "0_box_Preview/Easy") + Ref("completeImageMedium", "0_box_Preview/Medium") +
-				Ref("completeImageHard", "0_box_Preview/Hard") + Ref("levelButton", "0_box_Preview/Difficulty") + Refs("starsCollectedImages", "0_box_Preview/S0", "0_box_Preview/S1", "0_box_Preview/S2") +
-				Ref("bestScoreLabel", "0_box_Preview/Best") + Ref("goldCollectedLabel", "0_box_Preview/Gold") + Ref("backButton", "0_box_Preview/Back") + Ref("goLevelButton", "0_box_Preview/Go") +
-				Tex("levelEasyNormal") + Tex("levelMediumNormal") + Tex("levelHardNormal") + Tex("goLevelNormal") + Asset("goLevelNormalLocked", "Textures/GoLocked")),
-			Node("0_box_Preview", Sg("SGImage", Tex("imageTexture")) + Moves("movein", "moveout"),
-				Label("Name"), Image("Image"), Label("Description"), Image("Easy"), Image("Medium"), Image("Hard"), Button("Difficulty"),
-				Image("S0"), Image("S1"), Image("S2"), Label("Best"), Label("Gold"), Button("Back"), Button("Go"))));
-		Prefab("Views/Info", Node("Info", Sg("InfoPlayerMenu", Tex("imageTexture")) + Moves("showAnimation", "hideAnimation"),
-			Image("0_box_LevelBox", Label("0_label_Level"), Image("1_box_Level", Image("0_image_Background", Image("0_image_Content")))),
-			Image("1_box_GoldBox", Label("1_label_Quantity")), Image("2_box_StarBox", Label("1_label_Quantity"))));
-		Prefab("Views/MapMenu", Node("MapMenu", Sg("SGImage", Tex("imageTexture")) + Moves("showAnimation", "hideAnimation"),
-			Button("0_button_Shop"), Button("1_button_Book"), Button("2_button_Achievements"), Button("3_button_Options")));
-		Prefab("Views/MapBack", Node("MapBack", Sg("SGButton", Tex("imageTexture")) + Moves("showAnimation", "hideAnimation")));
+		PlayerViews();
 		Prefab("Views/Map", Node("Map", Sg("SGScroll", ",\"items\":[]"), Image("Level01"), Image("Level01Transition")));
 
 		GameObject view = Prefab("Views/Menus", Node("ScreenController", Sg("ScreenControllerGUI", Tex("imageTexture") + Ref("initMenu", "Init") + Ref("playerMenu", "Player")),
@@ -344,7 +171,7 @@ public class MenuJobTests : IDisposable
 	[Fact]
 	public void SaveSlotsStartANewGameLoadItAndDeleteIt()
 	{
-		LoadPrefabs();
+		LoadPrefabs(true);
 		GameController game = GameController.GetInstance();
 		ScreenControllerGUI screens = TitleScene();
 		GameLoadButton slot = Find<GameLoadButton>(screens.initMenu, "1_button_Slot");

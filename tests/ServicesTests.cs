@@ -4,11 +4,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static MenuScene;
 
 public class ServicesTests
 {
@@ -30,23 +29,12 @@ public class ServicesTests
   ""/webservice.php"": { ""coins"": [11, 22, 33, 44, 55, 66] }
 }";
 
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
 	// A fresh engine and data folder, the hosts of the game's URLs pointed at a loopback port and,
 	// when asked, the values service stand-in serving Data there.
 	static ValuesServer Fresh(bool serviceUp)
 	{
-		EngineHost.Reset();
 		string dir = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N"));
-		EngineHost.DataPath = dir;
-		PersistenceManager.ResetPersistenceManager();
+		FreshEngine(dir);
 		int port = FreePort();
 		EngineHost.WwwHostMap["values.example"] = "127.0.0.1:" + port;
 		EngineHost.WwwHostMap["coins.example"] = "127.0.0.1:" + port;
@@ -60,35 +48,15 @@ public class ServicesTests
 		return server;
 	}
 
-	static GameObject Prefab<T>(string name, Action<T> set) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		set(go.AddComponent<T>());
-		return go;
-	}
-
 	// The prefab tables as the boot scene loads them, with a fire arrow, a bow and a potion.
 	static void Prefabs()
 	{
-		List<GameObject>[] lists = new List<GameObject>[11];
-		for (int i = 0; i < lists.Length; i++) {
-			lists[i] = new List<GameObject>();
-		}
+		List<GameObject>[] lists = Tables();
 		lists[(int)PrefabManager.GameElement.ARROW].Add(Prefab<Arrow>("FireArrow", (Arrow a) => { a.type = Item.TYPE.FIRE; a.price = 10; }));
 		lists[(int)PrefabManager.GameElement.BOW].Add(Prefab<Bow>("HorusBow", (Bow b) => { b.type = Item.TYPE.HORUS_BOW; b.price = 10; }));
 		lists[(int)PrefabManager.GameElement.POTION].Add(Prefab<Potion>("StaminaPotion", (Potion p) => { p.type = Potion.TYPE.STAMINA; p.price = 10; }));
 
-		GameObject managerObject = new GameObject("PrefabManager");
-		foreach (List<GameObject> list in lists) {
-			PrefabLoad loader = managerObject.AddComponent<PrefabLoad>();
-			loader.prefabNames = new List<string>();
-			loader.prefabList = list;
-		}
-		PrefabManager manager = managerObject.AddComponent<PrefabManager>();
-		manager.Init();
-		manager.LoadAllPrefabsInEditor();
-		manager.LoadPrefabs(PrefabManager.GameElement.SPECIAL, null);
+		LoadTables(lists).LoadPrefabs(PrefabManager.GameElement.SPECIAL, null);
 	}
 
 	// Runs frames until the condition holds (the answer comes over the loopback) or 10 s pass.

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 public class SlipTests : IDisposable
 {
@@ -229,18 +230,6 @@ public class SlipTests : IDisposable
 
 	// ---- Buying and saving ----
 
-	// A GUI object as a scene holds it under the GUI controller.
-	static T Gui<T>(string name, Transform parent) where T : SGObject
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		T sg = go.AddComponent<T>();
-		sg.properties = new SGObject.Properties();
-		sg.guiPositions = new SGObject.GuiPositions();
-		sg.guiSizes = new SGObject.GuiSizes();
-		return sg;
-	}
-
 	static GameObject ShopItem<T>(Item.TYPE type, int price) where T : Item
 	{
 		GameObject go = new GameObject(type.ToString());
@@ -268,12 +257,7 @@ public class SlipTests : IDisposable
 		EngineHost.Frame(0.02f);
 
 		GameObject managerObject = new GameObject("PrefabManager");
-		for (int i = 0; i < 11; i++) {
-			PrefabLoad loader = managerObject.AddComponent<PrefabLoad>();
-			loader.prefabNames = new List<string>();
-			loader.prefabList = new List<GameObject>();
-		}
-		PrefabLoad[] loaders = managerObject.GetComponents<PrefabLoad>();
+		PrefabLoad[] loaders = PrefabLoaders(managerObject);
 		loaders[(int)PrefabManager.GameElement.ARROW].prefabList.Add(ShopItem<Arrow>(Item.TYPE.NORMAL_0, 10));
 		loaders[(int)PrefabManager.GameElement.ARROW].prefabList.Add(ShopItem<Arrow>(Item.TYPE.FIRE, 100));
 		loaders[(int)PrefabManager.GameElement.ARROW].prefabList.Add(ShopItem<Arrow>(Item.TYPE.ICE, 200));

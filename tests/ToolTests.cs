@@ -7,6 +7,7 @@ using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static MenuScene;
 
 public class ToolTests : IDisposable
 {
@@ -16,18 +17,13 @@ public class ToolTests : IDisposable
 
 	public ToolTests()
 	{
-		EngineHost.Reset();
-		EngineHost.DataPath = Path.Combine(folder, "data");
-		PersistenceManager.ResetPersistenceManager();
+		FreshEngine(Path.Combine(folder, "data"));
 		EngineHost.SetScreen(1136, 640);
 	}
 
 	public void Dispose()
 	{
-		EngineHost.Reset();
-		if (Directory.Exists(folder)) {
-			Directory.Delete(folder, true);
-		}
+		Drop(folder);
 	}
 
 	// A press and release of the mouse at a point of the GUI (origin top left).
@@ -45,13 +41,6 @@ public class ToolTests : IDisposable
 		EngineHost.Frame(Dt);
 		EngineHost.SetKey(key, false);
 		EngineHost.Frame(Dt);
-	}
-
-	static T Make<T>(string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		return go.AddComponent<T>();
 	}
 
 	// "PrefabManager" as the boot scene holds it: a loader a kind, in GameElement order (the
