@@ -42,7 +42,7 @@ namespace UnityEngine
 		private static readonly string[] names = {
 			"Default", "TransparentFX", "Ignore Raycast", null, "Water", null, null, null,
 			"GUI", "CollisionDetector", "FinalBoss", "FireBall", "HitCritical", "HitHalf", "HitNormal",
-			"HitShield", "PotionTerrain", "Tower"
+			"HitShield", "PotionTerrain", "Tower", "Strategic"
 		};
 
 		private int mask;
