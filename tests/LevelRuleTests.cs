@@ -1,6 +1,7 @@
-// Tests of the level's rules (jobs 22, 23, 26, 27): towers built, upgraded and sold from the build
-// spot's menu, the explosive barrel and the poison mushroom, the end of a level and the pause,
-// through the project's classes on the engine stand-in. The scene is set up as in LevelTests.
+// Tests of the level's rules (jobs 22, 23, 26, 27): the shipped tower built, upgraded and sold from
+// the build spot's menu, the shipped barricade, explosive barrel and poison mushroom built there, the
+// end of a level and the pause, through the project's classes on the engine stand-in. The scene is
+// set up as in LevelTests.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -33,8 +34,18 @@ public class LevelRuleTests : IDisposable
 	/// </summary>
 	static StageInfo Level(params float[] healths)
 	{
+		Scene();
+		return Wave(healths);
+	}
+
+	static void Scene()
+	{
 		ScreenControllerGUI.state = ScreenControllerGUI.State.INITMENU;
 		archer = LevelScene.Level(10, false);
+	}
+
+	static StageInfo Wave(params float[] healths)
+	{
 		GameObject path = WayPath("Path", new float[] { 0, 30 }, new[] {
 			EnemyIAController.ENEMY_STATE.MOVING_IN_LINE, EnemyIAController.ENEMY_STATE.FINISH_PATH });
 		GameObject[] enemies = new GameObject[healths.Length];
@@ -42,23 +53,6 @@ public class LevelRuleTests : IDisposable
 			enemies[e] = EnemyPrefab("Medieval" + e, healths[e], 2, false);
 		}
 		return Stage(new List<GameObject> { path }, 3f, enemies);
-	}
-
-	/// <summary>A strategic object standing on a build spot, as BaseElement.CreateElement leaves it.</summary>
-	static GameObject Strategic(StrategicObject.TYPE type, Vector3 at, out BoxCollider spotCollider)
-	{
-		GameObject spot = new GameObject("BaseElement");
-		spot.SetActive(false);
-		spotCollider = spot.AddComponent<BoxCollider>();
-		spotCollider.enabled = false;
-		BaseElement baseElement = spot.AddComponent<BaseElement>();
-		GameObject go = new GameObject(type.ToString());
-		go.transform.position = at;
-		StrategicObject strategic = go.AddComponent<StrategicObject>();
-		strategic.type = type;
-		strategic.emerge = false;
-		strategic.baseElement = baseElement;
-		return go;
 	}
 
 	// ------------------------------------------------------------------ job 22: towers
@@ -87,7 +81,7 @@ public class LevelRuleTests : IDisposable
 		return label;
 	}
 
-	/// <summary>One of the tower menu's views: its arrows and its options box with these buttons,
+	/// <summary>One of the build menu's views: its arrows and its options box with these buttons,
 	/// each with its souls cost and level labels.</summary>
 	static GameObject MenuView(params string[] buttons)
 	{
@@ -103,55 +97,27 @@ public class LevelRuleTests : IDisposable
 		return menu.gameObject;
 	}
 
-	static GameObject TowerPrefab(Towers.TYPE type, int cost, GameObject levelUp)
+	/// <summary>
+	/// Into the level scene (before its wave): the souls to spend, the build spots' menu as
+	/// GameGUI.Init makes it with the souls counter it updates and the waves' banner, the prefab
+	/// tables as the boot loads them from the shipped prefabs, and a new game with the fire tower's
+	/// two levels and the three strategic objects unlocked (as level prizes unlock them).
+	/// </summary>
+	static BoxMenuContext BuildMenu(int souls)
 	{
-		GameObject go = Prefab(new GameObject(type.ToString()));
-		Towers tower = go.AddComponent<Towers>();
-		tower.type = type;
-		tower.createSoulsCost = cost;
-		tower.levelUpObject = levelUp;
-		go.AddComponent<ObjectGuiInfo>();
-		return go;
-	}
-
-	static SGButton Button(BoxMenuContext menu, string view, string button)
-	{
-		return menu.FindChild(view).FindChild("1_box_Options").FindChild<SGButton>(button);
-	}
-
-	[Fact]
-	public void ATowerIsBuiltOnItsSpotFromTheMenuForItsSoulsUpgradedAndSoldForHalf()
-	{
-		Level(1000);
 		EngineHost.SetScreen(960, 640);
 		GameObject cameraGO = new GameObject("MainCamera");
 		cameraGO.tag = "MainCamera";
 		cameraGO.transform.position = new Vector3(0, 10, -10);
 		cameraGO.AddComponent<Camera>();
-		PersistenceManager.ResetPersistenceManager();
-
-		// The towers' table as the boot scene loads it, both levels unlocked in a new game.
-		GameObject managerObject = new GameObject("PrefabManager");
-		PrefabLoad[] loaders = PrefabLoaders(managerObject);
-		GameObject fire1 = TowerPrefab(Towers.TYPE.FIRE_1, 80, null);
-		GameObject fire0 = TowerPrefab(Towers.TYPE.FIRE_0, 50, fire1);
-		loaders[(int)PrefabManager.GameElement.TOWER].prefabList.AddRange(new[] { fire0, fire1 });
-		PrefabManager manager = managerObject.AddComponent<PrefabManager>();
-		manager.Init();
-		manager.LoadAllPrefabsInEditor();
-		GameController game = GameController.GetInstance();
-		game.NewGame("Game1", 1);
-		game.addTowerToInventory(Towers.TYPE.FIRE_0);
-		game.addTowerToInventory(Towers.TYPE.FIRE_1);
-
-		// The context menu as GameGUI.Init makes it, and the souls counter it updates.
+		GameObject.Find("Collector").GetComponent<Collector>().initSouls = souls;
 		GameGUI gui = (GameGUI)UnityEngine.Object.FindObjectOfType(typeof(GameGUI));
 		GameObject menuView = Gui<BoxMenuContext>("MenuContext", Assets).gameObject;
 		BoxMenuContext menuPrefab = menuView.GetComponent<BoxMenuContext>();
 		menuPrefab.newTowerMenuPrefab = MenuView("0_button");
 		menuPrefab.updateTowerMenuPrefab = MenuView("0_button_towerUpdate", "1_button_towerDelete");
 		menuPrefab.deleteTowerMenuPrefab = MenuView("0_button_towerDelete");
-		menuPrefab.newStrategicMenuPrefab = MenuView("0_button", "1_button");
+		menuPrefab.newStrategicMenuPrefab = MenuView("0_button", "1_button", "2_button", "3_button");
 		menuPrefab.deleteStrategicMenuPrefab = MenuView("0_button_strategicDelete");
 		BoxMenuContext menu = SGUtils.CreateSGObject<BoxMenuContext>("9_box_menuContextBox", menuView);
 		menu.transform.parent = SGObject.sgController.transform;
@@ -159,35 +125,80 @@ public class LevelRuleTests : IDisposable
 		PlayerInfo playerInfo = new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
 		playerInfo.ectoPlasmLabel = Label("souls", playerInfo.gameObject);
 		playerInfo.ectoplasmUpEffect = playerInfo.gameObject.AddComponent<ParticleSystem>();
+		// The banner that shows the wave's start.
+		SGImage banner = Gui<SGImage>("8_image_infoImage", gui.gameObject);
+		SGImage message = Gui<SGImage>("0_image_Message", banner.gameObject);
+		banner.Init();
+		gui.initWavesPanels = new Texture2D[] { new Texture2D(4, 4), new Texture2D(4, 4), new Texture2D(4, 4), new Texture2D(4, 4) };
+		SetPrivate(gui, "bannerInfo", banner);
+		SetPrivate(gui, "bannerInfoMessage", message);
 		SetPrivate(gui, "menuContext", menu);
 		SetPrivate(gui, "playerInfo", playerInfo);
 		SetPrivate(gui, "initialized", true);
-		Collector collector = GameObject.Find("Collector").GetComponent<Collector>();
-		collector.initSouls = 200;
 
-		// The build spot.
+		PersistenceManager.ResetPersistenceManager();
+		MenuScene.LoadPrefabs(false);
+		GameController game = GameController.GetInstance();
+		game.NewGame("Game1", 1);
+		game.addTowerToInventory(Towers.TYPE.FIRE_0);
+		game.addTowerToInventory(Towers.TYPE.FIRE_1);
+		foreach (StrategicObject.TYPE type in new[] { StrategicObject.TYPE.BARRICADE, StrategicObject.TYPE.EXPLOSIVE, StrategicObject.TYPE.MUSHROOM }) {
+			game.addStrategicToInventory(type);
+		}
+		return menu;
+	}
+
+	/// <summary>A build spot of the level scene, for towers or strategic objects.</summary>
+	static BaseElement Spot(BaseElement.TYPE type, Vector3 at)
+	{
 		GameObject spotGO = new GameObject("BaseElement");
 		spotGO.SetActive(false);
 		spotGO.tag = "baseElement";
-		spotGO.transform.position = new Vector3(3, 0, 10);
+		spotGO.transform.position = at;
 		Box(spotGO, Vector3.zero, new Vector3(1, 1, 1), false);
 		Sound(spotGO, 2);
 		BaseElement spot = spotGO.AddComponent<BaseElement>();
-		spot.type = BaseElement.TYPE.TOWERS;
+		spot.type = type;
 		spot.towerModel = Child(spotGO, "TowerModel", Vector3.zero);
-		spot.towerModel.AddComponent<MeshRenderer>();
 		spot.strategicModel = Child(spotGO, "StrategicModel", Vector3.zero);
+		GameObject model = type == BaseElement.TYPE.TOWERS ? spot.towerModel : spot.strategicModel;
+		model.AddComponent<MeshRenderer>();
 		spot.activeMaterial = new Material(Shader.Find("Diffuse"));
 		spot.desactiveMaterial = new Material(Shader.Find("Diffuse"));
 		spot.smoke = spotGO.AddComponent<ParticleSystem>();
-		spot.activeParticles = spot.towerModel.AddComponent<ParticleSystem>();
+		spot.activeParticles = model.AddComponent<ParticleSystem>();
 		spot.towerArea = Child(spotGO, "TowerArea", Vector3.zero).transform;
 		spotGO.SetActive(true);
 		EngineHost.Frames(3, Dt);
+		return spot;
+	}
+
+	static SGButton Button(BoxMenuContext menu, string view, string button)
+	{
+		return menu.FindChild(view).FindChild("1_box_Options").FindChild<SGButton>(button);
+	}
+
+	/// <summary>A tap on an empty strategic spot opens its menu, whose n-th button builds.</summary>
+	static GameObject BuildStrategic(BoxMenuContext menu, BaseElement spot, int button, StrategicObject.TYPE type)
+	{
+		spot.touched();
+		Button(menu, "3_menu_newStrategicMenu", button + "_button").OnClickAction(null, null);
+		Assert.Equal(type, spot.GetStrategic().type);
+		return spot.strategic;
+	}
+
+	[Fact]
+	public void AFireTowerBuiltFromTheMenuHitsAnEnemyInRangeIsUpgradedAndSoldForHalf()
+	{
+		Scene();
+		BoxMenuContext menu = BuildMenu(200);
+		StageInfo stage = Wave(1000);
+		BaseElement spot = Spot(BaseElement.TYPE.TOWERS, new Vector3(3, 0, 10));
+		Collector collector = GameObject.Find("Collector").GetComponent<Collector>();
 		Assert.Equal(200, collector.GetSouls());
 
-		// A tap on the spot opens the build menu; its tower button builds the tower for 50 souls,
-		// rising from below the spot.
+		// A tap on the spot opens the build menu; its tower button builds the fire tower for its
+		// 50 souls, rising from below the spot.
 		spot.touched();
 		Assert.Equal("50", Button(menu, "0_menu_newTowerMenu", "0_button").FindChild<SGLabel>("1_label_SoulCost").text);
 		Button(menu, "0_menu_newTowerMenu", "0_button").OnClickAction(null, null);
@@ -195,7 +206,12 @@ public class LevelRuleTests : IDisposable
 		Assert.Equal(150, collector.GetSouls());
 		EngineHost.Frames(20, Dt);
 		Assert.InRange(spot.tower.transform.position.y, -0.1f, 0f);
-		Assert.False(spot.IsEmpty());
+
+		// The enemy walking into its range is hit by its fireball.
+		EnemyIAController enemy = Released(stage, 0, 0);
+		RunUntil(() => enemy.health < 1000, 10f);
+		Assert.Equal(985, enemy.health);
+		Assert.Contains(enemy.gameObject, spot.tower.GetComponent<TowerAttack>().enemies);
 
 		// The spot's next tap closes, the one after opens the upgrade menu: the next level for
 		// its 80 souls.
@@ -570,32 +586,108 @@ public class LevelRuleTests : IDisposable
 	// ------------------------------------------------------------------ job 23: strategic objects
 
 	[Fact]
+	public void EnemiesAttackABarricadeBuiltFromTheMenuUntilItBreaksThenWalkOn()
+	{
+		Scene();
+		BoxMenuContext menu = BuildMenu(200);
+		StageInfo stage = Wave(1000, 1000);
+		// Their attack clip loops, as the enemies' assets hold it.
+		foreach (StageInfo.PairGroup pair in stage.groups[0].pairsGroup) {
+			pair.enemy.transform.Find("Model").GetComponent<Animation>()["Ataque_01_General_Small"].wrapMode = WrapMode.Loop;
+		}
+		BaseElement spot = Spot(BaseElement.TYPE.STRATEGIC, new Vector3(0, 0, 5));
+		Collector collector = GameObject.Find("Collector").GetComponent<Collector>();
+
+		// The strategic menu offers the three shipped objects at their costs (barricade, barrel,
+		// mushroom); the spot's next tap closes it.
+		spot.touched();
+		for (int i = 0; i < 3; i++) {
+			Assert.Equal(new[] { "30", "20", "40" }[i], Button(menu, "3_menu_newStrategicMenu", i + "_button").FindChild<SGLabel>("1_label_SoulCost").text);
+		}
+		spot.touched();
+
+		// The first builds the barricade across the path for its 30 souls; the spot's collider is
+		// off under it.
+		GameObject built = BuildStrategic(menu, spot, 0, StrategicObject.TYPE.BARRICADE);
+		BarricadeLogic barricade = built.GetComponent<BarricadeLogic>();
+		Assert.Equal(170, collector.GetSouls());
+		Assert.False(spot.collider.enabled);
+
+		// The enemies stop at it and strike it through their attack clips until it breaks.
+		RunUntil(() => stage.waves[0].enemies.Count == 2 && Released(stage, 0, 1).state == EnemyIAController.ENEMY_STATE.DESTROY_OBSTACLE, 10f);
+		EnemyIAController first = Released(stage, 0, 0);
+		Assert.Equal(EnemyIAController.ENEMY_STATE.DESTROY_OBSTACLE, first.state);
+		Assert.True(barricade.health < 100);
+		float z = first.transform.position.z;
+		RunUntil(() => built == null, 30f);
+		Assert.True(built == null);
+		Assert.True(spot.collider.enabled);
+		Assert.True(spot.IsEmpty());
+
+		// Freed, they walk on along their path.
+		EngineHost.Frames(50, Dt);
+		Assert.True(first.transform.position.z > z + 1f);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ATapOnABuiltBarricadeOpensItsMenuWhichSellsItForHalfAndLetsTheEnemiesOn()
+	{
+		Scene();
+		BoxMenuContext menu = BuildMenu(200);
+		StageInfo stage = Wave(1000);
+		BaseElement spot = Spot(BaseElement.TYPE.STRATEGIC, new Vector3(0, 0, 5));
+		GameObject built = BuildStrategic(menu, spot, 0, StrategicObject.TYPE.BARRICADE);
+		new GameObject("InputController").AddComponent<InputController>();
+		Collector collector = GameObject.Find("Collector").GetComponent<Collector>();
+		RunUntil(() => stage.waves[0].enemies.Count == 1 && Released(stage, 0, 0).state == EnemyIAController.ENEMY_STATE.DESTROY_OBSTACLE, 5f);
+		EnemyIAController enemy = Released(stage, 0, 0);
+		float z = enemy.transform.position.z;
+
+		// Taps of a finger that does not aim find it by its layer: as on the tower's spot, the
+		// spot's next tap closes, the one after opens its menu, whose button sells it for half its
+		// 30 souls.
+		Vector3 screen = Camera.main.WorldToScreenPoint(built.transform.position + Vector3.up);
+		for (int tap = 0; tap < 2; tap++) {
+			EngineHost.SetTouches(new Touch(1, new Vector2(screen.x, screen.y), TouchPhase.Began));
+			EngineHost.Frame(Dt);
+			EngineHost.SetTouches();
+			EngineHost.Frame(Dt);
+		}
+		Button(menu, "4_menu_deleteStrategicMenu", "0_button_strategicDelete").OnClickAction(null, null);
+		EngineHost.Frames(2, Dt);
+		Assert.True(built == null);
+		Assert.Equal(185, collector.GetSouls());
+		Assert.True(spot.collider.enabled);
+
+		// The enemy that was striking it walks on.
+		EngineHost.Frames(50, Dt);
+		Assert.True(enemy.transform.position.z > z + 1f);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
 	public void AFireArrowSetsTheBarrelOffHurtingTheEnemiesAroundItAndFreeingItsSpot()
 	{
-		StageInfo stage = Level(50, 50);
-		BoxCollider spot;
-		GameObject strategic = Strategic(StrategicObject.TYPE.EXPLOSIVE, new Vector3(2, 0, 5), out spot);
-		GameObject barrelGO = Child(strategic, "Barrel", Vector3.zero);
-		barrelGO.SetActive(false);
-		Box(barrelGO, new Vector3(0, 1, 0), new Vector3(1, 2, 1), true);
-		barrelGO.AddComponent<GizmoSphere>();
-		ExplosiveBarrelLogic barrel = barrelGO.AddComponent<ExplosiveBarrelLogic>();
-		barrel.parts = Child(barrelGO, "Parts", Vector3.zero).AddComponent<EjectParts>();
-		barrel.parts.gameObject.SetActive(false);
-		barrelGO.SetActive(true);
+		Scene();
+		BoxMenuContext menu = BuildMenu(200);
+		StageInfo stage = Wave(50, 50);
+		BaseElement spot = Spot(BaseElement.TYPE.STRATEGIC, new Vector3(2, 0, 5));
+		GameObject strategic = BuildStrategic(menu, spot, 1, StrategicObject.TYPE.EXPLOSIVE);
+		ExplosiveBarrelLogic barrel = strategic.transform.Find("Barrel").GetComponent<ExplosiveBarrelLogic>();
 
 		// The first enemy comes near the barrel, the second is still far behind it.
 		RunUntil(() => stage.waves[0].enemies.Count == 2 && Released(stage, 0, 0).transform.position.z > 4f, 5f);
 		EnemyIAController near = Released(stage, 0, 0);
 		EnemyIAController far = Released(stage, 0, 1);
-		Assert.True(Vector3.Distance(far.transform.position, barrelGO.transform.position) > 4f);
+		Assert.True(Vector3.Distance(far.transform.position, barrel.transform.position) > 4f);
 
 		// A normal arrow does nothing to it; a fire arrow sets it off.
-		Vector3 at = barrelGO.transform.position + Vector3.up;
+		Vector3 at = barrel.transform.position + Vector3.up;
 		FlyingArrow(Damage.TYPE.NORMAL, 0, at + new Vector3(4, 0, 0), at);
 		EngineHost.Frames(10, Dt);
 		Assert.Equal(50, near.health);
-		Assert.True(barrelGO.activeSelf);
+		Assert.True(barrel.gameObject.activeSelf);
 		FlyingArrow(Damage.TYPE.FIRE, 0, at + new Vector3(4, 0, 0), at);
 		RunUntil(() => near.health < 50, 0.5f);
 
@@ -603,7 +695,7 @@ public class LevelRuleTests : IDisposable
 		Assert.Equal(50, far.health);
 		Assert.True(barrel.parts.gameObject.activeSelf);
 		EngineHost.Frames(20, Dt);
-		Assert.True(spot.enabled);
+		Assert.True(spot.collider.enabled);
 		Assert.True(strategic == null);
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -611,36 +703,29 @@ public class LevelRuleTests : IDisposable
 	[Fact]
 	public void AMushroomPoisonsTheEnemiesInsideItAndWithersAfterItsSprays()
 	{
-		StageInfo stage = Level(1000);
-		BoxCollider spot;
-		GameObject strategic = Strategic(StrategicObject.TYPE.MUSHROOM, new Vector3(0, 0, 6), out spot);
-		GameObject mushroomGO = Child(strategic, "Mushroom", Vector3.zero);
-		mushroomGO.SetActive(false);
-		mushroomGO.AddComponent<SphereCollider>().isTrigger = true;
-		MushroomLogic mushroom = mushroomGO.AddComponent<MushroomLogic>();
-		mushroom.animationMushroom = mushroomGO.AddComponent<Animation>();
-		mushroom.damagePoison = new Damage();
-		mushroom.damagePoison.damage = 10;
-		mushroom.damagePoison.timeTotalEffect = 3f;
-		mushroom.damagePoison.timeRepeatEffect = 0.5f;
-		mushroom.timeToRecharge = 1f;
-		mushroom.totalAttakcs = 2;
-		mushroomGO.SetActive(true);
+		Scene();
+		BoxMenuContext menu = BuildMenu(200);
+		StageInfo stage = Wave(1000, 1000, 1000);
+		BaseElement spot = Spot(BaseElement.TYPE.STRATEGIC, new Vector3(0, 0, 6));
+		GameObject strategic = BuildStrategic(menu, spot, 2, StrategicObject.TYPE.MUSHROOM);
+		MushroomLogic mushroom = strategic.transform.Find("Seta").GetComponent<MushroomLogic>();
 
-		RunUntil(() => stage.waves[0].enemies.Count == 1, 1f);
+		RunUntil(() => stage.waves[0].enemies.Count == 3, 1f);
 		EnemyIAController enemy = Released(stage, 0, 0);
-		// Walking into the sphere (radius 3 around z 6), it is sprayed with poison: the spray's
-		// damage, then the poison's ticks while it keeps walking.
+		// Walking into its sphere (radius 3 around z 6), the first is sprayed with poison: the
+		// spray's damage, then the poison's ticks while it keeps walking.
 		RunUntil(() => enemy.health < 1000, 6f);
 		Assert.Contains(enemy, mushroom.enemies);
 		Assert.Equal(990, enemy.health);
 		EngineHost.Frames(30, Dt);
 		Assert.True(enemy.health < 990);
 
-		// After its two sprays it shrinks away and gives its spot back.
-		RunUntil(() => strategic == null, 8f);
+		// Recharged, it sprays one of the next ones; after its two sprays it shrinks away and
+		// gives its spot back.
+		RunUntil(() => strategic == null, 20f);
 		Assert.True(strategic == null);
-		Assert.True(spot.enabled);
+		Assert.True(Released(stage, 0, 1).health < 1000 || Released(stage, 0, 2).health < 1000);
+		Assert.True(spot.collider.enabled);
 		Assert.Empty(EngineHost.Errors);
 	}
 }

@@ -8,11 +8,6 @@ using static LevelScene;
 
 public class LevelTests
 {
-	// A tower needs a TowerAnimation to name its target; the project's ones also aim models.
-	class PlainTowerAnimation : TowerAnimation
-	{
-	}
-
 	// ------------------------------------------------------------------ waves and walking
 
 	[Fact]
@@ -105,38 +100,34 @@ public class LevelTests
 	// ------------------------------------------------------------------ towers
 
 	[Fact]
-	public void ATowerDamagesAnEnemyInItsRangeAndStopsWhenItLeaves()
+	public void TheFireTowerHitsAnEnemyInItsRangeAndStopsWhenItLeaves()
 	{
 		Level(10, true);
+		MenuScene.LoadPrefabs(false);
 		GameObject path = WayPath("Path", new float[] { 0, 40 }, new[] {
 			EnemyIAController.ENEMY_STATE.MOVING_IN_LINE, EnemyIAController.ENEMY_STATE.FINISH_PATH });
-		StageInfo stage = Stage(new List<GameObject> { path }, 0.5f, new[] { EnemyPrefab("Medieval", 1000, 4) });
+		StageInfo stage = Stage(new List<GameObject> { path }, 0.5f, new[] { EnemyPrefab("Medieval", 1000, 2) });
 
-		GameObject towerGO = new GameObject("Tower");
-		towerGO.SetActive(false);
-		towerGO.transform.position = new Vector3(3, 0, 10);
-		towerGO.AddComponent<SphereCollider>().isTrigger = true;
-		towerGO.AddComponent<PlainTowerAnimation>();
-		TowerAttack tower = towerGO.AddComponent<TowerAttack>();
-		tower.radiusAttack = 3.5f;
-		tower.timeBetweenAttacks = 0.3f;
-		tower.damage = new Damage();
-		tower.damage.damage = 10;
-		tower.damage.isTowerAttack = true;
-		towerGO.SetActive(true);
+		// The shipped fire tower from the prefab table, placed as a build spot places it.
+		Vector3 at = new Vector3(3, 0, 10);
+		GameObject towerGO = (GameObject)UnityEngine.Object.Instantiate(PrefabManager.Instance.GetPrefabTower(Towers.TYPE.FIRE_0), at, Quaternion.identity);
+		towerGO.GetComponent<Towers>().SetFinishPos(at);
+		TowerAttack tower = towerGO.GetComponent<TowerAttack>();
 
 		EngineHost.Frames(3, Dt);
 		EnemyIAController enemy = Released(stage, 0, 0);
-		RunUntil(() => enemy.health < 1000, 5f);
+		RunUntil(() => enemy.health < 1000, 8f);
 		Assert.True(enemy.health < 1000);
 		Assert.Contains(enemy.gameObject, tower.enemies);
 
-		// Out of range: the tower forgets it and does no more damage.
-		RunUntil(() => enemy.transform.position.z > 16f, 20f);
+		// Out of range (each hit holds it for its hit clip): the tower forgets it and does no more
+		// damage.
+		RunUntil(() => enemy.transform.position.z > 17f, 30f);
 		Assert.DoesNotContain(enemy.gameObject, tower.enemies);
 		float health = enemy.health;
 		EngineHost.Frames(50, Dt);
 		Assert.Equal(health, enemy.health);
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	// ------------------------------------------------------------------ barricades
@@ -145,24 +136,15 @@ public class LevelTests
 	public void AnEnemyAtABarricadeAttacksItThroughItsAnimationEvent()
 	{
 		Level(10, true);
+		MenuScene.LoadPrefabs(false);
 		GameObject path = WayPath("Path", new float[] { 0, 30 }, new[] {
 			EnemyIAController.ENEMY_STATE.MOVING_IN_LINE, EnemyIAController.ENEMY_STATE.FINISH_PATH });
 
-		GameObject barricadeGO = new GameObject("Barricade");
-		barricadeGO.SetActive(false);
-		barricadeGO.transform.position = new Vector3(0, 0, 5);
-		Box(barricadeGO, new Vector3(0, 1, 0), new Vector3(4, 2, 1), true);
-		Particles(barricadeGO, "Polvo");
-		Child(barricadeGO, "TrozosCobertura", Vector3.zero).AddComponent<EjectParts>();
-		GameObject models = Child(barricadeGO, "Model", Vector3.zero);
-		Child(models, "whole", Vector3.zero);
-		Child(models, "broken", Vector3.zero);
-		Sound(barricadeGO, 5);
-		BarricadeLogic barricade = barricadeGO.AddComponent<BarricadeLogic>();
-		barricade.enemies = new List<EnemyIAController>();
-		barricade.health = 100;
-		barricadeGO.SetActive(true);
-		barricade.SetInitPos(barricadeGO.transform.position);
+		// The shipped barricade from the prefab table, across the path as a build spot places it.
+		Vector3 at = new Vector3(0, 0, 5);
+		GameObject barricadeGO = (GameObject)UnityEngine.Object.Instantiate(PrefabManager.Instance.GetPrefabStrategic(StrategicObject.TYPE.BARRICADE), at, Quaternion.identity);
+		barricadeGO.GetComponent<StrategicObject>().SetFinishPos(at);
+		BarricadeLogic barricade = barricadeGO.GetComponent<BarricadeLogic>();
 
 		StageInfo stage = Stage(new List<GameObject> { path }, 0.5f, new[] { EnemyPrefab("Medieval", 10, 4) });
 		EngineHost.Frames(3, Dt);
@@ -177,6 +159,7 @@ public class LevelTests
 		RunUntil(() => barricade.health < 100, 2f);
 		Assert.Equal(95, barricade.health);
 		Assert.Equal(z, enemy.transform.position.z, 3);
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	// ------------------------------------------------------------------ the final boss

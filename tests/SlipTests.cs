@@ -32,13 +32,6 @@ public class SlipTests : IDisposable
 		}
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	// A sound controller with no bags, added while its object is inactive so Awake sees them.
 	static SoundController SilentSound(GameObject inactive)
 	{
@@ -49,33 +42,26 @@ public class SlipTests : IDisposable
 
 	// ---- Damage ----
 
-	// G15: a barricade set up as the prefab holds it shows its more damaged model after a hit, and
-	// at zero health it gives the spot back and is removed.
+	// G15: the shipped barricade, built on a spot, shows its more damaged model after a hit, and at
+	// zero health it gives the spot back and is removed.
 	[Fact]
 	public void BarricadeShowsItsDamagedModelAndIsRemovedAtZeroHealth()
 	{
 		EngineHost.Reset();
+		MenuScene.LoadPrefabs(false);
 		GameObject spot = new GameObject("BaseElement");
 		spot.SetActive(false);
 		BoxCollider spotCollider = spot.AddComponent<BoxCollider>();
 		spotCollider.enabled = false;
 		BaseElement baseElement = spot.AddComponent<BaseElement>();
 
-		GameObject go = new GameObject("Barricade");
-		go.SetActive(false);
-		Child(go, "Polvo").AddComponent<ParticleSystem>();
-		Child(go, "TrozosCobertura").AddComponent<EjectParts>();
-		GameObject model = Child(go, "Model");
-		GameObject whole = Child(model, "Entera");
-		GameObject broken = Child(model, "Rota");
-		SilentSound(go);
-		StrategicObject strategic = go.AddComponent<StrategicObject>();
-		strategic.emerge = false;
-		strategic.baseElement = baseElement;
-		BarricadeLogic barricade = go.AddComponent<BarricadeLogic>();
-		barricade.health = 100;
-		barricade.enemies = new List<EnemyIAController>();
-		go.SetActive(true);
+		// As BaseElement.CreateElement places it.
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(PrefabManager.Instance.GetPrefabStrategic(StrategicObject.TYPE.BARRICADE), Vector3.zero, Quaternion.identity);
+		go.GetComponent<StrategicObject>().SetBaseElement(baseElement);
+		go.GetComponent<StrategicObject>().SetFinishPos(Vector3.zero);
+		BarricadeLogic barricade = go.GetComponent<BarricadeLogic>();
+		GameObject whole = go.transform.Find("Model/Entera").gameObject;
+		GameObject broken = go.transform.Find("Model/Rota").gameObject;
 		EngineHost.Frame(0.02f);
 
 		barricade.Attacked(60);
