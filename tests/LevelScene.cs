@@ -21,16 +21,6 @@ static class LevelScene
 		return go;
 	}
 
-	// The damage numbers' prefab, which enemies load once into a static field.
-	public class PointsPrefab : EnemyIAController
-	{
-		public static void Set(GameObject prefab)
-		{
-			PointCartelObject = prefab;
-			parentPointCartePool = null;
-		}
-	}
-
 	public static void SetPrivate(object o, string field, object value)
 	{
 		o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
@@ -147,14 +137,8 @@ static class LevelScene
 		pool.AddComponent<PoolFX>().effectList = fx;
 		pool.SetActive(true);
 
+		// The enemies show their damage with the shipped "Prefabs/Text/Points" in it.
 		new GameObject("PointCartelPool");
-		GameObject points = Prefab(new GameObject("Points"));
-		PointsCartel cartel = points.AddComponent<PointsCartel>();
-		cartel.numChild = Child(points, "num", Vector3.zero);
-		cartel.numChild.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-		cartel.numChild.AddComponent<TextMesh>();
-		cartel.skullShot = Child(points, "skull", Vector3.zero);
-		PointsPrefab.Set(points);
 
 		new GameObject("Character").transform.position = new Vector3(0, 0, 40);
 		GameObject archerGO = new GameObject("Archer");

@@ -62,6 +62,14 @@ public class LevelTests
 		Arrow fire = FlyingArrow(Damage.TYPE.FIRE, 8, at + new Vector3(0, 1, 6), at + new Vector3(0, 1, 0));
 		RunUntil(() => enemy.health < 20, 1f);
 		Assert.Equal(16, enemy.health);
+		// Its damage shows over the enemy: the shipped "Points", white for a plain hit, rising.
+		PointsCartel points = GameObject.Find("PointCartelPool").transform.GetComponentInChildren<PointsCartel>();
+		Vector3 bar = enemy.transform.FindChild("LifeBar").position;
+		Assert.Equal("Points(Clone)", points.name);
+		Assert.Equal(new Vector2(bar.x, bar.z), new Vector2(points.transform.position.x, points.transform.position.z));
+		Assert.InRange(points.transform.position.y, bar.y + 1f, bar.y + 2f);
+		Assert.Equal(Color.white, points.numChild.renderer.material.color);
+		Assert.False(points.skullShot.activeSelf);
 		// The spent arrow leaves play.
 		RunUntil(() => !fire.gameObject.activeSelf, 0.5f);
 		Assert.False(fire.gameObject.activeSelf);
@@ -74,6 +82,10 @@ public class LevelTests
 		Assert.True(enemy.health <= 0);
 		Assert.Equal(EnemyIAController.ENEMY_STATE.DEAD, enemy.state);
 		Assert.Equal(1f, SkullShotCounter.GetTotalSkullShot());
+		// A deadly head shot shows green, with its skull.
+		points = GameObject.Find("PointCartelPool").transform.GetComponentInChildren<PointsCartel>();
+		Assert.Equal(new Color(37f / 255f, 188f / 255f, 81f / 255f), points.numChild.renderer.material.color);
+		Assert.True(points.skullShot.activeSelf);
 	}
 
 	// ------------------------------------------------------------------ win
