@@ -1,59 +1,159 @@
-// Tests of the level jobs: enter a level (17), aim and shoot (19), the bracer skill (24) and
-// drinking a potion (25), through the project's classes on the engine stand-in.
+// Tests of the level jobs: enter a level (17), the HUD (GameGUI.Init), aim and shoot (19), gold
+// drops (15), the bracer skill (24) and drinking a potion (25), through the project's classes on
+// the engine stand-in. The HUD's views are plain prefab descriptions beside the shipped Resources.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static LevelScene;
+using static MenuScene;
 
-public class LevelJobTests
+public class LevelJobTests : IDisposable
 {
-	/// <summary>
-	/// What scene "Cap01_Level05" holds: the GUI controller with the level's GUI (the parts its
-	/// Init would make are set), the stamina of "Collector", "PoolFX", "StageInfo" with one path and
-	/// one wave of one late enemy, the archer's spot, the archer and the input controller.
-	/// </summary>
-	static CharacterIAController LevelScene()
+	readonly string resourcesPath = EngineHost.ResourcesPath;
+	readonly string folder = Path.Combine(Path.GetTempPath(), "leveljobs-" + Guid.NewGuid().ToString("N"));
+
+	public LevelJobTests()
 	{
+		Open(folder, resourcesPath);
+		HudViews();
+	}
+
+	public void Dispose()
+	{
+		Close(folder, resourcesPath);
+	}
+
+	// An SG object of the type, placed and sized alike on every device.
+	static string Placed(string type, int x, int y, int w, int h, string fields = "")
+	{
+		string at = "{\"x\":" + x + ",\"y\":" + y + "}", size = "{\"x\":" + w + ",\"y\":" + h + "}";
+		return "{\"type\":\"" + type + "\",\"fields\":{\"properties\":{},\"guiPositions\":{\"guiPosition_IPhone4s\":" + at + ",\"guiPosition_IPhone5\":" + at +
+			",\"guiPosition_IPadFull\":" + at + "},\"guiSizes\":{\"guiSize_IPhone4s\":" + size + ",\"guiSize_IPhone5\":" + size + ",\"guiSize_IPadFull\":" + size + "}" + fields + "}}";
+	}
+
+	/// <summary>
+	/// The views that the level scene's GameGUI holds in its inspector, with the children and
+	/// fields that GameGUI.LoadImages/Init and the classes it makes look up (art is a blank
+	/// placeholder). The stamina marks are the shipped ones.
+	/// </summary>
+	static void HudViews()
+	{
+		string textures = Tex("imageTexture") + Tex("pressedTexture") + Tex("selectedTexture") + Tex("disabledTexture");
+		string fx = Comp("ParticleSystem");
+		Prefab("Views/Hud/Background", Image("Background"));
+		Prefab("Views/Hud/Shade", Node("Shade", Sg("SGImage", Tex("imageTexture")) + "," + Anim("SGFadeAnimation", "fadein")));
+		Prefab("Views/Hud/White", Node("White", Sg("SGImage", Tex("imageTexture")) + "," + Anim("SGFadeAnimation", "fadeInBackgroundWhite")));
+		Prefab("Views/Hud/Black", Node("Black", Sg("SGImage", Tex("imageTexture")) + "," + Anim("SGFadeAnimation", "fadeInBackgroundBlack")));
+		string[] slots = Enumerable.Range(0, 7).Select(i => Image(i + "_image_SlotImage", Node("0_button_ArrowSlot", Sg("QuiverSlotButton", textures + ",\"selectable\":true")))).ToArray();
+		Prefab("Views/Hud/Quiver", Image("Quiver", Node("0_scroll_Items", Sg("SGScroll"), slots),
+			Image("4_bar_StaminaBar",
+				Image("0_image_StaminaValue", Image("0_image_Background", Node("0_fx_StaminaMax", Sg("SGImage", Tex("imageTexture")) + "," + fx))),
+				Node("1_image_StaminaMarks", Placed("SGImage", 0, 0, 24, 200)))));
+		Prefab("Views/Hud/Skill", Node("Skill", Sg("BracerSkillButton", textures), Image("1_image_Background"), Image("0_image_LoadBar")));
+		string box = "0_box_Options/";
+		Prefab("Views/Hud/PauseMenu", Node("PauseMenu", Sg("OptionsPanel", Tex("imageTexture") + Ref("shadowImage", "Shadow") +
+				Ref("musicVolumeLabel", box + "Music") + Ref("musicVolumeButton", box + "MusicBar") + Ref("musicVolumeSlider", box + "MusicBar/Knob") +
+				Ref("effectsVolumeLabel", box + "Effects") + Ref("effectsVolumeButton", box + "EffectsBar") + Ref("effectsVolumeSlider", box + "EffectsBar/Knob") +
+				Ref("vibrationLabel", box + "Vibration") + Ref("vibrationButtonYes", box + "Yes") + Ref("vibrationButtonNo", box + "No") + Ref("backButton", box + "Back") +
+				Ref("resumeButton", box + "Resume") + Ref("quitButton", box + "Quit") + Ref("restartButton", box + "Restart") + Ref("creditsButton", box + "Credits")),
+			Node("Shadow", Sg("SGImage", Tex("imageTexture")) + Fades("fadein", "fadeout")),
+			Node("0_box_Options", Sg("SGImage", Tex("imageTexture")) + Moves("movein", "moveout"),
+				Label("Music"), Button("MusicBar", "", Image("Knob")), Label("Effects"), Button("EffectsBar", "", Image("Knob")), Label("Vibration"),
+				Button("Yes"), Button("No"), Button("Back"), Button("Resume"), Button("Quit"), Button("Restart"), Button("Credits"))));
+		Prefab("Views/Hud/PauseButton", Node("PauseButton", Placed("SGButton", 10, 10, 64, 64, textures)));
+		Prefab("Views/Hud/PlayerInfo", Node("PlayerInfo", Sg("PlayerInfo", Tex("imageTexture") + Ref("ectoPlasmLabel", "Souls") + Ref("lifeLabel", "Life") +
+				Ref("enemysLabel", "Enemies") + Ref("wavesLabel", "Waves") + Ref("coinsLabel", "Coins") + Ref("enemyPassedImage", "Passed") +
+				Tex("enemyPassedCompleteTexture") + Tex("enemyPassedMediumTexture") + Tex("enemyPassedLimitTexture") +
+				Ref("ectoplasmUpEffect", "SoulsFx") + Ref("coinsUpEffect", "CoinsFx") + Ref("shieldEffect", "ShieldFx") + Ref("lifeEffect", "LifeFx")),
+			Label("Souls"), Label("Life"), Label("Enemies"), Label("Waves"), Label("Coins"), Image("Passed"),
+			Node("SoulsFx", fx, Node("Counter", "")), Node("CoinsFx", fx), Node("ShieldFx", fx), Node("LifeFx", fx)));
+		// One button a potion kind.
+		string[] potions = Enumerable.Range(0, 7).Select(i => Node(i + "_item_bagItem", Sg("GamePotionButton", textures), Label("1_label_quantity"))).ToArray();
+		Prefab("Views/Hud/Potions", Node("Potions", Sg("PotionsPanel", Tex("imageTexture")) + Moves("showM", "hideM"),
+			Node("0_scroll_Items", Sg("SGScroll"), potions), Button("1_button_ShowPotions"), Button("2_button_HidePotions")));
+		Prefab("Views/Hud/Banner", Image("Banner", Image("0_image_Message")));
+		Prefab("Views/Hud/Resume", Button("Resume"));
+		Prefab("Views/Hud/Menu", Image("Menu"));
+		Prefab("Views/Hud/MenuContext", Node("MenuContext", Sg("BoxMenuContext", Tex("imageTexture") + Asset("newTowerMenuPrefab", "Views/Hud/Menu") +
+			Asset("updateTowerMenuPrefab", "Views/Hud/Menu") + Asset("deleteTowerMenuPrefab", "Views/Hud/Menu") + Asset("newStrategicMenuPrefab", "Views/Hud/Menu") +
+			Asset("deleteStrategicMenuPrefab", "Views/Hud/Menu"))));
+		Prefab("Views/Hud/Prizes", Node("Prizes", Sg("GamePrizesPanel", Tex("imageTexture"))));
+		Prefab("Views/Hud/GameOver", Node("GameOver", Sg("GameOverPanel", Tex("imageTexture"))));
+		Prefab("Views/Hud/Victory", Node("Victory", Sg("GameVictoryPanel", Tex("imageTexture"))));
+	}
+
+	/// <summary>
+	/// What scene "Cap01_Level05" holds: the GUI controller with the level's GameGUI and its
+	/// views, the souls and stamina of "Collector", "PoolFX", "PointCartelPool", "CounterFXEffect",
+	/// "StageInfo" with one path and one wave of enemies at the seconds given (by default one late
+	/// enemy), the archer's spot, the archer and the input controller. The boot's prefab registry
+	/// is made if the test has none. With hudUp it runs the first frames until the HUD is up.
+	/// </summary>
+	static CharacterIAController LevelScene(bool hudUp = true, params float[] enemiesAt)
+	{
+		if (PrefabManager.Instance == null) {
+			Registry();
+		}
 		Assets = new GameObject("Assets");
 		Assets.SetActive(false);
 
-		// The GUI comes first: it reads the frame's touches before the input controller does.
-		GameObject sg = new GameObject("SGController");
+		// The GUI comes first: it reads the frame's touches before the input controller does. Its
+		// controller's backdrop, named so, hands a tap through a locked GUI on to the level.
+		GameObject sg = new GameObject("GameGUI");
+		sg.SetActive(false);
 		SGObject.sgController = sg.AddComponent<SGController>();
 		GameGUI gui = sg.AddComponent<GameGUI>();
-		gui.enabled = false;
-		// Kept out of the controller's tree, whose Start would init them as a whole GUI.
-		GameObject parts = new GameObject("GameGUIParts");
-		SetPrivate(gui, "menuContext", Gui<BoxMenuContext>("menuContext", parts.transform));
-		GameObject infinity = Child(parts, "0_fx_StaminaMax");
-		infinity.AddComponent<MeshRenderer>();
-		SetPrivate(gui, "staminaInfinityEffect", infinity.AddComponent<ParticleSystem>());
+		Func<string, GameObject> view = name => (GameObject)Resources.Load("Views/Hud/" + name);
+		gui.gameBackgroundPrefab = view("Background");
+		gui.gameShadowbackgroundPrefab = view("Shade");
+		gui.gameBackgroundWhitePrefab = view("White");
+		gui.gameBackgroundBlackPrefab = view("Black");
+		gui.gameQuiverPrefab = view("Quiver");
+		gui.gameSkillButtonPrefab = view("Skill");
+		gui.gamePauseMenuPrefab = view("PauseMenu");
+		gui.gamePauseButtonPrefab = view("PauseButton");
+		gui.gamePlayerInfoPrefab = view("PlayerInfo");
+		gui.gamePotionsPanelPrefab = view("Potions");
+		gui.gameBannerInfoPrefab = view("Banner");
+		gui.gameResumeGUIPrefab = view("Resume");
+		gui.gameMenuContextPrefab = view("MenuContext");
+		gui.gamePrizesPrefab = view("Prizes");
+		gui.gameOverPrefab = view("GameOver");
+		gui.gameVictoryPrefab = view("Victory");
+		Texture2D art = new Texture2D(4, 4);
+		gui.initWavesPanels = new[] { art, art, art, art };
+		gui.betweenWavesPanels = gui.endWavesPanels = gui.gameOverLostLifePanels = gui.gameOverLostPositionPanels = new[] { art };
+		gui.staminaNormal = gui.staminaTired = gui.blackTexture = gui.endTransitionTexture = art;
+		sg.SetActive(true);
+		// Out of the controller's tree: a holder for HUD parts a test makes itself.
+		new GameObject("GameGUIParts");
 
-		new GameObject("Collector").AddComponent<StaminaLogic>();
+		GameObject collector = new GameObject("Collector");
+		collector.AddComponent<Collector>();
+		collector.AddComponent<StaminaLogic>();
 		GameObject pool = new GameObject("PoolFX");
+		pool.SetActive(false);
 		Child(pool, "cache");
-		pool.AddComponent<PoolFX>().effectList = new GameObject[0];
+		pool.AddComponent<PoolFX>().effectList = Enum.GetNames(typeof(PoolFX.FX_TYPE)).Select(fx => Particles(Assets, fx).gameObject).ToArray();
+		pool.SetActive(true);
+		new GameObject("PointCartelPool");
+		CounterFXEffect counter = Make<CounterFXEffect>("CounterFXEffect");
+		counter.effectPrefab = Enum.GetNames(typeof(CounterFXEffect.TYPE)).Select(fx => Particles(Assets, fx).gameObject).ToArray();
+		counter.timeEffectList = new[] { 0.3f, 0.3f, 0.3f };
+		counter.gameObject.SetActive(true);
 
-		GameObject path = new GameObject("Path");
-		path.SetActive(false);
-		path.AddComponent<PathLogic>().wayPointsInit = new Transform[] { Child(path, "wp0").transform };
-		GameObject enemy = new GameObject("Medieval");
-		enemy.SetActive(false);
-		enemy.AddComponent<EnemyIAController>().type = EnemyIAController.ENEMY_TYPE.SMALL_MEDIEVAL;
-		enemy.AddComponent<EnemyInfo>().experience = 7;
-		enemy.transform.parent = Assets.transform;
+		GameObject path = WayPath("Path", new float[] { 20, 40 }, new[] { EnemyIAController.ENEMY_STATE.MOVING_IN_LINE, EnemyIAController.ENEMY_STATE.FINISH_PATH });
+		GameObject enemy = EnemyPrefab("Medieval", 10, 1);
 		GameObject stageGO = new GameObject("StageInfo");
 		stageGO.SetActive(false);
 		StageInfo stage = stageGO.AddComponent<StageInfo>();
 		stage.paths = new List<GameObject> { path };
-		StageInfo.PairGroup pair = new StageInfo.PairGroup();
-		pair.enemy = enemy;
-		pair.seconds = 100f;
 		StageInfo.Group group = new StageInfo.Group();
-		group.pairsGroup = new List<StageInfo.PairGroup> { pair };
+		group.pairsGroup = (enemiesAt.Length > 0 ? enemiesAt : new[] { 100f }).Select(at => new StageInfo.PairGroup { enemy = enemy, seconds = at }).ToList();
 		stage.groups = new List<StageInfo.Group> { group };
 		StageInfo.Wave wave = new StageInfo.Wave();
 		wave.pathIndex = new int[] { 0 };
@@ -99,15 +199,25 @@ public class LevelJobTests
 		archer.timeToWait = 10f;
 		archer.bracerSkillFX = new ParticleSystem[0];
 		go.SetActive(true);
-		// As GameGUI.Init hands itself on.
-		archer.gameGUI = gui;
 
 		new GameObject("InputController").AddComponent<InputController>();
+		if (hudUp) {
+			HudUp();
+		}
 		return archer;
 	}
 
+	// Runs the level's frames, with real time for the GUI's clock, until GameGUI.Init has run under
+	// the loading screen (its initialized set) and the loading screen has gone.
+	static void HudUp()
+	{
+		GameGUI gui = (GameGUI)UnityEngine.Object.FindObjectOfType(typeof(GameGUI));
+		FieldInfo initialized = typeof(GameGUI).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Instance);
+		MenuScene.RunUntil(() => (bool)initialized.GetValue(gui) && !LoadingScreen.GetInstance().gameObject.activeSelf, 5f);
+	}
+
 	// The prefab registry as the boot leaves it (kept across scenes, as its prefabs are): a bone
-	// bow, a hard leather bracer of armour 3 and the shipped potions.
+	// bow, a hard leather bracer of armour 3, the shipped normal arrow and the shipped potions.
 	static PrefabManager Registry()
 	{
 		GameObject prefabs = new GameObject("Prefabs");
@@ -123,6 +233,8 @@ public class LevelJobTests
 		PrefabLoad[] loaders = PrefabLoaders(go);
 		loaders[(int)PrefabManager.GameElement.BOW].prefabList.Add(bow);
 		loaders[(int)PrefabManager.GameElement.BRACER].prefabList.Add(bracer);
+		loaders[(int)PrefabManager.GameElement.ARROW].path = "Prefabs/Items/Arrows/";
+		loaders[(int)PrefabManager.GameElement.ARROW].prefabNames.Add("NormalArrow");
 		loaders[(int)PrefabManager.GameElement.POTION].path = "Prefabs/Potions/";
 		loaders[(int)PrefabManager.GameElement.POTION].prefabNames.Add("HealthPotion");
 		PrefabManager manager = go.AddComponent<PrefabManager>();
@@ -141,7 +253,7 @@ public class LevelJobTests
 		CharacterIAController archer = null;
 		EngineHost.LoadLevelHook = name => {
 			scenes.Add(name);
-			archer = LevelScene();
+			archer = LevelScene(false);
 		};
 
 		LevelController.GetInstance().LoadLevel();
@@ -162,6 +274,79 @@ public class LevelJobTests
 		GameObject enemy = Assert.Single(stage.waves[0].enemies);
 		Assert.False(enemy.activeSelf);
 		Assert.Equal(1, stage.totalEnemy);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ALevelsHudInitsUnderTheLoadingScreenAndATouchOnItsPauseButtonPausesTheGame()
+	{
+		Travel(10);
+		// The scene runs until its GUI's Init has run and the loading screen has gone.
+		CharacterIAController archer = LevelScene();
+		GameGUI gui = archer.gameGUI;
+
+		// The quiver's default slot holds the normal arrow, chosen; the stamina bar has a mark a
+		// shot of it (100 / 5), of the shipped StaminaMark; the potions bag shows the health potion.
+		QuiverSlotButton slot = Find<QuiverSlotButton>(gui, "0_button_ArrowSlot");
+		Assert.Same(PrefabManager.Instance.GetPrefabItem(PrefabManager.GameElement.ARROW, Item.TYPE.NORMAL_0), slot.slotItemObject);
+		Assert.True(slot.selected && slot.gameObject.activeSelf);
+		SGImage[] marks = gui.GetComponentsInChildren<SGImage>(true).Where(m => m.name.EndsWith("_image_StaminaMark")).ToArray();
+		Assert.Equal(20, marks.Length);
+		Assert.All(marks, m => Assert.True(m.gameObject.activeSelf && m.guiSize.y > 0));
+		Assert.Same(PrefabManager.Instance.GetPrefabPotion(Potion.TYPE.HEALTH), Find<GamePotionButton>(gui, "0_item_bagItem").slotItemObject);
+		Assert.False(LoadingScreen.GetInstance().gameObject.activeSelf);
+
+		// A touch on the pause button reaches the GUI, not the archer: the game stops under the menu.
+		Vector2 at = Find<SGButton>(gui, "5_button_pauseButton").CenterAbsolute;
+		EngineHost.SetTouches(new Touch(0, at, TouchPhase.Began));
+		EngineHost.Frame(Dt);
+		EngineHost.SetTouches(new Touch(0, at, TouchPhase.Ended));
+		EngineHost.Frame(Dt);
+		Assert.True(Find<OptionsPanel>(gui, "4_box_pauseMenu").gameObject.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.NotEqual(CharacterIAController.CHARACTER_STATE.TENSE_WITH_THROW, archer.state);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void AKilledEnemysGoldChestDropsAndATapOnItCollectsItsCoins()
+	{
+		Travel(10);
+		PlayerPrefs.SetInt(ValuesManager.PERCENTAGEDROP_PREFIX + "HARD", 100);
+		// One enemy at once, one late (the level goes on).
+		CharacterIAController archer = LevelScene(true, 0f, 100f);
+		GameObject ground = new GameObject("Terrain");
+		ground.layer = LayerMask.NameToLayer("PotionTerrain");
+		Box(ground, new Vector3(0, -0.6f, 20), new Vector3(20, 1, 40), true);
+		StageInfo stage = LevelController.GetInstance().Stage;
+		global::LevelScene.RunUntil(() => stage.waves[0].enemies[0].activeSelf, 1f);
+		EnemyIAController enemy = Released(stage, 0, 0);
+		enemy.GetComponent<EnemyInfo>().drop.gold = 30;
+		Vector3 at = enemy.transform.position;
+
+		Damage kill = new Damage();
+		kill.damage = 50;
+		enemy.damageEnemy(kill);
+		// The shipped chest drops where the enemy fell, bounces on the ground and rests.
+		GameObject chest = GameObject.Find("GoldChest(Clone)");
+		Assert.Equal(at, chest.transform.position);
+		Assert.Equal("GoldChestDrop", chest.GetComponent<AudioSource>().clip.name);
+		global::LevelScene.RunUntil(() => chest.rigidbody.isKinematic, 6f);
+		Assert.True(chest.rigidbody.isKinematic);
+		Assert.InRange(chest.transform.position.y, -0.5f, 0f);
+
+		// A tap on it collects its coins into the level's and the HUD's count.
+		Vector3 tap = Camera.main.WorldToScreenPoint(chest.transform.position + new Vector3(0, 0.3f, 0));
+		EngineHost.SetTouches(new Touch(0, tap, TouchPhase.Began));
+		EngineHost.Frame(Dt);
+		EngineHost.SetTouches(new Touch(0, tap, TouchPhase.Ended));
+		EngineHost.Frame(Dt);
+		EngineHost.SetTouches();
+		Assert.Equal(30, stage.stageMoney);
+		Assert.Equal("30", Find<SGLabel>(archer.gameGUI, "Coins").text);
+		Assert.Equal("GoldChestCollect", chest.GetComponent<AudioSource>().clip.name);
+		global::LevelScene.RunUntil(() => !chest.activeSelf, 1f);
+		Assert.False(chest.activeSelf);
 		Assert.Empty(EngineHost.Errors);
 	}
 

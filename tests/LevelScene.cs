@@ -107,6 +107,8 @@ static class LevelScene
 		LevelDetail.LevelDetailInfo info = new LevelDetail.LevelDetailInfo();
 		info.logicName = "Level05";
 		info.maxLostEnemysHard = maxLostEnemies;
+		// As the level's data asset holds it (the engine makes its serialised classes).
+		info.tips = new LevelDetail.Tips();
 		level.setLevelName(info.logicName);
 		level.setStageDetail(info);
 		level.setStageScoreInfo(new GameController.ScoreInfo());
