@@ -1,7 +1,9 @@
-// Tests of the menu jobs 8, 10, 12 and 14: the save slots (GameLoadButton, InitControllerGUI and
-// ScreenControllerGUI's INITMENU path), the equip screen (ArmorSelectionGUI), the bank panel
-// (BankPanel, SkullStore) and the achievements panel (AchievementsPanel), through the project's
-// GUI classes on the engine stand-in. Views are plain prefab descriptions in the test's Resources.
+// Tests of the menu jobs 8, 10, 12, 13, 14 and 16: the save slots (GameLoadButton, InitControllerGUI
+// and ScreenControllerGUI's INITMENU path), the equip screen (ArmorSelectionGUI), the bank panel
+// (BankPanel, SkullStore), the book's item page, the achievements panel (AchievementsPanel) and the
+// menu tutorial's messages, through the project's GUI classes on the engine stand-in. The scene's
+// views are plain prefab descriptions in the test's Resources; the views and texts the code loads
+// by name are the shipped ones.
 using System;
 using System.IO;
 using UnityEngine;
@@ -23,6 +25,7 @@ public class MenuJobTests : IDisposable
 	{
 		LevelController.ResetStageController();
 		CarcajInventory.Instance.Reset();
+		EngineHost.WwwHostMap.Remove("coins.example");
 		Close(folder, resourcesPath);
 	}
 
@@ -34,6 +37,15 @@ public class MenuJobTests : IDisposable
 		game.NewGame("Game1", 1);
 		AchievementController.GetInstance().NewAchievements(1);
 		return game;
+	}
+
+	// The menu scene's screen controller, without its menus: the bank and the book's item page
+	// open under it.
+	ScreenControllerGUI Screens()
+	{
+		ScreenControllerGUI screens = SGUtils.CreateSGObject<ScreenControllerGUI>("ScreenControllerGUI", Prefab("Views/Screens", Node("Screens", Sg("ScreenControllerGUI", Tex("imageTexture")))));
+		screens.transform.parent = controller.transform;
+		return screens;
 	}
 
 	// ---- Job 14: achievements ----
@@ -67,6 +79,8 @@ public class MenuJobTests : IDisposable
 
 		AchievementsPanelItem[] items = panel.achievementScroll.GetComponentsInChildren<AchievementsPanelItem>(true);
 		Assert.Equal(AchievementController.GetInstance().GetAchievements().Count, items.Length);
+		// Each shows its description (a text the pack lacks would show "!" and its key).
+		Assert.All(items, item => Assert.Matches("^[^!]", item.descriptionLabel.text));
 		AchievementsPanelItem rich = Find<AchievementsPanelItem>(panel, "ACHIEVEMENTS_NAME_UNCLESCROGE");
 		Assert.Equal("Unlocked", rich.imageTexture.name);
 		Assert.Equal(Lang.getText("ACHIEVEMENTS_NAME_UNCLESCROGE"), rich.nameLabel.text);
@@ -84,27 +98,20 @@ public class MenuJobTests : IDisposable
 
 	// ---- Job 12: the bank ----
 
+	// The equip screen's money button opens the shipped bank above the screen (the coins service is
+	// down: the packs keep their amounts); an unpaid pack gives no coins, and back closes the bank.
 	[Fact]
-	public void BuyingAPackFromTheBankPanelUnpaidGivesNoCoins()
+	public void TheEquipScreensMoneyButtonOpensTheBankWhereAnUnpaidPackGivesNoCoins()
 	{
 		GameController game = NewGame();
-		string bags = "";
-		for (int i = 0; i < 6; i++) {
-			bags += (i == 0 ? "" : ",") + Button(i + "_button_CoinBag", "", Label("0_label_Price"), Label("1_label_Coins"));
-		}
-		Prefab("Prefabs/GUI/scenes/Bank/BankPanel", Node("BankPanel", Sg("BankPanel", Tex("imageTexture") + Ref("buttonsBox", "0_box_Bank/Bags") +
-				Ref("backButton", "0_box_Bank/Back") + Ref("moneyLabel", "0_box_Bank/Money") + Ref("shadowImage", "Shadow")),
-			Node("Shadow", Sg("SGImage", Tex("imageTexture")) + Fades("fadein", "fadeout")),
-			Node("0_box_Bank", Sg("SGImage", Tex("imageTexture")) + Moves("movein", "moveout"),
-				Image("Bags", bags), Button("Back"), Label("Money"))));
-		ScreenControllerGUI screens = SGUtils.CreateSGObject<ScreenControllerGUI>("ScreenControllerGUI", Prefab("Views/Screens", Node("Screens", Sg("ScreenControllerGUI", Tex("imageTexture")))));
-		screens.transform.parent = controller.transform;
+		EngineHost.WwwHostMap["coins.example"] = "127.0.0.1:" + FreePort();
+		ScreenControllerGUI screens = Screens();
+		ArmorSelectionGUI armor = OpenArmorScreen();
 
-		// What the store's successful opening calls (ArmorSelectionGUI.ShowBankPanel).
-		bool closed = false;
-		screens.ShowBankPanel(() => closed = true, Vector2.zero);
+		Find<SGButton>(armor, "2_button_MoneyButton").OnClickAction(null, null);
+		RunUntil(() => screens.bankPanel != null && BoxIn(screens.bankPanel.FindChild<SGImage>("0_box_Bank"), "movein"));
 		BankPanel bank = screens.bankPanel;
-		RunUntil(() => bank.gameObject.activeSelf);
+		Assert.True(bank.properties.priority > TopPriority(armor));
 		SGButton bag = bank.buttonsBox.FindChild<SGButton>("2_button_CoinBag");
 		Assert.Equal(SkullStore.Instance.SkullBankAssets.GetSkullCoinPack(2).coins.ToString(), bag.FindChild<SGLabel>("1_label_Coins").text.Replace(",", ""));
 		Assert.Equal("0", bank.moneyLabel.text);
@@ -116,8 +123,34 @@ public class MenuJobTests : IDisposable
 		Assert.Equal(0, game.HackMoneyControl(game.GetBySlot("1")));
 
 		bank.backButton.OnClickAction(null, null);
-		RunUntil(() => closed);
-		Assert.False(bank.gameObject.activeSelf);
+		RunUntil(() => !bank.gameObject.activeSelf);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// ---- Job 13 from the equip screen: the book button ----
+
+	// The book button opens the shipped page of the item chosen last, above the screen, with its
+	// 3D preview once the page has slid in; back slides the page out and turns the preview off.
+	[Fact]
+	public void TheEquipScreensBookButtonOpensThePageOfTheChosenItem()
+	{
+		NewGame();
+		ScreenControllerGUI screens = Screens();
+		ArmorSelectionGUI armor = OpenArmorScreen();
+		Find<SGButton>(armor, "3_button_TabBows").OnTouchDownAction(null);
+		Find<GenericSlotButton>(armor, "0_slot_BowSlot").OnClickAction(null, null);
+
+		Find<SGButton>(armor, "4_button_BookButton").OnClickAction(null, null);
+		BookItemPanel page = screens.bookItemPanel;
+		RunUntil(() => page.bookElement3DBox.activeSelf);
+		Assert.True(page.properties.priority > TopPriority(armor));
+		Assert.Equal("Bone Bow", page.bookElementName.text);
+		Assert.Equal(Lang.getText("OBJECT_DESCRIPTION_BONEBOW"), page.bookElementDescriptionContent.text.Replace("\\n", ""));
+		Assert.Same(page.bookElement3DBox.transform, page.bookElementModel.transform.parent);
+
+		page.backButton.OnClickAction(null, null);
+		RunUntil(() => !page.gameObject.activeSelf);
+		Assert.False(page.bookElement3DBox.activeSelf);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -214,6 +247,33 @@ public class MenuJobTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// A slot loaded with two levels played and the map's first tutorial step done: once the loading
+	// screen has gone, the map shows the dark book's message (TryMainMenuTutorial); a tap closes it
+	// and completes its step.
+	[Fact]
+	public void LoadingASlotWithTwoLevelsPlayedShowsTheDarkBookMessageOverTheMap()
+	{
+		GameController game = NewGame();
+		game.AddPlayedLevel();
+		game.AddPlayedLevel();
+		game.CallPersist();
+		TutorialController tutorial = TutorialController.Instance;
+		tutorial.GameSlot = 1;
+		tutorial.Init();
+		((ITutorialState)tutorial.RootState.GetConcatenated("menuTutorial:menuTutorialStep1")).Completed = true;
+		tutorial.Persist();
+		ScreenControllerGUI screens = TitleScene();
+
+		Find<GameLoadButton>(screens.initMenu, "1_button_Slot").OnTouchDownAction(null);
+		MessagePanel message = null;
+		RunUntil(() => (message = TutorialMessage()) != null && !LoadingScreen.GetInstance().gameObject.activeSelf);
+		Assert.True(screens.playerMenu.gameObject.activeSelf);
+		Assert.Equal(Lang.getText("TUTORIAL_MENU_MESSAGE03_DARKBOOK"), Text(message));
+		TapUntil(message, () => !message.gameObject.activeSelf);
+		Assert.True(TutorialController.Instance.IsTutorialCompleted("menuTutorial:menuTutorialStep5"));
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// ---- Job 10: equip ----
 
 	// The equip screen as the menu scene holds it: its GUI and potion panel views, and the archer's preview camera.
@@ -261,6 +321,24 @@ public class MenuJobTests : IDisposable
 		return armor;
 	}
 
+	// The equip screen entered as the map's go button enters it (ScreenControllerGUI, MAINMENU -> ARMORSELECTION).
+	ArmorSelectionGUI OpenArmorScreen()
+	{
+		// The level chosen on the map (LevelController.initTravelingToLevel, without its screen change).
+		LevelDetail.LevelDetailInfo level = new LevelDetail.LevelDetailInfo { logicName = "Level01", name = "LEVEL01", description = "LEVEL01_TEXT", nextLevels = new GameObject[0], enemies = new GameObject[0],
+			tips = new LevelDetail.Tips { toLevelTips = new Vector2(1, 2) } };
+		LevelController.GetInstance().setLevelName(level.logicName);
+		LevelController.GetInstance().setStageDetail(level);
+		ArmorSelectionGUI armor = ArmorScreen();
+		armor.Show();
+		armor.UpdateGUI(true);
+		armor.PrepareMenu();
+		EngineHost.Frame(0.02f);
+		armor.ShowMenu();
+		EngineHost.Frame(0.02f);
+		return armor;
+	}
+
 	[Fact]
 	public void TheEquipScreenFillsTheQuiverAndStartsTheLevelWithTheChosenBowAndArrows()
 	{
@@ -269,23 +347,14 @@ public class MenuJobTests : IDisposable
 		game.addToInventory(Item.TYPE.HORUS_BOW, Item.GLOBAL_TYPE.BOW);
 		game.setCarcajSlot(2);
 		game.addPotions(Potion.TYPE.FIRE, 3);
-		// The level chosen on the map (LevelController.initTravelingToLevel, without its screen change).
-		LevelDetail.LevelDetailInfo level = new LevelDetail.LevelDetailInfo { logicName = "Level01", name = "LEVEL01", description = "LEVEL01_TEXT", nextLevels = new GameObject[0], enemies = new GameObject[0],
-			tips = new LevelDetail.Tips { toLevelTips = new Vector2(1, 2) } };
-		LevelController.GetInstance().setLevelName(level.logicName);
-		LevelController.GetInstance().setStageDetail(level);
 		new GameObject("CoroutineController").AddComponent<CoroutineController>();
 		string loaded = null;
 		EngineHost.LoadLevelHook = name => loaded = name;
+		// The slot's tutorial, as the menu starts a new game (ScreenControllerGUI, INITMENU -> MAINMENU).
+		TutorialController.Instance.GameSlot = 1;
+		TutorialController.Instance.Init();
 
-		// As the map's go button enters the screen (ScreenControllerGUI, MAINMENU -> ARMORSELECTION).
-		ArmorSelectionGUI armor = ArmorScreen();
-		armor.Show();
-		armor.UpdateGUI(true);
-		armor.PrepareMenu();
-		EngineHost.Frame(0.02f);
-		armor.ShowMenu();
-		EngineHost.Frame(0.02f);
+		ArmorSelectionGUI armor = OpenArmorScreen();
 
 		// The default bow and bracer, the owned bows, a quiver of two empty slots, the potions with their counts.
 		GenericSlotButton bone = Find<GenericSlotButton>(armor, "0_slot_BowSlot"), horus = Find<GenericSlotButton>(armor, "1_slot_BowSlot");
@@ -304,6 +373,12 @@ public class MenuJobTests : IDisposable
 		// Tapping arrows fills the quiver's free slots once each; tapping a quiver slot takes its arrow out.
 		GameSlotButton normalArrow = Find<GameSlotButton>(armor, "0_slot_ArrowSlot"), fireArrow = Find<GameSlotButton>(armor, "1_slot_ArrowSlot");
 		fireArrow.OnClickAction(null, null);
+		// The first arrow put in the quiver shows the screen's tutorial message; a tap closes it and
+		// completes its step.
+		MessagePanel tutorial = TutorialMessage();
+		Assert.Equal(Lang.getText("TUTORIAL_MENU_EQUIPED_ELECTRICARROW"), Text(tutorial));
+		TapUntil(tutorial, () => !tutorial.gameObject.activeSelf);
+		Assert.True(TutorialController.Instance.IsTutorialCompleted("menuTutorial:menuTutorialStep4"));
 		fireArrow.OnClickAction(null, null);
 		normalArrow.OnClickAction(null, null);
 		Assert.Equal(new[] { "FireArrow", "NormalArrow" }, new[] { quiver[0].slotItemObject.name, quiver[1].slotItemObject.name });

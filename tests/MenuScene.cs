@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -186,6 +187,44 @@ public static class MenuScene
 			EngineHost.Frame(0.02f);
 		}
 		Assert.True(condition(), "condition not reached in " + seconds + " s " + string.Join("\n", EngineHost.Errors));
+	}
+
+	// The highest touch priority of a screen's views: a panel opened over it must be above.
+	public static int TopPriority(Component screen)
+	{
+		return screen.GetComponentsInChildren<SGObject>(true).Max(o => o.properties.priority);
+	}
+
+	// Whether the view has slid to the end of its move animation.
+	public static bool BoxIn(SGObject box, string move)
+	{
+		return box.guiPosition.Equals(((SGMoveAnimation)SGAnimation.GetAnimation(box.gameObject, move)).endPositions.position);
+	}
+
+	// ---- The tutorial's message panel (TutorialGUIFactory) ----
+
+	// The tutorial's message panel while it shows, else null.
+	public static MessagePanel TutorialMessage()
+	{
+		GameObject panel = GameObject.Find("MessagePanel_Tutorial");
+		return panel == null ? null : panel.GetComponent<MessagePanel>();
+	}
+
+	// The text the panel shows (without the breaks its label wraps it with).
+	public static string Text(MessagePanel panel)
+	{
+		return panel.FindChild("0_box_Message").FindChild<SGLabel>("0_label_Text").text.Replace("\\n", "");
+	}
+
+	// Taps the panel (it takes no tap while it slides) until the condition holds.
+	public static void TapUntil(MessagePanel panel, Func<bool> done)
+	{
+		RunUntil(() => {
+			if (!done() && panel.gameObject.activeSelf) {
+				panel.OnClickAction(null, null);
+			}
+			return done();
+		}, 5f);
 	}
 
 	// A map marker: the flag or skull button with its three stars, shadow and effects.

@@ -1,8 +1,9 @@
 // Tests of the menu jobs: the screens (ScreenControllerGUI), the world map's level choice
-// (MapElementButton, LevelInfoPanel), the shop (Shop, ShopSlotButton, ShopBuyPanel), the dark book
-// (BookListIPhone, ItemBook) and the options panel, through the project's classes on the engine
-// stand-in. The panels' views are plain prefab descriptions in a Resources folder of the test;
-// the items, their texts and the font are the shipped ones.
+// (MapElementButton, LevelInfoPanel), the shop (Shop, ShopSlotButton, ShopBuyPanel) with its
+// tutorial and bank, the dark book (BookListIPhone, ItemBook), the options panel and the credits,
+// through the project's classes on the engine stand-in. The scene's views are plain prefab
+// descriptions in a Resources folder of the test; the items, the views the code loads by name,
+// their texts and the font are the shipped ones.
 using System;
 using System.IO;
 using UnityEngine;
@@ -22,6 +23,7 @@ public class MenuTests : IDisposable
 
 	public void Dispose()
 	{
+		EngineHost.WwwHostMap.Remove("coins.example");
 		Close(folder, resourcesPath);
 	}
 
@@ -89,6 +91,34 @@ public class MenuTests : IDisposable
 		}
 	}
 
+	// ---- Job 15: credits ----
+
+	// The map's options open the credits: the panel shows and scrolls with the shipped 3D credits
+	// box; its back button fades it out.
+	[Fact]
+	public void TheOptionsCreditsButtonShowsTheScrollingCreditsWithTheir3DBox()
+	{
+		NewGame();
+		OptionsView();
+		Prefab("Views/Credits", Node("Credits", Sg("CreditsPanel", Tex("imageTexture") + Ref("backButton", "Back") + Ref("creditsBlock", "Block")) + Fades("fadein", "fadeout"),
+			Node("Block", Sg("SGImage", Tex("imageTexture")) + "," + Anim("SGFadeAnimation", "fadeout")), Button("Back")));
+		ScreenControllerGUI screens = MenuScene();
+
+		Find<SGButton>(screens.playerMenu, "3_button_Options").OnClickAction(null, null);
+		OptionsPanel options = Find<OptionsPanel>(screens.playerMenu, "4_box_pauseMenu");
+		Assert.True(options.gameObject.activeSelf && options.creditsButton.gameObject.activeSelf);
+		options.creditsButton.OnClickAction(null, null);
+		CreditsPanel credits = Find<CreditsPanel>(screens.playerMenu, "6_box_creditsMenu");
+		Assert.True(credits.gameObject.activeSelf);
+		Assert.NotNull(GameObject.Find("3DCredits(Clone)"));
+		float top = credits.creditsBlock.guiPosition.y;
+		RunUntil(() => credits.creditsBlock.guiPosition.y < top);
+
+		credits.backButton.OnClickAction(null, null);
+		RunUntil(() => !credits.gameObject.activeSelf);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// ---- The game: the prefab tables as the boot scene loads them, and a new game in slot 1 ----
 
 	// The prefab tables as the boot scene loads them, then a new game in slot 1.
@@ -127,14 +157,20 @@ public class MenuTests : IDisposable
 					Ref("cancelButton", "BuyPanel/Cancel") + Ref("quantityLabel", "BuyPanel/Quantity") + Ref("plusButton", "BuyPanel/Plus") + Ref("lessButton", "BuyPanel/Less")) + "," +
 					Anim("SGMoveAnimation", "showM") + "," + Anim("SGMoveAnimation", "hideM"),
 				Label("Name"), Label("Price"), Node("Description", scroll, Label("Text")), Button("Buy"), Button("Cancel"), Label("Quantity"), Button("Plus"), Button("Less")),
-			Node("Shop3D", Comp("ShoppingController", Ref("character", "Shop3D/Character") + Ref("characterWayPoints", "Shop3D/Points") + Ref("characterMover", "Shop3D/Character")),
+			Node("Shop3D", Comp("ShoppingController", Ref("character", "Shop3D/Character") + Ref("characterWayPoints", "Shop3D/Points") + Ref("characterMover", "Shop3D/Character") +
+					Ref("shopMoveController", "Shop3D/Move")),
 				Node("Character", Comp("CharacterShop", Ref("parentBow", "Shop3D/Character/Bow") + Ref("parentBracerDer", "Shop3D/Character/BracerR") +
 						Ref("parentBracerIzq", "Shop3D/Character/BracerL") + Ref("parentDamagePotion", "Shop3D/Character/Damage") +
 						Ref("parentHealthPotion", "Shop3D/Character/Health") + Ref("parentArrowLarge", "Shop3D/Character/Arrow")) + "," + Comp("LinearMove"),
 					Node("Model", Comp("Animation")), Node("Bow", "", Node("HorusBow", "")), Node("BracerR", ""), Node("BracerL", ""),
 					Node("Damage", "", Node("FirePotion", "")), Node("Health", ""), Node("Arrow", "")),
 				Node("Points", Comp("ShoppingArmPoints", ",\"armTransform\":[{\"ref\":\"Shop3D/Points/From\"},{\"ref\":\"Shop3D/Points/To\"}]"),
-					Node("From", ""), Node("To", "")))));
+					Node("From", ""), Node("To", "")),
+				// The camera that slides from shop to shop, one point a shop.
+				Node("Move", Comp("ShoppingMoveController", Ref("shopsRoot", "Shop3D/Move/Shops") + Ref("pathMover", "Shop3D/Move/Camera") + Ref("zoomPoints", "Shop3D/Move/Camera")),
+					Node("Shops", "", Node("Potions", ""), Node("Arrows", ""), Node("Bracers", ""), Node("Bows", "")),
+					Node("Camera", Comp("PathMover", ",\"maxSpeed\":5" + Ref("moveableObject", "Shop3D/Move/Camera")) + "," +
+						Comp("PathPoints", ",\"points\":[{\"x\":0},{\"x\":10},{\"x\":20},{\"x\":30}]"))))));
 		ShopControllerGUI gui = SGUtils.CreateSGObject<SGImage>("ShopGUI", view).GetComponent<ShopControllerGUI>();
 		gui.transform.parent = controller.transform;
 		gui.GetComponent<SGImage>().Init();
@@ -262,9 +298,6 @@ public class MenuTests : IDisposable
 		Prefab("Views/BookMenu", Node("BookMenu", Sg("SGImage", Tex("imageTexture")), Button("0_button_Enemies"), Button("1_button_Arrows"), Button("2_button_Towers"),
 			Button("3_button_Bracers"), Button("4_button_Potions"), Button("5_button_Bows"), Button("6_button_BackButton")));
 		Prefab("Views/BookItem", Node("BookItem", Sg("SGImage", Tex("imageTexture")), Node("0_item_Item", Sg("ItemBook", Tex("imageTexture"))), Node("1_item_Item", Sg("ItemBook", Tex("imageTexture")))));
-		Prefab("Views/BookItemPanel", Node("BookItemPanel", Sg("BookItemPanel", Tex("imageTexture") + Asset("bookElement3DBoxPreviewPrefab", "Prefabs/GUI/3DGUI/3DShop") +
-				Ref("backgroundImage", "Background") + Ref("bookElementName", "Name") + Ref("bookElementDescriptionContent", "Description") + Ref("backButton", "Back")),
-			Image("Background"), Label("Name"), Label("Description"), Button("Back")));
 		string[] kinds = { "Enemies", "Strategic", "Potions", "Arrows", "Bracers", "Bows" };
 		string titles = "", scrolls = "", fields = "";
 		foreach (string kind in kinds) {
@@ -272,12 +305,13 @@ public class MenuTests : IDisposable
 			scrolls += (scrolls == "" ? "" : ",") + Node(kind, Sg("SGScroll", ",\"items\":[]"));
 			fields += Ref("title" + kind, "Titles/" + kind) + Ref("scroll" + kind, "Scrolls/" + kind);
 		}
-		Prefab("Views/BookList", Node("BookList", Sg("BookListIPhone", Tex("imageTexture") + fields + Asset("bookItemPanelPrefab", "Views/BookItemPanel") + Asset("bookItemPrefab", "Views/BookItem") +
+		Prefab("Views/BookList", Node("BookList", Sg("BookListIPhone", Tex("imageTexture") + fields + Asset("bookItemPanelPrefab", "Prefabs/GUI/scenes/InitMenu/Book/BookItemPanel") + Asset("bookItemPrefab", "Views/BookItem") +
 				Ref("tScrollParent", "Scrolls") + Ref("tTitleParent", "Titles") + Ref("backButton", "Back")),
 			Node("Titles", Sg("SGImage", Tex("imageTexture")), titles), Node("Scrolls", Sg("SGImage", Tex("imageTexture")), scrolls), Button("Back")));
 
 		GameObject view = Prefab("Views/Menus", Node("ScreenController", Sg("ScreenControllerGUI", Tex("imageTexture") + Ref("playerMenu", "Player") + Ref("bookMenu", "Book")),
 			Node("Player", Sg("SGImage", Tex("imageTexture")) + "," + Comp("PlayerControllerGUI", Asset("levelInfoPanelPrefab", "Views/LevelInfo") + Asset("playerInfoPrefab", "Views/Info") +
+					Asset("optionsPanelPrefab", "Views/OptionsPanel") + Asset("creditsPanelPrefab", "Views/Credits") +
 					Asset("playerMenuPrefab", "Views/MapMenu") + Asset("playerBackButtonPrefab", "Views/MapBack") + Asset("playerMapPrefab", "Views/Map") +
 					Asset("playerMapSkullPrefab", Marker("Skull", "SKULL")) + Asset("playerMapFlagPrefab", Marker("Flag", "FLAG"))) + Moves("showM", "hideM")),
 			Node("Book", Sg("SGImage", Tex("imageTexture")) + "," + Comp("BookControllerGUI", Asset("bookMenuPrefab", "Views/BookMenu") + Asset("bookListIphonePrefab", "Views/BookList") +
@@ -423,5 +457,48 @@ public class MenuTests : IDisposable
 		bone.OnClickAction(null, null);
 		RunUntil(() => page.gameObject.activeSelf);
 		Assert.Equal("Bone Bow", page.bookElementName.text);
+	}
+
+	// Jobs 11, 12 and 16: entering the shop from the map with three levels played shows the shop's
+	// two tutorial messages (TryShopTutorial), each closed by a tap; then the money button opens the
+	// shipped bank above the shop, and its back button closes it.
+	[Fact]
+	public void TheShopShowsItsTutorialWithThreeLevelsPlayedAndItsMoneyButtonOpensTheBank()
+	{
+		GameController game = NewGame();
+		for (int i = 0; i < 3; i++) {
+			game.AddPlayedLevel();
+		}
+		TutorialController.Instance.GameSlot = 1;
+		TutorialController.Instance.Init();
+		EngineHost.WwwHostMap["coins.example"] = "127.0.0.1:" + FreePort();
+		ScreenControllerGUI screens = MenuScene();
+		ShopControllerGUI shop = ShopScreen();
+		shop.Hide();
+		screens.shopMenu = shop;
+
+		Find<SGButton>(screens.playerMenu, "0_button_Shop").OnClickAction(null, null);
+		MessagePanel message = null;
+		RunUntil(() => (message = TutorialMessage()) != null && !LoadingScreen.GetInstance().gameObject.activeSelf, 5f);
+		Assert.Equal(ScreenControllerGUI.State.SHOP, ScreenControllerGUI.state);
+		Assert.True(shop.gameObject.activeSelf);
+		Assert.Equal(Lang.getText("TUTORIAL_SHOP_MESSAGE01_INTRODUCTION"), Text(message));
+		string bank = Lang.getText("TUTORIAL_SHOP_MESSAGE02_BANK");
+		TapUntil(message, () => Text(message) == bank);
+		TapUntil(message, () => !message.gameObject.activeSelf);
+		Assert.True(TutorialController.Instance.IsTutorialCompleted("shopTutorial"));
+
+		// The money button takes taps once the shop's items have slid in.
+		RunUntil(() => !shop.menuBox.IsLocked());
+		shop.moneyButton.OnClickAction(null, null);
+		RunUntil(() => screens.bankPanel != null && BoxIn(screens.bankPanel.FindChild<SGImage>("0_box_Bank"), "movein"));
+		Assert.True(screens.bankPanel.properties.priority > TopPriority(shop));
+		screens.bankPanel.backButton.OnClickAction(null, null);
+		RunUntil(() => !screens.bankPanel.gameObject.activeSelf);
+
+		// Back leaves the shop (and its 3D path's listeners) for the map.
+		shop.backButton.OnClickAction(null, null);
+		RunUntil(() => screens.playerMenu.gameObject.activeSelf && !shop.gameObject.activeSelf && !LoadingScreen.GetInstance().gameObject.activeSelf);
+		Assert.Empty(EngineHost.Errors);
 	}
 }

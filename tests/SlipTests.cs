@@ -144,51 +144,6 @@ public class SlipTests : IDisposable
 
 	// ---- The tutorial ----
 
-	// The tutorial's two panels as plain prefab descriptions (labels read a one-glyph font).
-	void TutorialPanels()
-	{
-		SlipFont();
-		string label = ",\"fontAsset\":{\"asset\":\"FontData/SlipFont\"},\"text\":\"\"";
-		Write("Prefabs/GUI/basic/Message/MessagePanel.prefab", Node("MessagePanel", Sg("MessagePanel", ""),
-			Node("0_box_Message", Sg("SGImage", "") + "," + Anim("SGMoveAnimation", "movein") + "," + Anim("SGMoveAnimation", "moveout"),
-				Node("0_label_Text", Sg("SGLabel", label) + "," + Anim("SGFadeAnimation", "showF") + "," + Anim("SGFadeAnimation", "hideF"), "") + "," +
-				Node("1_button_Close", Sg("SGButton", ""), "") + "," +
-				Node("2_box_MessageDecorator", Sg("SGImage", ""), Node("0_label_Continue", Sg("SGLabel", label), "")))));
-		Write("Prefabs/GUI/basic/Sandwich/SandwichPanel.prefab", Node("SandwichPanel", Sg("SandwichPanel", ""), ""));
-		Write("Prefabs/GUI/basic/TutorialArrow.prefab", Node("TutorialArrow", Sg("TutorialArrow", ""), ""));
-	}
-
-	// A one-glyph font ("G") as a text asset of the Resources folder.
-	TextAsset SlipFont()
-	{
-		EngineHost.ResourcesPath = Path.Combine(folder, "Resources");
-		Write("FontData/SlipFont.txt", "info face=\"Slip\" size=32\ncommon lineHeight=30 base=24 scaleW=64 scaleH=64 pages=1\n" +
-			"page id=0 file=\"SlipFont.png\"\nchars count=1\nchar id=71 x=0 y=0 width=20 height=24 xoffset=0 yoffset=0 xadvance=22 page=0 chnl=15\n");
-		return (TextAsset)Resources.Load("FontData/SlipFont");
-	}
-
-	void Write(string path, string text)
-	{
-		string file = Path.Combine(EngineHost.ResourcesPath, path);
-		Directory.CreateDirectory(Path.GetDirectoryName(file));
-		File.WriteAllText(file, text);
-	}
-
-	static string Node(string name, string components, string children)
-	{
-		return "{\"name\":\"" + name + "\",\"components\":[" + components + "],\"children\":[" + children + "]}";
-	}
-
-	static string Sg(string type, string fields)
-	{
-		return "{\"type\":\"" + type + "\",\"fields\":{\"properties\":{},\"guiPositions\":{},\"guiSizes\":{}" + fields + "}}";
-	}
-
-	static string Anim(string type, string name)
-	{
-		return "{\"type\":\"" + type + "\",\"fields\":{\"animationName\":\"" + name + "\"}}";
-	}
-
 	// The GUI's clock (SGTime) reads real time, so its animations need frames that take some.
 	static void RealFrames(int n)
 	{
@@ -203,8 +158,8 @@ public class SlipTests : IDisposable
 	[Fact]
 	public void HiddenTutorialMessageTurnsOffItsOwnPanelOnly()
 	{
+		// The shipped panels and arrows, as TutorialGUIFactory loads them.
 		EngineHost.Reset();
-		TutorialPanels();
 		EngineHost.SetScreen(1136, 640);
 		new GameObject("SGController").AddComponent<SGController>();
 		EngineHost.Frame(0.02f);
@@ -250,8 +205,8 @@ public class SlipTests : IDisposable
 		EngineHost.Reset();
 		EngineHost.DataPath = Path.Combine(folder, "data");
 		PersistenceManager.ResetPersistenceManager();
-		TextAsset font = SlipFont();
-		Write("Prefabs/GUI/popups/AchievementPopup.prefab", "{ \"components\": [ { \"type\": \"AchievementPopup\" } ] }");
+		// The shipped font and achievement popup.
+		TextAsset font = (TextAsset)Resources.Load("FontData/GuiFont");
 		EngineHost.SetScreen(1136, 640);
 		SGController controller = new GameObject("SGController").AddComponent<SGController>();
 		EngineHost.Frame(0.02f);
