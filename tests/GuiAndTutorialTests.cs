@@ -2,7 +2,9 @@
 // easing equations, bitmap fonts read from a descriptor (SGFonts, SpriteFont) and SGLabel's layout,
 // through the project's classes on the engine stand-in.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static MenuScene;
@@ -123,6 +125,66 @@ public class GuiAndTutorialTests : IDisposable
 		tutorial.Load(2);
 		Assert.True(tutorial.IsTutorialCompleted("menuTutorial:menuTutorialStep1"));
 		Assert.False(tutorial.IsTutorialCompleted("menuTutorial:menuTutorialStep3"));
+	}
+
+	// Every message of the tutorial tree, the menu's, the shop's and the levels' alike, shows its
+	// text from the shipped pack in its panel (the message or the sandwich panel); a sandwich
+	// panel, like the message panel, closes on a tap and completes its step. (No level runs here:
+	// the waves a level's step starts when it closes are off.)
+	[Fact]
+	public void EveryTutorialMessageShowsItsText()
+	{
+		EngineHost.SetScreen(1136, 640);
+		new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+		Lang.initialize(Resources.Load("LangPack", typeof(TextAsset)) as TextAsset, "eng");
+		TutorialController tutorial = TutorialController.Instance;
+		tutorial.GameSlot = 2;
+		tutorial.Init();
+		StageInfo stage = Make<StageInfo>("StageInfo");
+		stage.autogenerateEnemies = false;
+		tutorial.CurrentStageInfo = stage;
+		TutorialGUIFactory.Init();
+
+		List<string> steps = new List<string>();
+		MessageSteps(tutorial.RootState, "", steps);
+		Assert.Equal(20, steps.Count);
+		bool sandwichClosed = false;
+		foreach (string path in steps) {
+			string[] before = PanelTexts();
+			tutorial.SetTutorialState(path);
+			string[] after = PanelTexts();
+			int shown = after[0] != before[0] ? 0 : 1;
+			Assert.True(after[shown] != before[shown], path + " shows no text");
+			Assert.Matches("^[^!]", after[shown]);
+			if (shown == 1 && !sandwichClosed) {
+				SandwichPanel sandwich = GameObject.Find("SandwichPanel_Tutorial").GetComponent<SandwichPanel>();
+				TapUntil(sandwich, () => Step(path).Completed);
+				Assert.False(sandwich.gameObject.activeSelf);
+				sandwichClosed = true;
+			}
+		}
+		Assert.True(sandwichClosed);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// The paths of the message steps under the state, in the order the tree holds them.
+	static void MessageSteps(hfsm.State state, string path, List<string> steps)
+	{
+		if (state is MessageTutorialStep) {
+			steps.Add(path);
+		} else if (state is hfsm.CompositeState) {
+			((hfsm.CompositeState)state).ApplyActionToSubStates(sub => MessageSteps(sub, path == "" ? sub.Id : path + ":" + sub.Id, steps));
+		}
+	}
+
+	// The texts of the tutorial's message and sandwich panels' labels.
+	static string[] PanelTexts()
+	{
+		return new[] { "MessagePanel_Tutorial/0_box_Message/0_label_Text", "SandwichPanel_Tutorial/0_box_Sandwich/0_label_Text" }.Select(label => {
+			GameObject found = GameObject.Find(label);
+			return found == null ? "" : found.GetComponent<SGLabel>().text;
+		}).ToArray();
 	}
 
 	// The steps of a tree as the tutorial builds it: entering, leaving and skipping them.

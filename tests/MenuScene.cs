@@ -216,15 +216,18 @@ public static class MenuScene
 		return panel.FindChild("0_box_Message").FindChild<SGLabel>("0_label_Text").text.Replace("\\n", "");
 	}
 
-	// Taps the panel (it takes no tap while it slides) until the condition holds.
-	public static void TapUntil(MessagePanel panel, Func<bool> done)
+	// Taps the panel as a reader does, every half second (it takes no tap while it slides), until
+	// the condition holds.
+	public static void TapUntil(SGObject panel, Func<bool> done)
 	{
+		Stopwatch sinceTap = Stopwatch.StartNew();
 		RunUntil(() => {
-			if (!done() && panel.gameObject.activeSelf) {
+			if (!done() && panel.gameObject.activeSelf && sinceTap.Elapsed.TotalSeconds > 0.5) {
 				panel.OnClickAction(null, null);
+				sinceTap.Restart();
 			}
 			return done();
-		}, 5f);
+		}, 6f);
 	}
 
 	// A map marker: the flag or skull button with its three stars, shadow and effects.
