@@ -66,13 +66,8 @@ public class LevelJobTests
 		Child(spot, "iPhonePos").transform.localPosition = new Vector3(0, 1, 0);
 		Child(spot, "iPadPos").transform.localPosition = new Vector3(0, 1, 0);
 
-		GameObject arrow = new GameObject("NormalArrow");
-		arrow.transform.parent = Assets.transform;
-		Arrow arrowScript = arrow.AddComponent<Arrow>();
-		arrowScript.type = Item.TYPE.NORMAL_0;
-		arrowScript.staminaCost = 5;
-		arrowScript.damage = new Damage();
-		Sound(arrow, 1);
+		// The archer's first arrow is the shipped plain arrow.
+		GameObject arrow = (GameObject)Resources.Load("Prefabs/Items/Arrows/NormalArrow");
 
 		GameObject go = new GameObject("Character");
 		go.SetActive(false);
@@ -106,29 +101,69 @@ public class LevelJobTests
 		return archer;
 	}
 
-	// The prefab registry as the boot leaves it (kept across scenes, as its prefabs are): a bone
-	// bow, a hard leather bracer of armour 3 and the shipped potions.
+	// The prefab registry as the boot leaves it: the shipped prefabs of the boot's loaders, kept
+	// across scenes as InitScene keeps them.
 	static PrefabManager Registry()
 	{
-		GameObject prefabs = new GameObject("Prefabs");
-		prefabs.SetActive(false);
-		UnityEngine.Object.DontDestroyOnLoad(prefabs);
-		GameObject bow = Child(prefabs, "BoneBow");
-		bow.AddComponent<Bow>().type = Item.TYPE.BONE_BOW;
-		GameObject bracer = Child(prefabs, "HardLeatherBracer");
-		bracer.AddComponent<Bracer>().type = Item.TYPE.HARD_LEATHER_BRACER;
-		bracer.GetComponent<Bracer>().armor = 3f;
+		MenuScene.LoadPrefabs(true);
+		return PrefabManager.Instance;
+	}
 
-		GameObject go = new GameObject("PrefabManager");
-		PrefabLoad[] loaders = PrefabLoaders(go);
-		loaders[(int)PrefabManager.GameElement.BOW].prefabList.Add(bow);
-		loaders[(int)PrefabManager.GameElement.BRACER].prefabList.Add(bracer);
-		loaders[(int)PrefabManager.GameElement.POTION].path = "Prefabs/Potions/";
-		loaders[(int)PrefabManager.GameElement.POTION].prefabNames.Add("HealthPotion");
-		PrefabManager manager = go.AddComponent<PrefabManager>();
-		manager.LoadAllPrefabsInEditor();
-		UnityEngine.Object.DontDestroyOnLoad(go);
-		return manager;
+	// A live enemy of health 100 standing at the point, off any path.
+	static EnemyIAController Target(Vector3 at)
+	{
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(EnemyPrefab("Medieval", 100, 0), at, Quaternion.identity);
+		return go.GetComponent<EnemyIAController>();
+	}
+
+	// A game in slot 1 holding the potions (set straight, as a loaded save would, without the
+	// achievement a purchase checks).
+	static GameController GameWith(Potion.TYPE potion, int count)
+	{
+		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "leveljobs-" + Guid.NewGuid().ToString("N"));
+		PersistenceManager.ResetPersistenceManager();
+		GameController game = GameController.GetInstance();
+		game.NewGame("Game1", 1);
+		((Dictionary<Potion.TYPE, int>)typeof(GameController).GetField("potions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game))[potion] = count;
+		return game;
+	}
+
+	// The potions drawer as GameGUI makes it (one button a potion kind in its scroll), opened by
+	// a first touch on the potion's button (its slide runs on the GUI's real-time clock). Returns
+	// that button.
+	static GamePotionButton OpenPotionsDrawer(CharacterIAController archer, GameObject potion)
+	{
+		PotionsPanel panel = Gui<PotionsPanel>("potionsPanel", GameObject.Find("GameGUIParts").transform);
+		SGScroll scroll = Gui<SGScroll>("0_scroll_Items", panel.transform);
+		Gui<SGButton>("1_button_ShowPotions", panel.transform);
+		Gui<SGButton>("2_button_HidePotions", panel.transform);
+		TextAsset font = (TextAsset)Resources.Load("FontData/GuiFont", typeof(TextAsset));
+		List<GamePotionButton> buttons = new List<GamePotionButton>();
+		for (int i = 0; i < 7; i++) {
+			buttons.Add(Gui<GamePotionButton>(i + "_item_bagItem", scroll.transform));
+			SGLabel label = Gui<SGLabel>("1_label_quantity", buttons[i].transform);
+			label.fontAsset = font;
+			label.text = "";
+		}
+		foreach (string name in new[] { "showM", "hideM" }) {
+			SGMoveAnimation move = panel.gameObject.AddComponent<SGMoveAnimation>();
+			move.animationName = name;
+			move.totalTime = 0.1f;
+			move.initPositions = new SGObject.GuiPositions();
+			move.endPositions = new SGObject.GuiPositions();
+		}
+		EngineHost.Frames(3, Dt);
+		panel.Init();
+		panel.loadPotionList();
+		SetPrivate(archer.gameGUI, "potionsPanel", panel);
+		GamePotionButton button = buttons.Find(b => b.slotItemObject == potion);
+		button.OnClickAction(null, null);
+		SGAnimation slide = SGAnimation.GetAnimation(panel.gameObject, "showM");
+		for (int i = 0; i < 200 && slide.IsPlaying(); i++) {
+			System.Threading.Thread.Sleep(10);
+			EngineHost.Frame(Dt);
+		}
+		return button;
 	}
 
 	[Fact]
@@ -166,10 +201,11 @@ public class LevelJobTests
 	}
 
 	[Fact]
-	public void ATouchHeldAndReleasedDrawsTheBowAndThrowsTheArrow()
+	public void ATouchHeldAndReleasedThrowsTheArrowForItsStaminaAndItDamagesTheEnemyItHits()
 	{
 		Travel(10);
 		CharacterIAController archer = LevelScene();
+		DamageNumbers();
 		StaminaLogic stamina = GameObject.Find("Collector").GetComponent<StaminaLogic>();
 		EngineHost.Frames(3, Dt);
 		Arrow nocked = archer.instantArrow.GetComponent<Arrow>();
@@ -188,12 +224,17 @@ public class LevelJobTests
 		EngineHost.Frames(3, Dt);
 		Assert.True(nocked.isFlaying());
 		Assert.Null(nocked.transform.parent);
+		// The shipped plain arrow costs 5 stamina.
 		Assert.InRange(stamina.currentStamina, 94f, 96f);
 
-		// It flies off ahead of the archer.
+		// It flies off ahead of the archer, into an enemy in its line, which takes its 10 damage.
 		Vector3 from = nocked.transform.position;
+		EnemyIAController enemy = Target(from + (archer.getDirectionThrowArrow() - from).normalized * 12f - Vector3.up);
 		EngineHost.Frames(5, Dt);
 		Assert.True(nocked.transform.position.z > from.z + 1f);
+		float health = enemy.health;
+		RunUntil(() => enemy.health < health, 2f);
+		Assert.Equal(health - 10, enemy.health);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -201,15 +242,11 @@ public class LevelJobTests
 	public void TheChargedBracerSkillButtonCastsTheBracersSkillAndRecharges()
 	{
 		Travel(10);
-		GameObject holder = new GameObject("Items");
-		holder.SetActive(false);
-		GameObject bracer = new GameObject("GodBracer");
-		bracer.transform.parent = holder.transform;
-		Bracer bracerScript = bracer.AddComponent<Bracer>();
-		bracerScript.hasSkill = true;
-		bracerScript.timeReloadSkill = 10f;
-		bracer.AddComponent<SkillStamina>().timeStaminaUp = 3f;
-		bracer.AddComponent<ObjectGuiInfo>();
+		// The bracer beside the starting one, chosen on the equip screen: its skill gives infinite
+		// stamina for a while.
+		GameObject bracer = Registry().GetPrefabItem(PrefabManager.GameElement.BRACER, Item.TYPE.HARD_LEATHER_BRACER);
+		float skillTime = bracer.GetComponent<SkillStamina>().timeStaminaUp;
+		float reload = bracer.GetComponent<Bracer>().timeReloadSkill;
 		LevelController.GetInstance().SetBracer(bracer);
 		CharacterIAController archer = LevelScene();
 		StaminaLogic stamina = GameObject.Find("Collector").GetComponent<StaminaLogic>();
@@ -232,11 +269,12 @@ public class LevelJobTests
 		Assert.True(button.properties.disabled);
 
 		// After its time spending counts again; the button waits for the recharge.
-		EngineHost.Frames(160, Dt);
+		EngineHost.Frames((int)((skillTime + 0.5f) / Dt), Dt);
 		stamina.SpendStamina(30f);
 		Assert.InRange(stamina.currentStamina, 69f, 71f);
+		EngineHost.Frames((int)((reload - skillTime - 1f) / Dt), Dt);
 		Assert.True(button.properties.disabled);
-		EngineHost.Frames(360, Dt);
+		EngineHost.Frames((int)(1f / Dt), Dt);
 		Assert.False(button.properties.disabled);
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -245,52 +283,15 @@ public class LevelJobTests
 	public void TheDrinkablePotionPickedInThePanelGivesInfiniteStaminaAndCountsDown()
 	{
 		Travel(10);
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "leveljobs-" + Guid.NewGuid().ToString("N"));
-		PersistenceManager.ResetPersistenceManager();
 		PrefabManager registry = Registry();
-		GameController game = GameController.GetInstance();
-		game.NewGame("Game1", 1);
-		// A game holding two of them (set straight, as a loaded save would, without the
-		// achievement a purchase checks).
-		((Dictionary<Potion.TYPE, int>)typeof(GameController).GetField("potions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game))[Potion.TYPE.HEALTH] = 2;
+		GameController game = GameWith(Potion.TYPE.HEALTH, 2);
 		CharacterIAController archer = LevelScene();
 		StaminaLogic stamina = GameObject.Find("Collector").GetComponent<StaminaLogic>();
 
-		// The potions drawer as GameGUI makes it: one button a potion kind in the scroll.
-		PotionsPanel panel = Gui<PotionsPanel>("potionsPanel", GameObject.Find("GameGUIParts").transform);
-		SGScroll scroll = Gui<SGScroll>("0_scroll_Items", panel.transform);
-		Gui<SGButton>("1_button_ShowPotions", panel.transform);
-		Gui<SGButton>("2_button_HidePotions", panel.transform);
-		TextAsset font = (TextAsset)Resources.Load("FontData/GuiFont", typeof(TextAsset));
-		List<GamePotionButton> buttons = new List<GamePotionButton>();
-		for (int i = 0; i < 7; i++) {
-			buttons.Add(Gui<GamePotionButton>(i + "_item_bagItem", scroll.transform));
-			SGLabel label = Gui<SGLabel>("1_label_quantity", buttons[i].transform);
-			label.fontAsset = font;
-			label.text = "";
-		}
-		foreach (string name in new[] { "showM", "hideM" }) {
-			SGMoveAnimation move = panel.gameObject.AddComponent<SGMoveAnimation>();
-			move.animationName = name;
-			move.totalTime = 0.1f;
-			move.initPositions = new SGObject.GuiPositions();
-			move.endPositions = new SGObject.GuiPositions();
-		}
-		EngineHost.Frames(3, Dt);
-		panel.Init();
-		panel.loadPotionList();
-		SetPrivate(archer.gameGUI, "potionsPanel", panel);
-		GamePotionButton drink = buttons.Find(b => b.slotItemObject == registry.GetPrefabPotion(Potion.TYPE.HEALTH));
+		GamePotionButton drink = OpenPotionsDrawer(archer, registry.GetPrefabPotion(Potion.TYPE.HEALTH));
 		Assert.Equal(2, drink.quantity);
 
-		// The first touch opens the drawer (its slide runs on the GUI's real-time clock), the
-		// second drinks.
-		drink.OnClickAction(null, null);
-		SGAnimation slide = SGAnimation.GetAnimation(panel.gameObject, "showM");
-		for (int i = 0; i < 200 && slide.IsPlaying(); i++) {
-			System.Threading.Thread.Sleep(10);
-			EngineHost.Frame(Dt);
-		}
+		// With the drawer open, a touch on the potion drinks it.
 		stamina.SpendStamina(60f);
 		drink.OnClickAction(null, null);
 		EngineHost.Frames(100, Dt);
@@ -304,6 +305,50 @@ public class LevelJobTests
 		EngineHost.Frames(100, Dt);
 		Assert.NotNull(archer.instantArrow);
 		Assert.Equal(1, game.getPotionQuantity(Potion.TYPE.HEALTH));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void AFirePotionThrownOnTheGroundBurnsTheEnemiesAroundWhereItLands()
+	{
+		Travel(10);
+		PrefabManager registry = Registry();
+		GameController game = GameWith(Potion.TYPE.FIRE, 2);
+		CharacterIAController archer = LevelScene();
+		// The scene's effects and damage numbers, the ground the potions land on and the fire
+		// flask the archer's model holds.
+		GameObject.Find("PoolFX").GetComponent<PoolFX>().effectList = Effects();
+		DamageNumbers();
+		GameObject ground = new GameObject("Ground");
+		ground.layer = LayerMask.NameToLayer("PotionTerrain");
+		Box(ground, new Vector3(0, -0.1f, 20), new Vector3(60, 0.2f, 60), false);
+		Child(archer.potionsDamageParent.gameObject, "FirePotion").SetActive(false);
+		EngineHost.Frames(3, Dt);
+
+		Vector2 aim = new Vector2(Screen.width / 2f, Screen.height / 4f);
+		RaycastHit landing;
+		Assert.True(Physics.Raycast(Camera.main.ScreenPointToRay(aim), out landing, 100f, 1 << ground.layer));
+		EnemyIAController near = Target(landing.point + new Vector3(1.5f, 0, 0));
+		EnemyIAController far = Target(landing.point + new Vector3(8, 0, 0));
+		EngineHost.Frame(Dt);
+		float health = near.health;
+
+		// Picked in the potions drawer, the archer puts the bow away and takes the flask; a touch
+		// on the ground throws it there.
+		GamePotionButton fire = OpenPotionsDrawer(archer, registry.GetPrefabPotion(Potion.TYPE.FIRE));
+		fire.OnClickAction(null, null);
+		RunUntil(() => archer.state == CharacterIAController.CHARACTER_STATE.IDLE_POTION, 5f);
+		EngineHost.SetTouches(new Touch(0, aim, TouchPhase.Began));
+		EngineHost.Frame(Dt);
+		EngineHost.SetTouches(new Touch(0, aim, TouchPhase.Ended));
+		EngineHost.Frame(Dt);
+		Assert.Equal(CharacterIAController.CHARACTER_STATE.THROW_POTION, archer.state);
+		Assert.Equal(1, game.getPotionQuantity(Potion.TYPE.FIRE));
+
+		// Where it lands it burns the enemy beside it for its 25, not the one further off.
+		RunUntil(() => near.health < health, 5f);
+		Assert.Equal(health - 25, near.health);
+		Assert.Equal(health, far.health);
 		Assert.Empty(EngineHost.Errors);
 	}
 }

@@ -139,22 +139,10 @@ static class LevelScene
 		GameObject pool = new GameObject("PoolFX");
 		pool.SetActive(false);
 		new GameObject("cache").transform.parent = pool.transform;
-		GameObject[] fx = new GameObject[Enum.GetValues(typeof(PoolFX.FX_TYPE)).Length];
-		for (int i = 0; i < fx.Length; i++) {
-			fx[i] = Prefab(new GameObject("FX" + i));
-			fx[i].AddComponent<ParticleSystem>();
-		}
-		pool.AddComponent<PoolFX>().effectList = fx;
+		pool.AddComponent<PoolFX>().effectList = Effects();
 		pool.SetActive(true);
 
-		new GameObject("PointCartelPool");
-		GameObject points = Prefab(new GameObject("Points"));
-		PointsCartel cartel = points.AddComponent<PointsCartel>();
-		cartel.numChild = Child(points, "num", Vector3.zero);
-		cartel.numChild.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-		cartel.numChild.AddComponent<TextMesh>();
-		cartel.skullShot = Child(points, "skull", Vector3.zero);
-		PointsPrefab.Set(points);
+		DamageNumbers();
 
 		new GameObject("Character").transform.position = new Vector3(0, 0, 40);
 		GameObject archerGO = new GameObject("Archer");
@@ -181,6 +169,30 @@ static class LevelScene
 		collector.AddComponent<Collector>();
 		collector.AddComponent<StaminaLogic>();
 		return archer;
+	}
+
+	/// <summary>The effects of "PoolFX", one a PoolFX.FX_TYPE, each a particle system.</summary>
+	public static GameObject[] Effects()
+	{
+		GameObject[] fx = new GameObject[Enum.GetValues(typeof(PoolFX.FX_TYPE)).Length];
+		for (int i = 0; i < fx.Length; i++) {
+			fx[i] = Prefab(new GameObject("FX" + i));
+			fx[i].AddComponent<ParticleSystem>();
+		}
+		return fx;
+	}
+
+	/// <summary>The damage numbers: their pool "PointCartelPool" and their prefab.</summary>
+	public static void DamageNumbers()
+	{
+		new GameObject("PointCartelPool");
+		GameObject points = Prefab(new GameObject("Points"));
+		PointsCartel cartel = points.AddComponent<PointsCartel>();
+		cartel.numChild = Child(points, "num", Vector3.zero);
+		cartel.numChild.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+		cartel.numChild.AddComponent<TextMesh>();
+		cartel.skullShot = Child(points, "skull", Vector3.zero);
+		PointsPrefab.Set(points);
 	}
 
 	/// <summary>
