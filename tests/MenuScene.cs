@@ -230,7 +230,7 @@ public static class MenuScene
 		new[] { "Prefabs/Towers/", "FireTower" },
 		new[] { "Prefabs/Strategic/", "Barricade" },
 		new[] { "Prefabs/Potions/", "HealthPotion", "FirePotion" },
-		new[] { "Prefabs/Items/Special/", "AllBows" },
+		new[] { "Prefabs/Items/Special/", "AllBows", "AllBracers" },
 		new[] { "Prefabs/Enemies/", "Medieval" },
 		new[] { "Prefabs/Enemies/", "LegionarioRomano" },
 		new[] { "Prefabs/Enemies/", "Vikingo" },

@@ -18,7 +18,7 @@ internal static class Program
 		new[] { "TOWER", "Prefabs/Towers/", "FireTower" },
 		new[] { "STRATEGIC", "Prefabs/Strategic/", "Barricade" },
 		new[] { "POTION", "Prefabs/Potions/", "HealthPotion", "FirePotion" },
-		new[] { "SPECIAL", "Prefabs/Items/Special/", "AllBows" },
+		new[] { "SPECIAL", "Prefabs/Items/Special/", "AllBows", "AllBracers" },
 		new[] { "ENEMY", "Prefabs/Enemies/", "Medieval" },
 		new[] { "ENEMY", "Prefabs/Enemies/", "LegionarioRomano" },
 		new[] { "ENEMY", "Prefabs/Enemies/", "Vikingo" },
