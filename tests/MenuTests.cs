@@ -115,19 +115,24 @@ public class MenuTests : IDisposable
 			Sg("SGImage", Tex("imageTexture")) + "," + Comp("ShopControllerGUI", Ref("shopGORoot3D", "Shop3D") + Ref("shopController3D", "Shop3D") +
 				Ref("menuBox", "Menu") + Ref("potionShopButton", "Menu/Potions") + Ref("arrowShopButton", "Menu/Arrows") + Ref("bracerShopButton", "Menu/Bracers") +
 				Ref("bowsShopButton", "Menu/Bows") + Ref("shopGuiBox", "") + Ref("backButton", "Back") + Ref("moneyButton", "Money") + Ref("moneyLabel", "MoneyLabel") +
-				Ref("itemsPanel", "Items") + Ref("buyPanel", "BuyPanel") + ",\"scrollsTransformArray\":[{\"ref\":\"Items/Potions\"},{\"ref\":\"Items/Bows\"}]" +
-				",\"shopArray\":[{\"ref\":\"Items/Potions\"},{\"ref\":\"Items/Bows\"}]" + ",\"sandwichInitPos\":{},\"sandwichEndPos\":{},\"lockedMessageInitPos\":{},\"lockedMessageEndPos\":{}"),
+				Ref("itemsPanel", "Items") + Ref("buyPanel", "BuyPanel") + Refs("scrollsTransformArray", "Items/Potions", "Items/Arrows", "Items/Bracers", "Items/Bows") +
+				Refs("shopArray", "Items/Potions", "Items/Arrows", "Items/Bracers", "Items/Bows") + ",\"sandwichInitPos\":{},\"sandwichEndPos\":{},\"lockedMessageInitPos\":{},\"lockedMessageEndPos\":{}"),
 			Node("Menu", Sg("SGSelectionBox", Tex("imageTexture")) + "," + Anim("SGMoveAnimation", "showM") + "," + Anim("SGMoveAnimation", "hideM"),
 				Button("Potions", ",\"selectable\":true"), Button("Arrows", ",\"selectable\":true"), Button("Bracers", ",\"selectable\":true"), Button("Bows", ",\"selectable\":true")),
 			Button("Back"), Button("Money"), Label("MoneyLabel"),
 			Node("Items", Sg("SGImage", Tex("imageTexture")) + "," + Anim("SGMoveAnimation", "showM") + "," + Anim("SGMoveAnimation", "hideM"),
-				Node("Potions", scroll + "," + string.Format(shop, "POTION_SHOP")), Node("Bows", scroll + "," + string.Format(shop, "BOW_SHOP"))),
+				Node("Potions", scroll + "," + string.Format(shop, "POTION_SHOP")), Node("Arrows", scroll + "," + string.Format(shop, "ARROW_SHOP")),
+				Node("Bracers", scroll + "," + string.Format(shop, "BRACER_SHOP")), Node("Bows", scroll + "," + string.Format(shop, "BOW_SHOP"))),
 			Node("BuyPanel", Sg("ShopBuyPanel", Tex("imageTexture") + Ref("buyPanelObjectName", "BuyPanel/Name") + Ref("buyPanelObjectPrice", "BuyPanel/Price") +
 					Ref("buyPanelObjectDescriptionScroll", "BuyPanel/Description") + Ref("buyPanelObjectDescription", "BuyPanel/Description/Text") + Ref("buyButton", "BuyPanel/Buy") +
 					Ref("cancelButton", "BuyPanel/Cancel") + Ref("quantityLabel", "BuyPanel/Quantity") + Ref("plusButton", "BuyPanel/Plus") + Ref("lessButton", "BuyPanel/Less")) + "," +
 					Anim("SGMoveAnimation", "showM") + "," + Anim("SGMoveAnimation", "hideM"),
 				Label("Name"), Label("Price"), Node("Description", scroll, Label("Text")), Button("Buy"), Button("Cancel"), Label("Quantity"), Button("Plus"), Button("Less")),
-			Node("Shop3D", Comp("ShoppingController", Ref("character", "Shop3D/Character") + Ref("characterWayPoints", "Shop3D/Points") + Ref("characterMover", "Shop3D/Character")),
+			Node("Shop3D", Comp("ShoppingController", Ref("character", "Shop3D/Character") + Ref("characterWayPoints", "Shop3D/Points") + Ref("characterMover", "Shop3D/Character") +
+					Ref("shopMoveController", "Shop3D/Move")),
+				Node("Move", Comp("ShoppingMoveController", Ref("shopsRoot", "Shop3D/Shops") + Ref("pathMover", "Shop3D/Move") + Ref("zoomPoints", "Shop3D/Move")) + "," +
+					Comp("PathMover", Ref("moveableObject", "Shop3D/Move")) + "," + Comp("PathPoints", ",\"points\":[{},{\"x\":10},{\"x\":20},{\"x\":30}]")),
+				Node("Shops", "", Node("Potions", ""), Node("Arrows", ""), Node("Bracers", ""), Node("Bows", "")),
 				Node("Character", Comp("CharacterShop", Ref("parentBow", "Shop3D/Character/Bow") + Ref("parentBracerDer", "Shop3D/Character/BracerR") +
 						Ref("parentBracerIzq", "Shop3D/Character/BracerL") + Ref("parentDamagePotion", "Shop3D/Character/Damage") +
 						Ref("parentHealthPotion", "Shop3D/Character/Health") + Ref("parentArrowLarge", "Shop3D/Character/Arrow")) + "," + Comp("LinearMove"),
@@ -174,7 +179,7 @@ public class MenuTests : IDisposable
 		game.SetStageFinished("Level01", 0, 0, 3300, false, GameController.DIFFICULT.EASY);
 		game.addToAvailableInShop(Item.TYPE.HORUS_BOW, Item.GLOBAL_TYPE.BOW);
 		ShopControllerGUI gui = ShopScreen();
-		Shop potions = gui.shopArray[0], bows = gui.shopArray[1];
+		Shop potions = gui.shopArray[0], bows = gui.shopArray[3];
 		potions.Init();
 		bows.Init();
 		// The starting bow is not for sale.
@@ -210,7 +215,7 @@ public class MenuTests : IDisposable
 		game.SetStageFinished("Level01", 0, 0, 250, false, GameController.DIFFICULT.EASY);
 		game.addToAvailableInShop(Item.TYPE.HORUS_BOW, Item.GLOBAL_TYPE.BOW);
 		ShopControllerGUI gui = ShopScreen();
-		Shop potions = gui.shopArray[0], bows = gui.shopArray[1];
+		Shop potions = gui.shopArray[0], bows = gui.shopArray[3];
 		potions.Init();
 		bows.Init();
 
@@ -235,7 +240,7 @@ public class MenuTests : IDisposable
 		game.SetStageFinished("Level01", 0, 0, 2800, false, GameController.DIFFICULT.EASY);
 		game.addToAvailableInShop(Item.TYPE.HORUS_BOW, Item.GLOBAL_TYPE.BOW);
 		ShopControllerGUI gui = ShopScreen();
-		Shop bows = gui.shopArray[1];
+		Shop bows = gui.shopArray[3];
 		bows.Init();
 
 		Buy(gui, Slot(bows, "AllBows"));
@@ -248,6 +253,32 @@ public class MenuTests : IDisposable
 		game.LoadGame(1);
 		Assert.Equal(300, game.getMoney());
 		Assert.True(game.Inventory.ContainsKey(Item.TYPE.HORUS_BOW));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// Buy-all of the bracers: with a bracer on sale the shop opens with every shop built (the
+	// bows' after the bracers'), sells the bracers' pack, and its shops end as leaving ends them.
+	[Fact]
+	public void TheShopOpensWithABracerOnSaleAndBuysAllBracers()
+	{
+		GameController game = NewGame();
+		game.SetStageFinished("Level01", 0, 0, 2300, false, GameController.DIFFICULT.EASY);
+		game.addToAvailableInShop(Item.TYPE.HARD_LEATHER_BRACER, Item.GLOBAL_TYPE.BRACER);
+		ShopControllerGUI gui = ShopScreen();
+		Shop bracers = gui.shopArray[2], bows = gui.shopArray[3];
+
+		gui.UpdateGUI(1);
+		Assert.Equal(ShopSlotButton.STATE.LOCKED, Slot(bows, "HorusBow").state);
+		Buy(gui, Slot(bracers, "AllBracers"));
+		Assert.Equal(300, game.getMoney());
+		Assert.True(game.Inventory.ContainsKey(Item.TYPE.HARD_LEATHER_BRACER));
+		Assert.Equal(ShopSlotButton.STATE.SOLD, Slot(bracers, "HardLeatherBracer").state);
+
+		// Leaving the shop ends every shop (NotifyEndShop, once its panel has slid out).
+		foreach (Shop shop in gui.shopArray) {
+			shop.End();
+		}
+		Assert.Empty(bracers.GetComponentsInChildren<ShopSlotButton>(true));
 		Assert.Empty(EngineHost.Errors);
 	}
 
