@@ -159,17 +159,16 @@ public class ItemTests
 	{
 		EngineHost.Reset();
 
-		GameObject soft = new GameObject("SoftLeatherBracer");
-		soft.AddComponent<Bracer>().armor = 3f;
-		GameObject hard = new GameObject("HardLeatherBracer");
-		hard.AddComponent<Bracer>().armor = 5f;
+		// The shipped bracers: the soft one of armour 1, the hard one of armour 3.
+		GameObject soft = (GameObject)Resources.Load("Prefabs/Items/Bracers/SoftLeatherBracer");
+		GameObject hard = (GameObject)Resources.Load("Prefabs/Items/Bracers/HardLeatherBracer");
 
 		GameObject characterGO;
 		CharacterIAController character = Inactive<CharacterIAController>("Character", out characterGO);
 		character.changeBracer(soft);
-		Assert.Equal(3f, character.armor);
+		Assert.Equal(1f, character.armor);
 		character.changeBracer(hard);
-		Assert.Equal(5f, character.armor);
+		Assert.Equal(3f, character.armor);
 	}
 
 	[Fact]
@@ -193,15 +192,9 @@ public class ItemTests
 		RecordingEnemy farEnemy = far.AddComponent<RecordingEnemy>();
 		farEnemy.enabled = false;
 
-		GameObject potionGO = new GameObject("FirePotion");
-		potionGO.transform.position = new Vector3(0f, 3f, -6f);
-		Potion potion = potionGO.AddComponent<Potion>();
-		potion.type = Potion.TYPE.FIRE;
-		potion.timeFly = 0.5f;
-		potion.damage = new Damage();
-		potion.damage.type = Damage.TYPE.FIRE;
-		potion.damage.damage = 20;
-		potion.damage.radius = 3f;
+		// The shipped fire potion: 25 fire damage within 3 of where it lands, after 0.6 s of flight.
+		GameObject potionGO = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Potions/FirePotion"), new Vector3(0f, 3f, -6f), Quaternion.identity);
+		Potion potion = potionGO.GetComponent<Potion>();
 
 		potion.ThrowPotionTo(Vector3.zero);
 		EngineHost.Frames(10, 0.02f);
@@ -211,7 +204,7 @@ public class ItemTests
 		EngineHost.Frames(40, 0.02f);
 		Assert.Single(nearEnemy.hits);
 		Assert.Equal(Damage.TYPE.FIRE, nearEnemy.hits[0].type);
-		Assert.Equal(20, nearEnemy.hits[0].damage);
+		Assert.Equal(25, nearEnemy.hits[0].damage);
 		Assert.Empty(farEnemy.hits);
 		Assert.True(potionGO == null);
 	}
