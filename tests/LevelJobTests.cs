@@ -158,12 +158,18 @@ public class LevelJobTests
 		SetPrivate(archer.gameGUI, "potionsPanel", panel);
 		GamePotionButton button = buttons.Find(b => b.slotItemObject == potion);
 		button.OnClickAction(null, null);
-		SGAnimation slide = SGAnimation.GetAnimation(panel.gameObject, "showM");
-		for (int i = 0; i < 200 && slide.IsPlaying(); i++) {
+		PlayOut(SGAnimation.GetAnimation(panel.gameObject, "showM"));
+		return button;
+	}
+
+	// Runs frames, with real time passing for the GUI's clock, until the GUI animation ends (the
+	// GUI is locked while it plays).
+	static void PlayOut(SGAnimation animation)
+	{
+		for (int i = 0; i < 200 && animation.IsPlaying(); i++) {
 			System.Threading.Thread.Sleep(10);
 			EngineHost.Frame(Dt);
 		}
-		return button;
 	}
 
 	[Fact]
@@ -333,10 +339,11 @@ public class LevelJobTests
 		EngineHost.Frame(Dt);
 		float health = near.health;
 
-		// Picked in the potions drawer, the archer puts the bow away and takes the flask; a touch
-		// on the ground throws it there.
+		// Picked in the potions drawer (which then closes), the archer puts the bow away and takes
+		// the flask; a touch on the ground throws it there.
 		GamePotionButton fire = OpenPotionsDrawer(archer, registry.GetPrefabPotion(Potion.TYPE.FIRE));
 		fire.OnClickAction(null, null);
+		PlayOut(SGAnimation.GetAnimation(GameObject.Find("potionsPanel"), "hideM"));
 		RunUntil(() => archer.state == CharacterIAController.CHARACTER_STATE.IDLE_POTION, 5f);
 		EngineHost.SetTouches(new Touch(0, aim, TouchPhase.Began));
 		EngineHost.Frame(Dt);
