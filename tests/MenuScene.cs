@@ -272,7 +272,7 @@ public static class MenuScene
 		new[] { "Prefabs/Towers/", "FireTower", "FireTower2" },
 		new[] { "Prefabs/Strategic/", "Barricade", "ExplosiveBarrel", "Mushroom" },
 		new[] { "Prefabs/Potions/", "HealthPotion", "FirePotion" },
-		new[] { "Prefabs/Items/Special/", "AllBows" },
+		new[] { "Prefabs/Items/Special/", "AllBows", "AllBracers" },
 		new[] { "Prefabs/Enemies/", "Medieval" },
 		new[] { "Prefabs/Enemies/", "LegionarioRomano" },
 		new[] { "Prefabs/Enemies/", "Vikingo" },
