@@ -85,7 +85,7 @@ public class AchievementPopup : SGButton {
 		yield return new WaitForSeconds(this.timeToPlayEffect);
 		this.particlesEffect.gameObject.SetActive (true);
 		this.particlesEffect.Play ();
-		SoundPool.PlaySound ("GUI_AchievementPopup", SoundPool.SoundType.GUI);
+		SoundPool.PlaySound (this.achievementPopupSound, SoundPool.SoundType.GUI);
 	}
 
 	public void AddShowAchievementPopup(ICON_TYPE iconType, string msgKey) {
