@@ -525,16 +525,15 @@ public class AnimationBrujoController : AnimationEnemyController {
 					currentAnimation = "Ataque_Barricada_Brujo";
 					previousState = EnemyIAController.ENEMY_STATE.DESTROY_OBSTACLE;
 				}  else if(enemy.state == EnemyIAController.ENEMY_STATE.IN_ENEMY_WALL) {
-					// This uses the Animation on this GameObject, not the one on the Model child
-					// that the other branches drive.
-					animation["Ataque_Brujo"].speed = offsetFrozen;
-					animation.CrossFade("Ataque_Brujo", 0.2f);
+					// This uses the Animation on the Model child, like the other branches.
+					animationController["Ataque_Brujo"].speed = offsetFrozen;
+					animationController.CrossFade("Ataque_Brujo", 0.2f);
 					currentAnimation = "Ataque_Brujo";
 					
 					previousState = enemy.state;
 				} else if(enemy.state == EnemyIAController.ENEMY_STATE.MOVING) {
-					animation["Ciclo_Caminar_Brujo"].speed = offsetFrozen;
-					animation.CrossFade("Ciclo_Caminar_Brujo", 0.2f);
+					animationController["Ciclo_Caminar_Brujo"].speed = offsetFrozen;
+					animationController.CrossFade("Ciclo_Caminar_Brujo", 0.2f);
 					currentAnimation = "Ciclo_Caminar_Brujo";
 					
 					previousState = enemy.state;
@@ -883,8 +882,8 @@ public class AnimationBrujoController : AnimationEnemyController {
 					
 					previousState = enemy.state;
 				} else if(enemy.state == EnemyIAController.ENEMY_STATE.IN_ENEMY_WALL) {
-					animation["Ataque_Brujo"].speed = offsetFrozen;
-					animation.CrossFade("Ataque_Brujo", 0.2f);
+					animationController["Ataque_Brujo"].speed = offsetFrozen;
+					animationController.CrossFade("Ataque_Brujo", 0.2f);
 					currentAnimation = "Ataque_Brujo";
 					
 					previousState = enemy.state;
