@@ -335,8 +335,8 @@ public class AnimationEnemyController : MonoBehaviour
 				string animationName = string.Empty;
 				if (hitFromTower) {
 					animationName = "Danio_Torre_General_Small";
-					// The tower flag is used up by one hit. hitInShield, however, stays set until
-					// ActivateEnemy runs.
+					// The tower flag is used up by one hit. The shield flag is likewise used up
+					// by the hit that plays the shield clip.
 					hitFromTower = false;
 				} else {
 					if (!hitInShield) {
@@ -350,6 +350,7 @@ public class AnimationEnemyController : MonoBehaviour
 						}
 					} else {
 						animationName = "Danios_04_Escudo_General_Small";
+						hitInShield = false;
 					}
 				}
 				
@@ -559,15 +560,14 @@ public class AnimationEnemyController : MonoBehaviour
 				currentAnimation = "Ataque_01_General_Small";
 				previousState = EnemyIAController.ENEMY_STATE.DESTROY_OBSTACLE;
 			} else if (enemy.state == EnemyIAController.ENEMY_STATE.IN_ENEMY_WALL) {
-				// This line sets the speed through the component's own animation property rather
-				// than animationController, which was taken from the Model child. The cross-fade
-				// on the next line still goes to animationController.
-				animation ["Cubrirse_Medieval"].speed = offsetFrozen;
+				// This line sets the speed on animationController, which was taken from the Model
+				// child. The cross-fade on the next line also goes to animationController.
+				animationController ["Cubrirse_Medieval"].speed = offsetFrozen;
 				animationController.CrossFade ("Cubrirse_Medieval", 0.2f);
 				currentAnimation = "Cubrirse_Medieval";
 				previousState = enemy.state;
 			} else if (enemy.state == EnemyIAController.ENEMY_STATE.MOVING) {
-				animation ["Ciclo_Caminar_General_Small"].speed = offsetFrozen;
+				animationController ["Ciclo_Caminar_General_Small"].speed = offsetFrozen;
 				animationController.CrossFade ("Ciclo_Caminar_General_Small", 0.2f);
 				currentAnimation = "Ciclo_Caminar_General_Small";
 				previousState = enemy.state;
