@@ -303,17 +303,17 @@ public class AnimationEscuderoController : AnimationEnemyController {
 				previousState = EnemyIAController.ENEMY_STATE.DESTROY_OBSTACLE;
 			}else if(this.enemy.state == EnemyIAController.ENEMY_STATE.IN_ENEMY_WALL)
 			{
-                // This looks the state up through base.animation, the Animation on this object,
-                // while CrossFade uses the model's Animation.
-                base.animation["Cobertura_medieval"].speed = offsetFrozen;
+                // This looks the state up through the model's Animation, the same one CrossFade
+                // uses.
+                animationController["Cobertura_medieval"].speed = offsetFrozen;
 				animationController.CrossFade("Cobertura_medieval",.2f);
 				currentAnimation = "Cobertura_medieval";
 				previousState = this.enemy.state;
 			}else if(this.enemy.state == EnemyIAController.ENEMY_STATE.MOVING)
 			{
-				// The speed is set on base.animation here too. The clip is played through
-				// animationController.
-				base.animation["Ciclo_Caminar_Escudero"].speed = offsetFrozen;
+				// The speed is set on animationController here too, the same Animation that plays
+				// the clip.
+				animationController["Ciclo_Caminar_Escudero"].speed = offsetFrozen;
 				animationController.CrossFade("Ciclo_Caminar_Escudero",.2f);
 				currentAnimation = "Ciclo_Caminar_Escudero";
 				previousState = this.enemy.state;
@@ -441,11 +441,10 @@ public class AnimationEscuderoController : AnimationEnemyController {
 			else if (this.enemy.state == EnemyIAController.ENEMY_STATE.RUN)
 			{
                 
-				// The speed is set on the walk clip's state while the run clip is the one
-				// crossfaded.
-				animationController["Ciclo_Caminar_Escudero"].speed = offsetFrozen;
+				// The speed is set on the run clip's state, the clip that is crossfaded.
+				animationController["Ciclo_Correr_General_Small"].speed = offsetFrozen;
 				animationController.CrossFade("Ciclo_Correr_General_Small",.2f);
-				currentAnimation = "Ciclo_Caminar_Escudero";
+				currentAnimation = "Ciclo_Correr_General_Small";
 				previousState = this.enemy.state;
 			}else if(this.enemy.state == EnemyIAController.ENEMY_STATE.SPECIAL_MOVE){
 				currentAnimation = "Rascarse_Mirar_Escudero";
