@@ -343,18 +343,30 @@ public class AnimationEspartanoController : AnimationLegionarioRomanoController 
 				currentAnimation = "Iddle_SIN_ESCUDO_General_Mediano";
 				previousState = enemy.state;
 			}else if (enemy.state == EnemyIAController.ENEMY_STATE.COVER_MOVE) {
-				// Going from movement into cover always starts the throw clip, with no hasSpear
-				// check, unlike the other cover branches.
-				animationController ["Ataque_Lanzada_Espartano"].speed = offsetFrozen;
-				setAction(ThrowSpear);
-				animationController.CrossFade ( "Ataque_Lanzada_Espartano", 0.2f);
-				currentAnimation = "Ataque_Lanzada_Espartano";
+				// Going from movement into cover starts the throw clip when armed and idles
+				// otherwise, like the other cover branches.
+				if(hasSpear){
+					animationController ["Ataque_Lanzada_Espartano"].speed = offsetFrozen;
+					setAction(ThrowSpear);
+					animationController.CrossFade ( "Ataque_Lanzada_Espartano", 0.2f);
+					currentAnimation = "Ataque_Lanzada_Espartano";
+				}else{
+					animationController ["Iddle_SIN_ESCUDO_General_Mediano"].speed = offsetFrozen;
+					animationController.CrossFade ( "Iddle_SIN_ESCUDO_General_Mediano", 0.2f);
+					currentAnimation = "Iddle_SIN_ESCUDO_General_Mediano";
+				}
 				previousState = enemy.state;
 			}else if (enemy.state == EnemyIAController.ENEMY_STATE.COVER_STATIC_MOVE) {
-				animationController ["Ataque_Lanzada_Espartano"].speed = offsetFrozen;
-				setAction(ThrowSpear);
-				animationController.CrossFade ( "Ataque_Lanzada_Espartano", 0.2f);
-				currentAnimation = "Ataque_Lanzada_Espartano";
+				if(hasSpear){
+					animationController ["Ataque_Lanzada_Espartano"].speed = offsetFrozen;
+					setAction(ThrowSpear);
+					animationController.CrossFade ( "Ataque_Lanzada_Espartano", 0.2f);
+					currentAnimation = "Ataque_Lanzada_Espartano";
+				}else{
+					animationController ["Iddle_SIN_ESCUDO_General_Mediano"].speed = offsetFrozen;
+					animationController.CrossFade ( "Iddle_SIN_ESCUDO_General_Mediano", 0.2f);
+					currentAnimation = "Iddle_SIN_ESCUDO_General_Mediano";
+				}
 				previousState = enemy.state;
 			}else if (enemy.state == EnemyIAController.ENEMY_STATE.STUN) {
 				string stunAnimation = "Danio_Stun_CON_ESCUDO_Mediano";
@@ -410,11 +422,13 @@ public class AnimationEspartanoController : AnimationLegionarioRomanoController 
 
 				previousState = enemy.state;
 			}else if (enemy.state == EnemyIAController.ENEMY_STATE.MOVING) {
-				// This branch uses the component's own animation property rather than the Model
-				// child's animationController, and always plays the armed walk clip.
-				animation ["Ciclo_Caminar_Espartano"].speed = offsetFrozen;
-				animation.CrossFade ( "Ciclo_Caminar_Espartano", 0.2f);
-				currentAnimation = "Ciclo_Caminar_Espartano";
+				string moveAnimation="Ciclo_Caminar_Espartano";
+				if(!hasSpear){
+					moveAnimation="Ciclo_Caminar_Sin_Armas_Mediano";
+				}
+				animationController [moveAnimation].speed = offsetFrozen;
+				animationController.CrossFade (moveAnimation, 0.2f);
+				currentAnimation = moveAnimation;
 				previousState = enemy.state;
 			}
 		}else if (previousState == EnemyIAController.ENEMY_STATE.SPECIAL_MOVE) {
@@ -598,11 +612,9 @@ public class AnimationEspartanoController : AnimationLegionarioRomanoController 
 
 				previousState = enemy.state;
 			}else if (enemy.state == EnemyIAController.ENEMY_STATE.RUN) {
-				// The speed is set on the walk clip while the run clip is crossfaded and the walk
-				// clip name is stored as currentAnimation.
-				animationController ["Ciclo_Caminar_Espartano"].speed = offsetFrozen;
+				animationController ["Ciclo_Correr_General_Mediano"].speed = offsetFrozen;
 				animationController.CrossFade ( "Ciclo_Correr_General_Mediano", 0.2f);
-				currentAnimation = "Ciclo_Caminar_Espartano";
+				currentAnimation = "Ciclo_Correr_General_Mediano";
 				previousState = enemy.state;
 
 			}else if (enemy.state == EnemyIAController.ENEMY_STATE.SPECIAL_MOVE) {
@@ -882,6 +894,7 @@ public class AnimationEspartanoController : AnimationLegionarioRomanoController 
 					currentAnimation = "Iddle_SIN_ESCUDO_General_Mediano";
 				}
 				
+				previousState = enemy.state;
 			}else if (enemy.state == EnemyIAController.ENEMY_STATE.COVER_MOVE) {
 				if(hasSpear){
 					animationController ["Ataque_Lanzada_Espartano"].speed = offsetFrozen;
@@ -894,6 +907,7 @@ public class AnimationEspartanoController : AnimationLegionarioRomanoController 
 					currentAnimation = "Iddle_SIN_ESCUDO_General_Mediano";
 				}
 				
+				previousState = enemy.state;
 			}else if (enemy.state == EnemyIAController.ENEMY_STATE.COVER_STATIC_IDDLE) {
 				// Going from stun into static cover records the state without changing the playing
 				// clip.
