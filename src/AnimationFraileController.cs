@@ -369,14 +369,14 @@ public class AnimationFraileController : AnimationEnemyController {
 			}
 			else if(enemy.state == EnemyIAController.ENEMY_STATE.IN_ENEMY_WALL) {
 				setAction(HealthEffect);
-				animation["Magia_Fraile"].speed = offsetFrozen;
-				animation.CrossFade("Magia_Fraile", 0.2f);
+				animationController["Magia_Fraile"].speed = offsetFrozen;
+				animationController.CrossFade("Magia_Fraile", 0.2f);
 				currentAnimation = "Magia_Fraile";
 				previousState = enemy.state;
 			}
 			else if(enemy.state == EnemyIAController.ENEMY_STATE.MOVING) {
-				animation["Ciclo_Caminar_Fraile"].speed = offsetFrozen;
-				animation.CrossFade("Ciclo_Caminar_Fraile", 0.2f);
+				animationController["Ciclo_Caminar_Fraile"].speed = offsetFrozen;
+				animationController.CrossFade("Ciclo_Caminar_Fraile", 0.2f);
 				currentAnimation = "Ciclo_Caminar_Fraile";
 				previousState = enemy.state;
 			}
@@ -661,8 +661,8 @@ public class AnimationFraileController : AnimationEnemyController {
 			}
 			else if(enemy.state == EnemyIAController.ENEMY_STATE.IN_ENEMY_WALL) {
 				setAction(HealthEffect);
-				animation["Magia_Fraile"].speed = offsetFrozen;
-				animation.CrossFade("Magia_Fraile", 0.2f);
+				animationController["Magia_Fraile"].speed = offsetFrozen;
+				animationController.CrossFade("Magia_Fraile", 0.2f);
 				currentAnimation = "Magia_Fraile";
 				previousState = enemy.state;
 			}
