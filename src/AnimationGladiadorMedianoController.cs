@@ -533,9 +533,13 @@ public class AnimationGladiadorMedianoController : AnimationLegionarioRomanoCont
 				previousState = enemy.state;
 				
 			} else if (enemy.state == EnemyIAController.ENEMY_STATE.MOVING) {
-				animation ["Ciclo_Caminar_Gladiador_Mediano"].speed = offsetFrozen;
-				animation.CrossFade ("Ciclo_Caminar_Gladiador_Mediano", 0.2f);
-				currentAnimation = "Ciclo_Caminar_Gladiador_Mediano";
+				string finalAnimation = "Ciclo_Caminar_Gladiador_Mediano";
+				if (!hasTrident) {
+					finalAnimation = "Ciclo_Caminar_Sin_Armas_Mediano";
+				}
+				animationController [finalAnimation].speed = offsetFrozen;
+				animationController.CrossFade (finalAnimation, 0.2f);
+				currentAnimation = finalAnimation;
 				previousState = enemy.state;
 			}
 
@@ -988,6 +992,7 @@ public class AnimationGladiadorMedianoController : AnimationLegionarioRomanoCont
 					animationController.CrossFade ("Iddle_SIN_ESCUDO_General_Mediano", 0.2f);
 					currentAnimation = "Iddle_SIN_ESCUDO_General_Mediano";
 				}
+				previousState = enemy.state;
 
 			} else if (enemy.state == EnemyIAController.ENEMY_STATE.COVER_MOVE) {
 				if (hasTrident) {
@@ -1000,6 +1005,7 @@ public class AnimationGladiadorMedianoController : AnimationLegionarioRomanoCont
 					animationController.CrossFade ("Iddle_SIN_ESCUDO_General_Mediano", 0.2f);
 					currentAnimation = "Iddle_SIN_ESCUDO_General_Mediano";
 				}
+				previousState = enemy.state;
 
 			} else if (enemy.state == EnemyIAController.ENEMY_STATE.COVER_STATIC_IDDLE) {
 				// Only the state is recorded, so the next cover transition is judged from this
