@@ -339,8 +339,8 @@ public class AnimationGladiadorPesadoController : AnimationVikingoGrandeControll
 				
 			}else if(enemy.state==EnemyIAController.ENEMY_STATE.IN_ENEMY_WALL){
 				
-				animation["Special_GladiadorPesado"].speed = offsetFrozen;
-				animation.CrossFade("Special_GladiadorPesado",0.2f);
+				animationController["Special_GladiadorPesado"].speed = offsetFrozen;
+				animationController.CrossFade("Special_GladiadorPesado",0.2f);
 				currentAnimation = "Special_GladiadorPesado";
 				
 				previousState = enemy.state;
@@ -348,8 +348,8 @@ public class AnimationGladiadorPesadoController : AnimationVikingoGrandeControll
 				
 			}else if(enemy.state == EnemyIAController.ENEMY_STATE.MOVING){
 				
-				animation["CicloCaminar_SinEscudo_General_Grande"].speed = offsetFrozen;
-				animation.CrossFade("CicloCaminar_SinEscudo_General_Grande",0.2f);
+				animationController["CicloCaminar_SinEscudo_General_Grande"].speed = offsetFrozen;
+				animationController.CrossFade("CicloCaminar_SinEscudo_General_Grande",0.2f);
 				currentAnimation = "CicloCaminar_SinEscudo_General_Grande";
 				
 				previousState = enemy.state;
