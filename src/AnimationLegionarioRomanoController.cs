@@ -138,13 +138,14 @@ public class AnimationLegionarioRomanoController: AnimationEnemyController
 			if(hitFromTower)
 			{
 				animation = "Danio_Torre_General_Mediano";
-				// The tower flag is consumed here so it applies to only one hit. The shield flag
-				// is not cleared in this method.
+				// The tower flag is consumed here so it applies to only one hit; the shield flag
+				// is consumed the same way below.
 				hitFromTower = false;
 			}
 			else if(hitInShield)
 			{
 				animation = "Danio_05_Escudo_General_Mediano";
+				hitInShield = false;
 			}
 			
 			// waitingReturnAnimation stays true for as long as the hit clip runs, and the callback
@@ -483,20 +484,24 @@ public class AnimationLegionarioRomanoController: AnimationEnemyController
 			}
 			else if(enemy.state == EnemyIAController.ENEMY_STATE.IN_ENEMY_WALL)
 			{
-				// This branch drives the Animation component on this object itself through
-				// base.animation, not the "Model" child's animationController.
-				base.animation["Cubrirse_LegionarioRomano"].speed = offsetFrozen;		
-				base.animation.CrossFade("Cubrirse_LegionarioRomano", 0.2f);    
+				// This branch drives the "Model" child's animationController.
+				animationController["Cubrirse_LegionarioRomano"].speed = offsetFrozen;		
+				animationController.CrossFade("Cubrirse_LegionarioRomano", 0.2f);    
 				currentAnimation = "Cubrirse_LegionarioRomano";
 				previousState = enemy.state;
 			}
 			else if(enemy.state == EnemyIAController.ENEMY_STATE.MOVING)
 			{
-				// This walk clip is chosen without checking healthShield, and it also plays on
-				// this object's own Animation component.
-				base.animation["Ciclo_Caminar_LegionarioRomano"].speed = offsetFrozen;		
-				base.animation.CrossFade("Ciclo_Caminar_LegionarioRomano", 0.2f);    
-				currentAnimation = "Ciclo_Caminar_LegionarioRomano";
+				// The walk clip depends on healthShield and plays on the model child.
+				string animationName = "Ciclo_Caminar_LegionarioRomano";
+				if(enemy.healthShield <= 0.0f)
+				{
+					animationName = "Ciclo_Caminar_Sin_Armas_Mediano";
+				}
+				
+				animationController[animationName].speed = offsetFrozen;
+		        animationController.CrossFade(animationName, 0.2f);     
+				currentAnimation = animationName;
 				previousState = enemy.state;
 			}
 		}
@@ -998,10 +1003,9 @@ public class AnimationLegionarioRomanoController: AnimationEnemyController
 			}
 			else if(enemy.state == EnemyIAController.ENEMY_STATE.IN_ENEMY_WALL)
 			{
-				// This branch also plays the cover clip on this object's own Animation component
-				// rather than on the model child.
-				base.animation["Cubrirse_LegionarioRomano"].speed = offsetFrozen;		
-				base.animation.CrossFade("Cubrirse_LegionarioRomano", 0.2f);    
+				// This branch also plays the cover clip on the model child.
+				animationController["Cubrirse_LegionarioRomano"].speed = offsetFrozen;		
+				animationController.CrossFade("Cubrirse_LegionarioRomano", 0.2f);    
 				currentAnimation = "Cubrirse_LegionarioRomano";
 				previousState = enemy.state;
 			}
