@@ -72,6 +72,11 @@ public class AnimationNarratorController : MonoBehaviour
 
 	public void PlayTalk()
 	{
+		if (!startFlag)
+		{
+			Init();
+		}
+
 		animationNarrator.CrossFade("Hablar_ShopNarrator", 0.2f);
 		mouthController.PlayMouth();
 		talkFlag = true;
@@ -82,6 +87,7 @@ public class AnimationNarratorController : MonoBehaviour
 		animationNarrator.Stop("Hablar_ShopNarrator");
 		mouthController.StopMouth();
 		talkFlag = false;
+		CancelInvoke("PlayRoutine");
 		Invoke("PlayRoutine", timeBetweenRandomAnimation);
 	}
 
@@ -114,6 +120,7 @@ public class AnimationNarratorController : MonoBehaviour
 	{
 		if (Input.GetKeyDown(KeyCode.T))
 		{
+			CancelInvoke("PlayRoutine");
 			PlayRoutine ();
 		}
 	}

@@ -88,9 +88,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void CancelInvokes (MonoBehaviour owner)
+		// All of the owner's pending Invokes, or those of one method when a name is given.
+		internal static void CancelInvokes (MonoBehaviour owner, string methodName)
 		{
-			invokes.RemoveAll (i => i.owner == (object)owner);
+			invokes.RemoveAll (i => i.owner == (object)owner && (methodName == null || i.methodName == methodName));
 		}
 
 		internal static void Invoke (MonoBehaviour owner, string methodName, float time)

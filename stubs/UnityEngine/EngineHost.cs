@@ -322,7 +322,7 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && !mb.destroyed) {
 				Coroutines.StopAll (mb);
-				Coroutines.CancelInvokes (mb);
+				Coroutines.CancelInvokes (mb, null);
 				if (mb.awoken) {
 					mb.Call ("OnDestroy");
 				}

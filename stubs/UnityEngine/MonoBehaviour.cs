@@ -50,6 +50,16 @@ namespace UnityEngine
 			Coroutines.Invoke (this, methodName, time);
 		}
 
+		public void CancelInvoke ()
+		{
+			Coroutines.CancelInvokes (this, null);
+		}
+
+		public void CancelInvoke (string methodName)
+		{
+			Coroutines.CancelInvokes (this, methodName);
+		}
+
 		// Awake once, then OnEnable, when the object is active (as AddComponent and SetActive do).
 		internal void Activate ()
 		{
