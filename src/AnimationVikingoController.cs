@@ -125,9 +125,8 @@ public class AnimationVikingoController : AnimationEnemyController
             // HIT.
             previousState = EnemyIAController.ENEMY_STATE.HIT;
             string action = "Danio_01_General_Grande";
-            // A tower hit takes precedence over a shield hit. The tower flag is consumed here so
-            // that the next ordinary hit uses the normal clip. hitInShield is not cleared in this
-            // method.
+            // A tower hit takes precedence over a shield hit. Each flag is consumed here so that
+            // the next ordinary hit uses the normal clip.
             if (hitFromTower)
             {
                 action = "Danio_Torre_General_Grande";
@@ -135,6 +134,7 @@ public class AnimationVikingoController : AnimationEnemyController
             } else if (hitInShield)
             {
                 action = "Danio_Escudo_General_Grande";
+                hitInShield = false;
             }
 
             // The flag stays true for the whole hit clip and is cleared only in the completion
@@ -683,11 +683,14 @@ public class AnimationVikingoController : AnimationEnemyController
 				previousState = enemy.state;
             }else if (enemy.state == EnemyIAController.ENEMY_STATE.STUN)
             {
-                // In this path the stun clip is always the shielded one, whatever healthShield
-                // holds.
-                animationController["Danio_Stun_General_Grande"].speed = offsetFrozen;
-                animationController.CrossFade("Danio_Stun_General_Grande", 0.2f);
-                currentAnimation = "Danio_Stun_General_Grande";
+                // In this path the stun clip follows healthShield like every other stun path.
+                string action = "Danio_Stun_General_Grande";
+                if(enemy.healthShield<=0f){
+                    action = "Danio_Stun_SIN_ESCUDO_Mediano";
+                }
+                animationController[action].speed = offsetFrozen;
+                animationController.CrossFade(action, 0.2f);
+                currentAnimation = action;
                 previousState = enemy.state;
             }
             else if (enemy.state == EnemyIAController.ENEMY_STATE.WAIT_FRONT_ENEMY)
@@ -754,10 +757,14 @@ public class AnimationVikingoController : AnimationEnemyController
 				previousState = EnemyIAController.ENEMY_STATE.DESTROY_OBSTACLE;
 			} else if (enemy.state == EnemyIAController.ENEMY_STATE.MOVING_IN_LINE)
             {
-                // This walk clip is fixed to the shielded version and does not check healthShield.
-                animationController["CicloCaminar_General_Grande"].speed = offsetFrozen;
-                animationController.CrossFade("CicloCaminar_General_Grande", 0.2f);
-                currentAnimation = "CicloCaminar_General_Grande";
+                // This walk clip checks healthShield like the other walk clips.
+                string action = "CicloCaminar_General_Grande";
+                if(enemy.healthShield<=0f){
+                    action = "CicloCaminar_SinEscudo_General_Grande";
+                }
+                animationController[action].speed = offsetFrozen;
+                animationController.CrossFade(action, 0.2f);
+                currentAnimation = action;
                 previousState = enemy.state;
 			}else if (enemy.state == EnemyIAController.ENEMY_STATE.STUN)
             {
