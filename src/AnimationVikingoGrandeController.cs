@@ -385,17 +385,16 @@ public class AnimationVikingoGrandeController : AnimationVikingoController {
                 }
                 else if (enemy.state == EnemyIAController.ENEMY_STATE.IN_ENEMY_WALL)
                 {
-                    // These two branches drive the component returned by the animation property,
-                    // not animationController.
-                    animation["Cubrirse_SinEscudo_General_Grande"].speed = offsetFrozen;
-                    animation.CrossFade("Cubrirse_SinEscudo_General_Grande", 0.2f);
+                    // These two branches drive animationController, the Animation on "Model".
+                    animationController["Cubrirse_SinEscudo_General_Grande"].speed = offsetFrozen;
+                    animationController.CrossFade("Cubrirse_SinEscudo_General_Grande", 0.2f);
 		    		currentAnimation = "Cubrirse_SinEscudo_General_Grande";
                     previousState = enemy.state;
                 }
                 else if (enemy.state == EnemyIAController.ENEMY_STATE.MOVING)
                 {
-                    animation["CicloCaminar_SinEscudo_General_Grande"].speed = offsetFrozen;
-                    animation.CrossFade("CicloCaminar_SinEscudo_General_Grande", 0.2f);
+                    animationController["CicloCaminar_SinEscudo_General_Grande"].speed = offsetFrozen;
+                    animationController.CrossFade("CicloCaminar_SinEscudo_General_Grande", 0.2f);
 		    		currentAnimation = "CicloCaminar_SinEscudo_General_Grande";
                     previousState = enemy.state;
                 }
