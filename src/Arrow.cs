@@ -160,9 +160,8 @@ public class Arrow : Item
 	
 	void updateInfinityFly()
 	{
-		// Counts fixedDeltaTime per tick, not the 0.035 s wait, so the 10 s limit does not match
-		// wall-clock time.
-		currentTimeToFinalDestroy += Time.fixedDeltaTime;
+		// Counts the 0.035 s wait per tick, so the 10 s limit follows wall-clock time.
+		currentTimeToFinalDestroy += timeCostumUpdate;
 		if(!calledDestroy && currentTimeToFinalDestroy > timeToFinalDestroy){
 			FinishArrow(HIT_TYPE.NONE);
 			calledDestroy = true;
@@ -407,10 +406,10 @@ public class Arrow : Item
 				// Critical arrows stay stuck in the hit part, unless explosive, at a small random
 				// offset within 0.15.
 				transform.parent = parentHit;
+				Vector2 l_v2Random = Random.insideUnitCircle*0.15f;
+				
+				transform.localPosition = new Vector3(l_v2Random.x, l_v2Random.y, 0);
 			}
-			Vector2 l_v2Random = Random.insideUnitCircle*0.15f;
-			
-			transform.localPosition = new Vector3(l_v2Random.x, l_v2Random.y, 0);
 			
 			if(staminaCost > 0)
 			{
