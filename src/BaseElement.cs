@@ -80,6 +80,7 @@ public class BaseElement : MonoBehaviour {
 		// whichever spot wakes first.
 		towersCount = 0;
 		strategicsCount = 0;
+		maxLevelTower = 0;
 		towerTypes = new Hashtable();
 	}
 
