@@ -368,9 +368,6 @@ public class CharacterAnimationController : MonoBehaviour
 				animationCharacter.CrossFade ("Iddle_Apuntando_Character_v01",0.2f);
 				previousState = character.state;
 				animationBow.CrossFade("Apuntar_" + bowName,0);
-				// The first CrossFade snaps the bow to the aim pose. The second then blends it to
-				// rest over 0.2 s.
-				animationBow.CrossFade("Reposo_" + bowName,0.2f);
 			}
 			else if (character.state == CharacterIAController.CHARACTER_STATE.TENSE_WITH_THROW) 
 			{
