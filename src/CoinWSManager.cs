@@ -39,7 +39,11 @@ public static class CoinWSManager
         if (www.error == null) {
             Hashtable dataTable = JSONParser.JSON.JsonDecode(www.text) as Hashtable;
 
-            ArrayList coinArrayData = dataTable["coins"] as ArrayList;
+            ArrayList coinArrayData = dataTable != null ? dataTable["coins"] as ArrayList : null;
+            if (coinArrayData == null) {
+                OnRequestFail("Invalid response");
+                yield break;
+            }
 
             for (int i = 0; i < coinArrayData.Count && i < coinAmountsArray.Length; i++) {
 
