@@ -79,7 +79,7 @@ public class Collector : MonoBehaviour {
 	}
 
 	public void UpdateSouls() {
-		if (currentSouls > 0) {
+		if (currentSouls != 0) {
 			int beforeSouls = currentSouls;
 			totalSouls += beforeSouls;
 
