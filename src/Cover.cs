@@ -20,6 +20,7 @@ public class Cover : MonoBehaviour {
 	public float amplitudeShake = 0.075f;
 	
 	private bool shaking;
+	private bool dead;
 	private Vector3 initPos;
 	
 	private ParticleSystem smoke;
@@ -58,9 +59,11 @@ public class Cover : MonoBehaviour {
 	}
 	
 	public void Attacked (int damage) {
+		if (dead) return;
 		health -= damage;
 		
 		if (health <= 0) {
+			dead = true;
 			smoke.Play();
 			elementBroken.SetActive(true);
 			elementBroken.GetComponent<EjectParts>().EjectBroken(true);
