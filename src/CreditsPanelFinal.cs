@@ -89,6 +89,8 @@ public class CreditsPanelFinal : SGButton
 		}
 
 		hidingPanel = false;
+		endRoulette = false;
+		actualPos = initYPosition;
 		// Resets the scroll to its starting height so every showing starts from the top of the
 		// credits.
 		creditsBlock.guiPosition.y = initYPosition;
