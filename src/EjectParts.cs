@@ -19,6 +19,7 @@ public class EjectParts : MonoBehaviour {
 	private Transform[] shieldParts;
 	private Dictionary<string, Vector3> initPositions = new Dictionary<string, Vector3>();
 	private Dictionary<string, Quaternion> initRotations = new Dictionary<string, Quaternion>();
+	private Dictionary<string, Transform> initParents = new Dictionary<string, Transform>();
 	private Transform thisParent;
 
 	private Vector3 vOne = new Vector3(1f, 1f, 1f);
@@ -38,6 +39,7 @@ public class EjectParts : MonoBehaviour {
 			initPositions[t.name] = t.localPosition;
 
 			initRotations[t.name] = t.localRotation;
+			initParents[t.name] = t.parent;
 			
 			if(t != transform)
 			{
@@ -94,6 +96,8 @@ public class EjectParts : MonoBehaviour {
 		// Adds a Rigidbody only if none is present, so repeated ejections reuse the same body.
 		if(rigidbody == null)
 			gameObject.AddComponent<Rigidbody>();
+		else
+			rigidbody.useGravity = true;
 		
 		thisParent = transform.parent;
 
@@ -150,7 +154,7 @@ public class EjectParts : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Restores a single part to this object; the parent must still exist when the wait ends.
+	/// Restores a single part under its saved parent; the parent must still exist when the wait ends.
 	/// </summary>
 	IEnumerator DesactiveThis(float t, GameObject o)
 	{
@@ -165,7 +169,7 @@ public class EjectParts : MonoBehaviour {
         o.rigidbody.velocity = Vector3.zero;
         o.rigidbody.angularVelocity = Vector3.zero;
 		o.GetComponent<Rigidbody>().useGravity = false;
-		o.transform.parent = transform;
+		o.transform.parent = initParents[o.name];
         o.transform.localPosition = initPositions[o.name];
         o.transform.localRotation = initRotations[o.name];
 	}
