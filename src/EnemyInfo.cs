@@ -50,19 +50,19 @@ public class EnemyInfo : MonoBehaviour {
 
 		public void dropGold(Transform t)
 		{
-			// The value falls in 0..99 and the test is inclusive, so a percentage of 10 succeeds
-			// on 11 of 100 values and 0 still succeeds one time in 100.
+			// The value falls in 0..99 and the test is exclusive, so a percentage of 10 succeeds
+			// on 10 of 100 values and 0 never succeeds.
 			int chance = Random.Range(0, 100);
-			if(chance <= percentage)
+			if(chance < percentage)
 			{
-				// Keep only the coins that still exist and are free to reuse.
+				// Keep only the coins that still exist.
 				goldCoinClearCache.Clear();
 				foreach(GameObject go in goldCoinCache)
 				{
-					if(go != null && !go.activeSelf)
+					if(go != null)
 						goldCoinClearCache.Add(go);
 				}
-				// Active coins are removed here too, so they are no longer pooled once this runs.
+				// Active coins stay pooled so they can be reused once inactive.
 				goldCoinCache.Clear();
 				goldCoinCache.AddRange(goldCoinClearCache);
 
