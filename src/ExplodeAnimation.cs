@@ -99,6 +99,7 @@ public class ExplodeAnimation : MonoBehaviour {
 			float other  = (Mathf.Abs(Mathf.Cos((Mathf.PI/2)*(currentTimeTotalAlpha/timeTotalAlpha))));
 			Color thisProportionalColor = other*thisColor;
 			for(int i=0;i<materials.Length;i++){
+				if(materials[i]!=null)
 				materials[i].SetColor("_TintColor",thisProportionalColor);
 			}
 			}
