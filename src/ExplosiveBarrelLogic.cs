@@ -6,6 +6,7 @@ public class ExplosiveBarrelLogic : MonoBehaviour {
 	public float explosionRadious = 4;		// Radio que afecta la explosión
 	
 	private Damage  dBarrel = new Damage();
+	private bool exploded = false;
 	private GizmoSphere gizmoSphere;
 	
 	public EjectParts parts;
@@ -38,9 +39,10 @@ public class ExplosiveBarrelLogic : MonoBehaviour {
 	// Si recibe impacto de un proyectil, pasará algo
 	void OnTriggerEnter(Collider other){
 		Arrow arrow = other.GetComponent<Arrow>();
-		// Only fire arrows set the barrel off. No flag prevents a second Explode if another fire
+		// Only fire arrows set the barrel off. A flag prevents a second Explode if another fire
 		// arrow enters before the object is destroyed.
-		if(arrow != null && arrow.damage.type==Damage.TYPE.FIRE){
+		if(arrow != null && arrow.damage.type==Damage.TYPE.FIRE && !exploded){
+				exploded = true;
 				Explode();
 		}
 	}
