@@ -74,6 +74,11 @@ public class GamePrizesPanel : SGButton
     private int hideMonitor;
 
     /// <summary>
+    /// Camara creada para el panel de premios
+    /// </summary>
+    private GameObject prizesCamera;
+
+    /// <summary>
     /// Estado actual del GUI
     /// </summary>
     private enum STATE { SHOWINGCHEST, CARCAJPRIZE, HEALTH_IMPROVE, POTIONPRIZES, GAMEPRIZES, SHOPPRIZES, LEVELUPSHOW }
@@ -217,6 +222,7 @@ public class GamePrizesPanel : SGButton
         
         properties.canShow = true;
         isInAnimation = true;
+        SetDisabled(false);
         
         this.prizesList = prizesList;
         prizePanelState = STATE.SHOWINGCHEST;
@@ -517,6 +523,7 @@ public class GamePrizesPanel : SGButton
                 // isInAnimation is set here.
                 SoundPool.PlaySound("GUI_ChestLevelUP", SoundPool.SoundType.NO_REPEAT);
                 fadeInPrizeAnimation.PlayAnimation();
+                levelUpPrizeImage.properties.canShow = true;
                 levelUpPrizeImage.Show();
                 levelUpPrizeLevelLabel.SetText(currentLevel);
                 isInAnimation = true;
@@ -597,7 +604,12 @@ public class GamePrizesPanel : SGButton
     /// </summary>
     private void createCamera()
     {
+        if (prizesCamera != null)
+        {
+            Destroy(prizesCamera);
+        }
         GameObject auxCam = new GameObject("GUI CAM PRIZES");
+        prizesCamera = auxCam;
         auxCam.transform.position = transform.position;
         auxCam.AddComponent<Camera>();
         Camera cam = auxCam.GetComponent<Camera>();
