@@ -191,11 +191,11 @@ public class GameTutorialState : TutorialCompositeState
 		arrow.direction = TutorialArrow.DIRECTION.DOWN;
 		
 		arrow.initPos.guiPosition_IPadFull = new Vector2(810f, 344f);
-		arrow.initPos.guiPosition_IPhone4s = new Vector2(388f, 120f);
-		arrow.initPos.guiPosition_IPhone5 = new Vector2(478f, 120f);
+		arrow.initPos.guiPosition_IPhone4s = new Vector2(388f, 140f);
+		arrow.initPos.guiPosition_IPhone5 = new Vector2(478f, 140f);
 		arrow.endPos.guiPosition_IPadFull = new Vector2(810f, 304f);
-		arrow.endPos.guiPosition_IPhone4s = new Vector2(388f, 140f);
-		arrow.endPos.guiPosition_IPhone5 = new Vector2(478f, 140f);
+		arrow.endPos.guiPosition_IPhone4s = new Vector2(388f, 120f);
+		arrow.endPos.guiPosition_IPhone5 = new Vector2(478f, 120f);
 		
 		// Built with the msgData and narratorData already used by step03, after the key change
 		// above.
