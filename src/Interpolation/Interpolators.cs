@@ -99,10 +99,10 @@ namespace Interpolation
 			set { mf_currentPerc = Mathf.Clamp01(value); }
 		}
 
-		public float Speed { get; set;}
+		public float Speed { get { return mf_speed; } set { mf_speed = value; } }
 
-		public Vector3 InitValue { get; set;}
-		public Vector3 EndValue { get; set;}
+		public Vector3 InitValue { get { return m_from; } set { m_from = value; } }
+		public Vector3 EndValue { get { return m_to; } set { m_to = value; } }
 
 		//*** Property: CurrentValue
 		public Vector3 CurrentValue { 
