@@ -16,7 +16,7 @@ public static class Lang {
     public static string getText(string key,int size) {
         // Missing keys come back as "!" plus the key, so untranslated text stands out on screen.
         string text = lines("!" + key, size);
-        if (langDictionary != null && langDictionary.ContainsKey(key))
+        if (langDictionary != null && langDictionary.ContainsKey(key) && langDictionary[key] != null)
         {
             text = lines(langDictionary[key], size);
         }
