@@ -371,9 +371,11 @@ public class LevelController {
 	}
 	
 	public void QuitLevel(){		
-		// Only the background sound is unloaded. The effects sound preloaded with it stays loaded.
-		if (backgroundMusic == null) return;
-		SoundPool.UnloadSoundForLevel (backgroundMusic.name);
+		// Both the background and the effects sounds preloaded for the level are unloaded.
+		if (backgroundMusic != null)
+			SoundPool.UnloadSoundForLevel (backgroundMusic.name);
+		if (effectsMusic != null)
+			SoundPool.UnloadSoundForLevel (effectsMusic.name);
 	}
 	
 	 
