@@ -31,11 +31,11 @@ public class LightAnimation : MonoBehaviour {
 			currentTime += Time.deltaTime;
 			// t grows from 0 to 1 over timeColor seconds; with timeColor 2, after 0.5 s the tint
 			// is maxColor * 0.25.
-			float t = ( currentTime / timeColor );
+			float t = Mathf.Clamp01( currentTime / timeColor );
 			Color tempMatColor = maxColor * t;
 			mat.SetColor("_TintColor", tempMatColor);
 			
-			// The last frame can overshoot past maxColor because t is not clamped.
+			// The last frame ends exactly at maxColor because t is clamped.
 			if(t >= 1)
 				flagAnimation = false;
 		}
