@@ -68,6 +68,7 @@ public class LinearMove : MonoBehaviour {
 	/// If the two points are equal, direction is zero and the object stays at initPos.
 	/// </summary>
 	void PrepareMove(Vector3 initPosition, Vector3 endPosition) {
+		StopAllCoroutines();
 		initPos = initPosition;
 		direction = (endPosition - initPos).normalized;
 		endPos = initPos + direction * distance;

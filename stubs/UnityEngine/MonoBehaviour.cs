@@ -45,6 +45,11 @@ namespace UnityEngine
 			return Coroutines.Start (this, routine, methodName);
 		}
 
+		public void StopAllCoroutines ()
+		{
+			Coroutines.StopAll (this);
+		}
+
 		public void Invoke (string methodName, float time)
 		{
 			Coroutines.Invoke (this, methodName, time);
