@@ -16,6 +16,13 @@ public class LoadUnloadTest : MonoBehaviour
 		PrefabManager.OnUnloadEndedEvent += LoadAssets;
 	}
 
+	void OnDestroy()
+	{
+		PrefabManager.OnInitEvent -= LoadAssets;
+		PrefabManager.OnLoadEndedEvent -= DestroyAssets;
+		PrefabManager.OnUnloadEndedEvent -= LoadAssets;
+	}
+
 	void LoadAssets()
 	{
 		// Invoke by name runs the step 0.1 s later, not inside the event callback.
