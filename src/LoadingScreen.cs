@@ -282,7 +282,10 @@ public void ShowChangeLevelScreenNotInitFading(System.Action loadingAction,Syste
             savedLoadingImage=null;
         }
 
-        SGMaterials.RemoveMaterial(loadingImage,true);
+        if(loadingImage!=savedLoadingImage)
+        {
+            SGMaterials.RemoveMaterial(loadingImage,true);
+        }
         loadingImage=null;
     }
 
