@@ -89,11 +89,11 @@ public class MenuTutorialState : TutorialCompositeState
 		// first small layout (from 300 to 330).
 		data.initPos.guiPosition_IPadFull = new Vector2( 1508.0f, 730.0f );
 		data.initPos.guiPosition_IPhone4s = new Vector2( 703.0f, 300.0f );
-		data.initPos.guiPosition_IPhone5 = new Vector2( 900, 330f );
+		data.initPos.guiPosition_IPhone5 = new Vector2( 900, 300f );
 		
 		data.endPos.guiPosition_IPadFull = new Vector2( 1508.0f, 790.0f );
 		data.endPos.guiPosition_IPhone4s = new Vector2( 703.0f, 330.0f );
-		data.endPos.guiPosition_IPhone5 = new Vector2( 900.0f, 300.0f );
+		data.endPos.guiPosition_IPhone5 = new Vector2( 900.0f, 330.0f );
 		
 		step02 = new ArrowTutorialStep( "menuTutorialStep2", m_TutorialController, data );
 		Add( step02 );
