@@ -78,6 +78,8 @@ public class MessagePanel : SGButton
             // never visible mid-fade.
             fadeOut.endAnimationAction = () =>
             {
+                if (actualLine >= text.Length)
+                    return;
                 contentLabel.SetText(text[actualLine]);
                 fadeIn.PrepareAnimation();
                 fadeIn.PlayAnimation();
@@ -210,15 +212,15 @@ public class MessagePanel : SGButton
     }
 
     /// <summary>
-    /// canShow is cleared after the callback runs, so a ShowPanel called from that callback has its
-    /// canShow undone here.
+    /// canShow and isMoving are cleared before the callback runs, so a ShowPanel called from that
+    /// callback is not skipped or undone here.
     /// </summary>
     void animHidden()
     {
         Hide();
-        if (onEndOfHideAction != null)
-            onEndOfHideAction();
         properties.canShow = false;
         isMoving = false;
+        if (onEndOfHideAction != null)
+            onEndOfHideAction();
     }
 }
