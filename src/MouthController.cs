@@ -85,8 +85,10 @@ public class MouthController : MonoBehaviour {
 	public void StopMouth() {
 		this.invokeMouthChange= false;
 		this.stopFlag= true;
+		CancelInvoke();
 		this.SetMouthEnabled(0, true);
 		this.SetMouthEnabled(2, false);
 		this.SetMouthEnabled(1, false);
+		state = MouthState.CLOSE;
 	}
 }
