@@ -26,7 +26,7 @@ public class MoveObject : MonoBehaviour
         // Idle speed: 0.001 × 200 = 0.2 degrees per frame.
         dragVelocity = new Vector3(0, 0.001f * rotateVelocity, 0);
         initDragVelocity = dragVelocity;
-        lastDirection = initDragVelocity.y;
+        lastDirection = Mathf.Sign(initDragVelocity.y);
     }
 
     void Update()
