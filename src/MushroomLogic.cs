@@ -161,7 +161,7 @@ public class MushroomLogic : MonoBehaviour
 			
 			yield return new WaitForSeconds(0.5f);
 			
-			poolFX.Play(typeEffect, transform.position, true);
+			if(poolFX != null) poolFX.Play(typeEffect, transform.position, true);
 			
 			yield return new WaitForSeconds(0.5f);			
 			
@@ -208,7 +208,7 @@ public class MushroomLogic : MonoBehaviour
 		// The enemy is looked up on the collider's root, so a hit on any child collider counts as
 		// that enemy.
 		EnemyIAController currentEnemyDetected = other.transform.root.GetComponent<EnemyIAController>();
-		ModifyEnemyInList(currentEnemyDetected, true);
+		if(currentEnemyDetected != null) ModifyEnemyInList(currentEnemyDetected, true);
 	}
 	
 	void OnTriggerExit(Collider other) 
