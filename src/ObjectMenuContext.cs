@@ -74,17 +74,25 @@ public class ObjectMenuContext : SGButton
 
             buttonsList[i].SetPosition(pos - (buttonsList[i].guiSize / 2));
 
-            // Adds fresh animation components on every call, and ShowMenu calls this each time, so
-            // they pile up; lookups go by name.
-            SGMoveAnimation moveInAnim = buttonsList[i].gameObject.AddComponent<SGMoveAnimation>();
+            // Reuses the button's animation components when present, since ShowMenu calls this each
+            // time; lookups go by name.
+            SGMoveAnimation moveInAnim = SGAnimation.GetAnimation(buttonsList[i].gameObject, "initMove") as SGMoveAnimation;
+            if (moveInAnim == null)
+                moveInAnim = buttonsList[i].gameObject.AddComponent<SGMoveAnimation>();
             moveInAnim.SetAnimation("initMove", showDelayTime, showTotalTime, pos - (buttonsList[i].guiSize / 2), posTarget - (buttonsList[i].guiSize / 2), showEase);
 
-            SGMoveAnimation moveOutAnim = buttonsList[i].gameObject.AddComponent<SGMoveAnimation>();
+            SGMoveAnimation moveOutAnim = SGAnimation.GetAnimation(buttonsList[i].gameObject, "endMove") as SGMoveAnimation;
+            if (moveOutAnim == null)
+                moveOutAnim = buttonsList[i].gameObject.AddComponent<SGMoveAnimation>();
             moveOutAnim.SetAnimation("endMove", hideDelayTime, hideTotalTime, posTarget - (buttonsList[i].guiSize / 2), pos - (buttonsList[i].guiSize / 2), hideEase);
 
-            SGFadeAnimation fadeInAnim = buttonsList[i].gameObject.AddComponent<SGFadeAnimation>();
+            SGFadeAnimation fadeInAnim = SGAnimation.GetAnimation(buttonsList[i].gameObject, "initFade") as SGFadeAnimation;
+            if (fadeInAnim == null)
+                fadeInAnim = buttonsList[i].gameObject.AddComponent<SGFadeAnimation>();
             fadeInAnim.SetAnimation("initFade", showDelayTime, showTotalTime, 0, 1, showEase);
-            SGFadeAnimation fadeOutAnim = buttonsList[i].gameObject.AddComponent<SGFadeAnimation>();
+            SGFadeAnimation fadeOutAnim = SGAnimation.GetAnimation(buttonsList[i].gameObject, "endFade") as SGFadeAnimation;
+            if (fadeOutAnim == null)
+                fadeOutAnim = buttonsList[i].gameObject.AddComponent<SGFadeAnimation>();
             fadeOutAnim.SetAnimation("endFade", hideDelayTime, hideTotalTime, 1, 0, hideEase);
 
             buttonsList[i].UpdateSGObject();
