@@ -27,14 +27,17 @@ public class ParabolicMove : MonoBehaviour {
 
 	//These methods prepare and start an xy parabolic move of the object with the throwAngles and speedHeight params.
 	public void Init(){
+		StopAllCoroutines();
 		PrepareParabolicShot();
 		StartCoroutine(ParabolicMoveProcess());
 	}
 	public void Init(Transform target){
+		StopAllCoroutines();
 		PrepareParabolicShot(target);
 		StartCoroutine(ParabolicMoveProcess());
 	}
 	public void Init(Vector3 endPosition) {
+		StopAllCoroutines();
 		PrepareParabolicShot(endPosition);
 		StartCoroutine(ParabolicMoveProcess());
 	}
@@ -101,15 +104,15 @@ public class ParabolicMove : MonoBehaviour {
 		while (moveInterpolator.NotEnded) {
 			// currentPerc runs alongside the interpolator so the arc height uses the same easing
 			// as the ground path.
-			currentPerc += moveSpeed * Time.deltaTime;
+			currentPerc = Mathf.Clamp01(currentPerc + moveSpeed * Time.deltaTime);
 			
 			currentPos = moveInterpolator.UpdateClampedPerc(Time.deltaTime);
 			currentTime = fulltime * easingFunc(currentPerc);
 			currentPos.y += Interpolation.MotionEq.ConstantLinearAccel(speedY, Utils.gravity, currentTime);
 			
 			if (lookAtDirection) {
-				// LookAt takes a world point, so it gets the step difference as a point.
-				transform.LookAt(currentPos - transform.position);
+				// LookAt takes a world point, so it gets the next position on the arc.
+				transform.LookAt(currentPos);
 			}
 
 			transform.position = currentPos;
