@@ -35,9 +35,9 @@ public class PathMover : MonoBehaviour {
 	public void SetPathPoints(Vector3 init, Vector3 end){ initPoint = init; endPoint = end; }
 	public void SetDestination(Vector3 end){ initPoint = moveableObject.position; endPoint = end; }
 	/// <summary>
-	/// True only at either end of the path, so also true before any movement.
+	/// True only at or past either end of the path, so also true before any movement.
 	/// </summary>
-	public bool IsPathEnded{ get { return Mathf.Approximately(0f, perc) || Mathf.Approximately(1f, perc); } }
+	public bool IsPathEnded{ get { return perc <= 0f || 1f <= perc || Mathf.Approximately(0f, perc) || Mathf.Approximately(1f, perc); } }
 	public bool IsInOrigin{ get { return Mathf.Approximately(0f, Vector3.Distance(origin, moveableObject.position)); } }
 
 
