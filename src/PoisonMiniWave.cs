@@ -77,9 +77,10 @@ public class PoisonMiniWave : MonoBehaviour
 	//Si la onda toca un enemigo se envía el mensaje para envenenarlo
 	void OnTriggerEnter (Collider other) 
 	{
-		if (poisonWave != null)
+		EnemyIAController enemy = other.transform.root.GetComponent<EnemyIAController>();
+		if (poisonWave != null && enemy != null)
 		{
-			poisonWave.AddEnemy(other.transform.root.GetComponent<EnemyIAController>());
+			poisonWave.AddEnemy(enemy);
 		}
 	}
 }
