@@ -39,6 +39,7 @@ public class PrefabLoad : MonoBehaviour
 	public IEnumerator LoadCoroutine ()
 	{
 		prefabList = new List<GameObject>();
+		numPrefabsLoaded = 0;
 		GameObject prefab = null;
 		foreach (string prefabName in prefabNames) {
 			// A missing resource or a non-GameObject adds null but still counts as loaded.
@@ -60,7 +61,7 @@ public class PrefabLoad : MonoBehaviour
 	public void Unload(){
 		prefabList.Clear();
 		numPrefabsLoaded = prefabList.Count;
-		prefabList = null;
+		prefabList = new List<GameObject>();
 		Resources.UnloadUnusedAssets ();
 		OnUnloadEndedEvent();
 	}
