@@ -193,8 +193,8 @@ public class PrefabManager : MonoBehaviour
 	{
 		instance = null;
 		prefabLoaders = null;
-		// Throws if Init was never called, since type2PrefabTable is only created there.
-		type2PrefabTable.Clear ();
+		// type2PrefabTable is only created in Init, so it may still be null here.
+		if (type2PrefabTable != null) type2PrefabTable.Clear ();
 		type2PrefabTable = null;
 		saveActionsTable.Clear ();
 		saveActionsTable = null;
@@ -241,6 +241,7 @@ public class PrefabManager : MonoBehaviour
 	/// <returns>The all prefabs.</returns>
 	private IEnumerator UnloadUnusedAssets()
 	{
+		loadComplete = false;
 		// Tables are emptied before loaders unload so no lookup hands out a prefab being released.
 		foreach(KeyValuePair<GameElement, Hashtable> tableEntry in type2PrefabTable)
 		{
@@ -417,7 +418,7 @@ public class PrefabManager : MonoBehaviour
 	/// </summary>
 	public void LoadAllPrefabsInEditor()
 	{
-		// A second call does nothing once a load has completed; SPECIAL is not saved on this path.
+		// A second call does nothing once a load has completed.
 		if(loadComplete){
 			return;
 		}
@@ -446,6 +447,8 @@ public class PrefabManager : MonoBehaviour
 		SaveStrategicsInTable();
 		// TOWERS
 		SaveTowersInTable();
+		// SPECIAL
+		SaveSpecialInTable();
 		// ENEMIES
 		SaveEnemiesInTable();
 		
