@@ -39,10 +39,11 @@ public class PricesManager : MonoBehaviour {
 		yield return www;
 
 		if(www.error == null) {
-			// The response must be a JSON object whose "potions", "arrows", "bows" and "bracers"
-			// members are objects keyed by prefab name. A missing section leaves its table null,
-			// and that category is then skipped.
-			Hashtable dataTable = (Hashtable)JSONParser.JSON.JsonDecode(www.text);	
+			// The "potions", "arrows", "bows" and "bracers" members are objects keyed by prefab
+			// name. A body that is not a JSON object counts as one with no sections. A missing
+			// section leaves its table null, and that category is then skipped.
+			Hashtable dataTable = JSONParser.JSON.JsonDecode(www.text) as Hashtable;
+			if(dataTable == null) dataTable = new Hashtable();
 			
 			potionsOnlinePrices = (Hashtable)dataTable["potions"];
 			arrowsOnlinePrices = (Hashtable)dataTable["arrows"];
@@ -143,7 +144,7 @@ public class PricesManager : MonoBehaviour {
 		foreach (Item.TYPE bowType in System.Enum.GetValues(typeof(Item.TYPE))) {
 			prefab = PrefabManager.Instance.GetPrefabItem(PrefabManager.GameElement.BOW, bowType);	
 			
-			if(prefab != null && PlayerPrefs.HasKey("PRIZE_" + prefab.name) && prefab.GetComponent<Bow>() != null) {
+			if(prefab != null && PlayerPrefs.HasKey(PREF + prefab.name) && prefab.GetComponent<Bow>() != null) {
 			}
 		}
 		
