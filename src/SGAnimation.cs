@@ -44,6 +44,7 @@ public class SGAnimation : MonoBehaviour
 			animate = false;
 			actualTimer = 0;
 		}
+		isPlaying = false;
 		Locker(this, false);
 	}
 
