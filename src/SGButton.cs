@@ -82,13 +82,12 @@ public class SGButton : SGImage
             properties.initialized = true;
             this.enabled = true;
             
-            // A selectable, selected button skips the disabled branch; SetSelected does nothing
-            // while disabled, so such a button keeps the normal image material set by the base
-            // Init.
-            if(selectable && selected)
-                SetSelected(selected);
-            else if(properties.disabled)
+            // A disabled button takes the disabled branch first; SetSelected does nothing
+            // while disabled, so it runs only for enabled, selectable, selected buttons.
+            if(properties.disabled)
                 SetDisabled(true);
+            else if(selectable && selected)
+                SetSelected(selected);
         }
     }
 
