@@ -415,7 +415,7 @@ public class SGImage : SGObject
                 u[12].y = u[13].y = u[14].y = u[15].y = (botY)/imageTexture.height;
                 vert[12].y = vert[13].y = vert[14].y = vert[15].y = - (y2 - y1) * unitaryDistance.y;
             }
-            else if(botY < guiSize.y - ninePatch.y2)
+            else if(botY < guiSize.y - ninePatch.y1)
             {
                 u[8].y = u[9].y = u[10].y = u[11].y = (ninePatch.y2 + (botY - ninePatch.y2)/(guiSize.y - (ninePatch.y1 + ninePatch.y2)) * (imageTexture.height - (ninePatch.y1 + ninePatch.y2)))/imageTexture.height;
                 vert[8].y = vert[9].y = vert[10].y = vert[11].y = vert[12].y = vert[13].y = vert[14].y = vert[15].y = - (y2 - y1) * unitaryDistance.y;
