@@ -294,6 +294,10 @@ public class SGLabel : SGObject
 			{
 				for(; auxCharCode < text.Length && text[auxCharCode] != '\\'; auxCharCode++)
 				{
+					if(charsObject[auxCharCode] == null)
+					{
+						continue;
+					}
 					charsObject[auxCharCode].transform.position = new Vector3(
 						charsObject[auxCharCode].transform.position.x + (middlePoint - linePixelSizes[auxLinePixelSize] / 2) * unitaryDistance.x,
 						charsObject[auxCharCode].transform.position.y,
@@ -516,6 +520,7 @@ public class SGLabel : SGObject
 		// vertex two below it, so a whole column is clamped at once.
 		for(int auxVertex = 0; auxVertex < vertices.Length; auxVertex += auxVertex % 2 > 0 ? 3 : 1)
 		{
+			auxConditionToBreak = false;
 			if(x1 * unitaryDistance.x > guiAbsolutePosition.x * unitaryDistance.x + vertices[auxVertex].x)
 			{
 				vertices[auxVertex].x = vertices[auxVertex + 2].x = (x1 - guiAbsolutePosition.x) * unitaryDistance.x;
@@ -602,6 +607,7 @@ public class SGLabel : SGObject
 			// The per-character objects are only needed to build the combined mesh, so they are
 			// removed afterwards.
 			meshFilters[auxMesh].gameObject.SetActive(false);
+			meshFilters[auxMesh].transform.parent = null;
 			
 			Destroy(meshFilters[auxMesh].renderer);
 			Destroy(meshFilters[auxMesh].mesh);
