@@ -233,6 +233,10 @@ public class SGObject : MonoBehaviour {
     /// </summary>
     private Vector3 posInScreen = Vector3.zero;
     /// <summary>
+    /// Parent priority that the last Init added to properties.priority.
+    /// </summary>
+    private int addedParentPriority;
+    /// <summary>
     /// Callback that is invoked when this SGObject instance recieves a onTouchDown.
     /// </summary>
     public Action<SGEvent> OnTouchDownAction = delegate(SGEvent inputEvent) {
@@ -375,9 +379,10 @@ public class SGObject : MonoBehaviour {
             parentSGObject = parent.GetComponent<SGObject>();
             
             if(parentSGObject != null){
-                // The parent must already be initialised so that its properties exist. Each call
-                // to Init adds the parent's priority again.
-                properties.priority = parentSGObject.properties.priority + properties.priority;
+                // The parent must already be initialised so that its properties exist. A later
+                // Init replaces the parent priority added before instead of adding it again.
+                properties.priority = parentSGObject.properties.priority + properties.priority - addedParentPriority;
+                addedParentPriority = parentSGObject.properties.priority;
                 
                 // A bound parent becomes the bound object. Otherwise its own bound object is
                 // inherited, so a scroll's reference reaches every nested descendant.
@@ -986,7 +991,7 @@ public class SGObject : MonoBehaviour {
         if(properties != null && properties.initialized && properties.unloadAssetsOnDestroy){
             UnloadAssets();
             
-            SGObject[] childrenSGObjects = GetComponentsInChildren<SGObject>(true);
+            SGObject[] childrenSGObjects = FindChildrens(true);
             foreach(SGObject sgObj in childrenSGObjects){
                 if(sgObj.transform != transform){
                     sgObj.UnloadAssetsInHyerarchy();
