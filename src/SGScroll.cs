@@ -588,10 +588,12 @@ public class SGScroll : SGObject {
         items = new List<SGObject>();
         
         // Reorder our list depending on the sort function
-        foreach (SGObject sgObj in FindChildrens(false)) {
-            // Only active direct children become items, so children inactive at reload time are
-            // left out.
-            items.Add(sgObj);
+        foreach (SGObject sgObj in FindChildrens(true)) {
+            // Children the scroll turned off out of view stay items; a child hidden with canShow
+            // off is left out.
+            if (sgObj.properties.canShow) {
+                items.Add(sgObj);
+            }
         }
         // Sorts through a wrapper that reads SortFunction at call time. The default compares names
         // as strings, so "item10" sorts before "item2".
