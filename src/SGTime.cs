@@ -84,6 +84,10 @@ public class SGTime : MonoBehaviour {
 
 			internalTime = internalTime + auxDelta;
 		}
+		else
+		{
+			internalDeltaTime = 0;
+		}
 	}
 
 	/// <summary>
