@@ -59,9 +59,12 @@ public class SandwichPanel : SGButton
 			// changes while it is visible.
 			this.fadeOut.endAnimationAction = delegate
 			{
-				this.contentLabel.SetText(this.text[this.actualLine]);
-				this.fadeIn.PrepareAnimation();
-				this.fadeIn.PlayAnimation();
+				if (this.actualLine < this.text.Length)
+				{
+					this.contentLabel.SetText(this.text[this.actualLine]);
+					this.fadeIn.PrepareAnimation();
+					this.fadeIn.PlayAnimation();
+				}
 			};
 			base.Init();
 			OnClickAction = delegate(SGEvent eventDown, SGEvent eventUp)
