@@ -20,6 +20,7 @@ public class Scalator : MonoBehaviour {
 		currentInitScale = endScale;
 		currentEndScale = initScale;
 		vecInterpolator.Init(ref currentInitScale, ref currentEndScale, speed, Functions.EaseType.LINEAR);
+		vecInterpolator.easingFunc = Functions.GetEaseFunction(easeType);
 	}
 
 	void Awake() {
@@ -47,6 +48,7 @@ public class Scalator : MonoBehaviour {
             // At each end the two scales swap, so the object pulses back and forth forever.
             Utils.Swap(ref currentInitScale, ref currentEndScale);
 			vecInterpolator.Init(ref currentInitScale, ref currentEndScale, speed, Functions.EaseType.LINEAR);
+			vecInterpolator.easingFunc = Functions.GetEaseFunction(easeType);
 		}
 		
 	}
