@@ -244,10 +244,13 @@ public class ScreenControllerGUI : SGImage
                     SGAnimation bookOut = SGAnimation.GetAnimation(bookMenu.gameObject, "hideM");
                     SGAnimation mapIn = SGAnimation.GetAnimation(playerMenu.gameObject, "showM");
 
-                    // Both end callbacks run the tutorial check and ShowMenus, so they may run
-                    // twice when both animations finish.
+                    // Both end callbacks may run the tutorial check and ShowMenus; the flag lets
+                    // only the first one to finish do so.
+                    bool menusShown = false;
                     mapIn.endAnimationAction = delegate ()
                     {
+                        if (menusShown) return;
+                        menusShown = true;
                         if (!TryMainMenuTutorial())
                             TryMenuMessageServer();
                         playerMenu.ShowMenus();
@@ -258,6 +261,8 @@ public class ScreenControllerGUI : SGImage
                     bookOut.endAnimationAction = delegate ()
                     {
                         bookMenu.Hide();
+                        if (menusShown) return;
+                        menusShown = true;
                         if (!TryMainMenuTutorial())
                             TryMenuMessageServer();
                         playerMenu.ShowMenus();
