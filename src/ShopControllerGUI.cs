@@ -260,11 +260,14 @@ public class ShopControllerGUI : MonoBehaviour, IShop3DListener, IPathListener
 	}
 
 	/// <summary>
-	/// Called when the store fails to start. It only clears the pending state, so the next
-	/// money-button press tries again.
+	/// Called when the store fails to start. It clears the pending state and turns the buy panel
+	/// preview back on if that panel is showing, so the next money-button press tries again.
 	/// </summary>
 	void CantShowPanel() {
 		bankButtonPushed = false;
+		if (buyPanel.isBuyPanelShowed) {
+			buyPanel.Set3DElementActive (true);
+		}
 
 		SkullStore.OnSuccesfulInit -= ShowBankPanel;
 		SkullStore.OnFailedInit -= CantShowPanel;
