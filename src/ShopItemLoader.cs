@@ -30,11 +30,11 @@ public class ShopItemLoader {
 	}
 	
 	/// <summary>
-	/// Loaded assets that are not GameObjects give null after the cast and are skipped.
+	/// Loaded assets that are not GameObjects are skipped and not cloned.
 	/// </summary>
 	public void Instantiate() {
 		foreach(Object item in itemPrefabs) {
-			GameObject newItem = Object.Instantiate(item) as GameObject;
+			GameObject newItem = item is GameObject ? Object.Instantiate(item) as GameObject : null;
 			
 			if(newItem != null) {
 				items.Add(newItem);
