@@ -10,6 +10,7 @@ public class SkillArrowHelp {
 	private static float timeToHide=4;
 	private static bool arrowActive = false;
 	private static bool skillButtonDisabled = false;
+	private static int arrowShowCount = 0;
 
 	private static GUIArrowData arrowData;
 	private static int currentSkillUses;
@@ -65,6 +66,7 @@ public class SkillArrowHelp {
 		if (currentSkillUses < MAX_SKILL_USES && !arrowActive && !skillButtonDisabled) {
 		
 			arrowActive = true;
+			arrowShowCount++;
 			TutorialGUIFactory.ShowTutorialArrow (arrowData); 
 
 			CoroutineController.LaunchCoroutine(EndArrowWhenTimeIsDone);
@@ -92,9 +94,10 @@ public class SkillArrowHelp {
 	}
 
 	private static IEnumerator EndArrowWhenTimeIsDone() {
+		int showId = arrowShowCount;
 		yield return new WaitForSeconds (timeToHide);
-		// Runs even if the arrow was already hidden by HideArrow, then hides it again with the
-		// non-immediate hide.
+		// Only hides the arrow shown by the same ShowArrow call, using the non-immediate hide.
+		if (showId != arrowShowCount) yield break;
 		arrowActive = false;
 		TutorialGUIFactory.HideTutorialArrow (arrowData);
 	}
