@@ -161,9 +161,9 @@ public class SoundPool
     }
 
     /// <summary>
-    /// Skips playback when this clip already has its full quota of sources of this type. The else
-    /// branch only applies when the type has never been played. A known type with an unknown clip
-    /// name plays nothing.
+    /// Skips playback when this clip already has its full quota of live sources of this type. The
+    /// outer else branch only applies when the type has never been played. A known type with an
+    /// untracked clip name plays the clip.
     /// </summary>
     public static void PlaySoundContinue(string soundName, SoundType type)
     {
@@ -177,6 +177,13 @@ public class SoundPool
             if (sourcesInType.ContainsKey(soundName))
             {
                 Queue<AudioSource> sources = sourcesInType[soundName];
+                int queuedCount = sources.Count;
+                for (int i = 0; i < queuedCount; i++)
+                {
+                    AudioSource queued = sources.Dequeue();
+                    if (queued != null)
+                        sources.Enqueue(queued);
+                }
                 if (sources.Count < soundTypeRepetitions[type])
                 {
                     if (soundTable.ContainsKey(soundName))
@@ -185,6 +192,11 @@ public class SoundPool
                         PlayAudioSourceOnQueue(aObject.GetComponent<AudioSource>(), type);
                     }
                 }
+            }
+            else if (soundTable.ContainsKey(soundName))
+            {
+                GameObject aObject = CreateAudioSourceGO(soundName, type, soundTable[soundName]);
+                PlayAudioSourceOnQueue(aObject.GetComponent<AudioSource>(), type);
             }
         }
         else if (soundTable.ContainsKey(soundName))
@@ -306,7 +318,9 @@ public class SoundPool
         if (!Initialized)
             return;
 
-        // The indexer throws KeyNotFoundException if no sound of this type has ever been played.
+        // Nothing to stop if no sound of this type has ever been played.
+        if (!playedAudioSources.ContainsKey(soundType))
+            return;
         Dictionary<string, Queue<AudioSource>> sourcesInType = playedAudioSources[soundType];
 
         foreach (string name in sourcesInType.Keys)
