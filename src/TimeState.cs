@@ -49,7 +49,7 @@ public class TimeState : hfsm.State {
 			// The comparison is strict, so a timer exactly equal to the step waits for the next
 			// tick. Only one time action fires per tick, however many steps have built up.
 			if (this.timeStep < this.timer) {
-				this.elapsedTime += this.timer;	
+				this.elapsedTime += this.timer - this.timer % this.timeStep;	
 				if (this.timeAction != null) this.timeAction(this);
 				// Keeps the leftover: a 0.05 timer with a 0.0333 step leaves about 0.0167.
 				this.timer %= this.timeStep;
