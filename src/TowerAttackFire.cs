@@ -57,12 +57,10 @@ public class TowerAttackFire : TowerAttack {
 	    if (canRotate) {
 	        towerFireAnimation.Stop ();
 	    }
-	    // Returns before base.RemoveEnemy when there is no current target, so the base removal is
-	    // skipped in that case.
-	    if (attackedEnemy == null) {
-	        return;
+	    // The last position is recorded only when there is a current target.
+	    if (attackedEnemy != null) {
+	        lastPositionOfEnemyOutOfRange = attackedEnemy.transform.position;
 	    }
-		lastPositionOfEnemyOutOfRange = attackedEnemy.transform.position;
 		base.RemoveEnemy (deadEnemy);
 	}
 
