@@ -86,8 +86,10 @@ public class TowerAttackPoison : TowerAttack {
 	}
 
 	protected override void RemoveEnemy(GameObject deadEnemy) {
-		// Assumes attackedEnemy is set whenever an enemy is removed; a null target here throws.
-		lastPositionOfEnemyOutOfRange = attackedEnemy.transform.position;
+		// Records the current target's last position when a target is set.
+		if (attackedEnemy != null) {
+			lastPositionOfEnemyOutOfRange = attackedEnemy.transform.position;
+		}
 		base.RemoveEnemy (deadEnemy);
 	}
 
