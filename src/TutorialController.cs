@@ -61,13 +61,18 @@ public class TutorialController : PersistenceManager.PersistantObject
 		Hashtable tutorialStateTable = RootState.GetCompletionStatus();
 		Add( "tutorialStatus", tutorialStateTable );
 		
-		PersistenceManager.GetInstance().Insert( fileName + GameSlot, instance, (Hashtable objInfo) => {
+		WriteSlot( GameSlot );
+	}
+	
+	private void WriteSlot( int slot )
+	{
+		PersistenceManager.GetInstance().Insert( fileName + slot, this, (Hashtable objInfo) => {
 			return Utils.SafeCompare( Utils.SafeToString(objInfo["slotGame"]), Utils.SafeToString( Get("slotGame") ) );
 		});
 		
 		// The object is inserted first and the slot's document is written afterwards, so the write
 		// includes the entries added above.
-		PersistenceManager.GetInstance().PersistDocument( fileName + GameSlot );
+		PersistenceManager.GetInstance().PersistDocument( fileName + slot );
 	}
 	
 	public void Load( int gameSlot )
@@ -116,17 +121,17 @@ public class TutorialController : PersistenceManager.PersistantObject
 	
 	public override List<PersistenceManager.PersistantObject> GetList()
 	{
-		List<PersistenceManager.PersistantObject> lstFound = PersistenceManager.GetInstance().Select( fileName, null );
+		List<PersistenceManager.PersistantObject> lstFound = PersistenceManager.GetInstance().Select( fileName + GameSlot, null );
 		return lstFound;
 	}
 
 	public override void Delete()
 	{
-		PersistenceManager.GetInstance().Delete( fileName, (Hashtable objInfo) => {
+		PersistenceManager.GetInstance().Delete( fileName + GameSlot, (Hashtable objInfo) => {
 			return Utils.SafeCompare( Utils.SafeToString(objInfo["slotGame"]), Utils.SafeToString( Get("slotGame") ) );
 		});
 		
-		PersistenceManager.GetInstance().PersistDocument( fileName );
+		PersistenceManager.GetInstance().PersistDocument( fileName + GameSlot );
 	}
 
 	public bool IsTutorialCompleted( string tutorialName )
@@ -199,9 +204,12 @@ public class TutorialController : PersistenceManager.PersistantObject
 	
 	public void CallPersist()
 	{
-		// Persist runs on a new thread, and this method returns at once without waiting for the
-		// write.
-		System.Threading.Thread sthread = new System.Threading.Thread( Persist );
+		// The state is read here and the write runs on a new thread, and this method returns at
+		// once without waiting for the write.
+		Add( "gameSlot", GameSlot );
+		Add( "tutorialStatus", RootState.GetCompletionStatus() );
+		int slot = GameSlot;
+		System.Threading.Thread sthread = new System.Threading.Thread( () => WriteSlot( slot ) );
 		sthread.Start();
 	}
 	
