@@ -51,6 +51,7 @@ public class TutorialNarratorController : MonoBehaviour
 		// SetInactive unsubscribes itself, so the narrator is deactivated once per Hide rather
 		// than on every later slide.
 		EndHideEvent += SetInactive;
+		StopAllCoroutines ();
 		StartCoroutine (InterpolationCoroutine ());
 	}
 	
