@@ -56,6 +56,9 @@ public class VisorEject : MonoBehaviour {
 	}
 	
 	public void Eject () {
+		if(ejected){
+			return;
+		}
 		ejected = true;
 		
 		thisParent = thisTransform.parent;
