@@ -24,10 +24,10 @@ public class testMaterials : MonoBehaviour {
 			if(!atlasMode)
 			{
 				atlasMode=true;
-				// Only renderers that still exist and are enabled get their material back.
+				// Only renderers that still exist get their material back.
 				foreach(GameObject go in materials.Keys)
 				{
-					if(go.renderer!=null && go.renderer.enabled)
+					if(go.renderer!=null)
 					{
 						go.renderer.sharedMaterial=(Material)materials[go];
 					}
