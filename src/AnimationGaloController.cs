@@ -594,11 +594,9 @@ public class AnimationGaloController : AnimationEnemyController {
 				
 			}else if (enemy.state == EnemyIAController.ENEMY_STATE.IN_ENEMY_WALL) {
 				
-				// This uses the Animation on this GameObject itself, not the one on the Model
-				// child that the other branches use.
-				animation["Ataque_Galo"].speed = offsetFrozen;
+				animationController["Ataque_Galo"].speed = offsetFrozen;
 				
-				animation.CrossFade("Ataque_Galo",0.2f);
+				animationController.CrossFade("Ataque_Galo",0.2f);
 				
 				currentAnimation = "Ataque_Galo";
 				
@@ -609,11 +607,9 @@ public class AnimationGaloController : AnimationEnemyController {
 			//Para de correr	
 			} else if (enemy.state == EnemyIAController.ENEMY_STATE.MOVING) {
 				
-				// Same as above: the Animation on this object is driven here, not
-				// animationController.
-				animation["Ciclo_Caminar_General_Small"].speed = offsetFrozen;
+				animationController["Ciclo_Caminar_General_Small"].speed = offsetFrozen;
 				
-				animation.CrossFade("Ciclo_Caminar_General_Small",0.2f);
+				animationController.CrossFade("Ciclo_Caminar_General_Small",0.2f);
 				
 				currentAnimation = "Ciclo_Caminar_General_Small";
 
@@ -1400,9 +1396,9 @@ public class AnimationGaloController : AnimationEnemyController {
 				
 			}else if (enemy.state == EnemyIAController.ENEMY_STATE.IN_ENEMY_WALL) {
 				
-				animation["Ataque_Galo"].speed = offsetFrozen;
+				animationController["Ataque_Galo"].speed = offsetFrozen;
 				
-				animation.CrossFade("Ataque_Galo",0.2f);
+				animationController.CrossFade("Ataque_Galo",0.2f);
 				
 				currentAnimation = "Ataque_Galo";
 				
