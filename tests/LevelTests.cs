@@ -83,6 +83,48 @@ public class LevelTests
 		Assert.True(points.skullShot.activeSelf);
 	}
 
+	[Fact]
+	public void AShieldHitPlaysTheShieldClipOnceAndALaterBodyHitPlaysAnOrdinaryHitClip()
+	{
+		Level(10, true);
+		GameObject path = WayPath("Path", new float[] { 0, 30 }, new[] {
+			EnemyIAController.ENEMY_STATE.MOVING_IN_LINE, EnemyIAController.ENEMY_STATE.FINISH_PATH });
+		GameObject medieval = EnemyPrefab("Medieval", 1000, 1);
+		GameObject legionary = EnemyPrefab("LegionarioRomano", 1000, 1);
+		UnityEngine.Object.DestroyImmediate(legionary.GetComponent<AnimationEnemyController>());
+		legionary.AddComponent<AnimationLegionarioRomanoController>();
+		medieval.GetComponent<EnemyIAController>().healthShield = 1000;
+		legionary.GetComponent<EnemyIAController>().healthShield = 1000;
+		StageInfo stage = Stage(new List<GameObject> { path }, 0.5f, new[] { medieval, legionary });
+		RunUntil(() => stage.waves[0].enemies.Count == 2 && stage.waves[0].enemies[1].activeSelf, 2f);
+
+		// Each enemy's shield clip and its ordinary hit clips.
+		string[][] clipsOf = {
+			new[] { "Danios_04_Escudo_General_Small", "Danios_01_General_Small", "Danios_02_General_Small" },
+			new[] { "Danio_05_Escudo_General_Mediano", "Danio_01_General_Mediano", "Danio_01_General_Mediano" } };
+		for (int i = 0; i < 2; i++) {
+			EnemyIAController enemy = Released(stage, 0, i);
+			Animation clips = enemy.transform.FindChild("Model").GetComponent<Animation>();
+			string[] names = clipsOf[i];
+			Damage hit = new Damage();
+			hit.damage = 4;
+
+			// An arrow on the shield: the shield clip, then back to walking.
+			enemy.damageInHalf(hit, true);
+			RunUntil(() => clips.IsPlaying(names[0]), 0.5f);
+			Assert.True(clips.IsPlaying(names[0]));
+			RunUntil(() => enemy.state != EnemyIAController.ENEMY_STATE.HIT, 3f);
+			Assert.NotEqual(EnemyIAController.ENEMY_STATE.HIT, enemy.state);
+
+			// An arrow in the body later: an ordinary hit clip.
+			enemy.damageInBody(hit);
+			RunUntil(() => clips.IsPlaying(names[1]) || clips.IsPlaying(names[2]), 0.5f);
+			Assert.True(clips.IsPlaying(names[1]) || clips.IsPlaying(names[2]));
+			Assert.False(clips.IsPlaying(names[0]));
+		}
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// ------------------------------------------------------------------ win
 
 	[Fact]
