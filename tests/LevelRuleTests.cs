@@ -728,4 +728,52 @@ public class LevelRuleTests : IDisposable
 		Assert.True(spot.collider.enabled);
 		Assert.Empty(EngineHost.Errors);
 	}
+
+	[Fact]
+	public void TwoFireArrowsAtOnceSetTheBarrelOffOnlyOnce()
+	{
+		Scene();
+		BoxMenuContext menu = BuildMenu(200);
+		StageInfo stage = Wave(50);
+		BaseElement spot = Spot(BaseElement.TYPE.STRATEGIC, new Vector3(2, 0, 5));
+		GameObject strategic = BuildStrategic(menu, spot, 1, StrategicObject.TYPE.EXPLOSIVE);
+		ExplosiveBarrelLogic barrel = strategic.transform.Find("Barrel").GetComponent<ExplosiveBarrelLogic>();
+		RunUntil(() => stage.waves[0].enemies.Count == 1 && Released(stage, 0, 0).transform.position.z > 4f, 5f);
+		EnemyIAController near = Released(stage, 0, 0);
+
+		// The second arrow reaches the barrel before it is gone: the enemy is hurt once.
+		Vector3 at = barrel.transform.position + Vector3.up;
+		FlyingArrow(Damage.TYPE.FIRE, 0, at + new Vector3(4, 0, 0), at);
+		FlyingArrow(Damage.TYPE.FIRE, 0, at + new Vector3(-4, 0, 0), at);
+		EngineHost.Frames(20, Dt);
+		Assert.Equal(40, near.health);
+		Assert.True(strategic == null);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ArrowsThroughAMushroomSpendNoneOfItsSprays()
+	{
+		Scene();
+		BoxMenuContext menu = BuildMenu(200);
+		StageInfo stage = Wave(1000);
+		BaseElement spot = Spot(BaseElement.TYPE.STRATEGIC, new Vector3(0, 0, 20));
+		GameObject strategic = BuildStrategic(menu, spot, 2, StrategicObject.TYPE.MUSHROOM);
+		MushroomLogic mushroom = strategic.transform.Find("Seta").GetComponent<MushroomLogic>();
+
+		// Before the enemy comes near, two arrows fly into its sphere, a recharge apart.
+		Vector3 at = mushroom.transform.position + Vector3.up;
+		FlyingArrow(Damage.TYPE.NORMAL, 0, at + new Vector3(5, 0, 0), at);
+		EngineHost.Frames(300, Dt);
+		FlyingArrow(Damage.TYPE.NORMAL, 0, at + new Vector3(5, 0, 0), at);
+		EngineHost.Frames(50, Dt);
+		EnemyIAController enemy = Released(stage, 0, 0);
+		Assert.Equal(1000, enemy.health);
+
+		// The enemy walking in is still sprayed, and after two sprays the mushroom withers.
+		RunUntil(() => strategic == null, 20f);
+		Assert.True(enemy.health < 1000);
+		Assert.True(strategic == null);
+		Assert.Empty(EngineHost.Errors);
+	}
 }
