@@ -168,6 +168,37 @@ public class GuiAndTutorialTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// The first level's opening message has two pages in the sandwich panel: a second tap while
+	// the first page fades out closes it and completes its step without an error.
+	[Fact]
+	public void ADoubleTapOnTheTwoPageSandwichPanelClosesIt()
+	{
+		EngineHost.SetScreen(1136, 640);
+		new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+		Lang.initialize(Resources.Load("LangPack", typeof(TextAsset)) as TextAsset, "eng");
+		TutorialController tutorial = TutorialController.Instance;
+		tutorial.GameSlot = 2;
+		tutorial.Init();
+		StageInfo stage = Make<StageInfo>("StageInfo");
+		stage.autogenerateEnemies = false;
+		tutorial.CurrentStageInfo = stage;
+		TutorialGUIFactory.Init();
+
+		string path = "gameTutorial:level01Tutorial:tutorialStep1";
+		tutorial.SetTutorialState(path);
+		SandwichPanel sandwich = GameObject.Find("SandwichPanel_Tutorial").GetComponent<SandwichPanel>();
+		Assert.Equal(2, Lang.getTextArray("TUTORIAL_LEVEL01_MESSAGE01").Length);
+		SGAnimation moveIn = SGAnimation.GetAnimation(sandwich.FindChild("0_box_Sandwich").gameObject, "movein");
+		RunUntil(() => !moveIn.IsPlaying());
+
+		sandwich.OnClickAction(null, null);
+		sandwich.OnClickAction(null, null);
+		RunUntil(() => Step(path).Completed);
+		Assert.False(sandwich.gameObject.activeSelf);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// The paths of the message steps under the state, in the order the tree holds them.
 	static void MessageSteps(hfsm.State state, string path, List<string> steps)
 	{

@@ -154,6 +154,23 @@ public class MenuJobTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// The book's two-page message for an item not owned yet: a second tap while the first page
+	// fades out closes the panel without an error.
+	[Fact]
+	public void ADoubleTapOnTheBooksTwoPageMessageClosesIt()
+	{
+		ScreenControllerGUI screens = Screens();
+		screens.ShowMessagePanel(null, Lang.getText("BOOKCONTROLLER_MESSAGE_NOITEM1"), Lang.getText("BOOKCONTROLLER_MESSAGE_NOITEM2"));
+		MessagePanel message = screens.messagePanel;
+		SGAnimation moveIn = SGAnimation.GetAnimation(message.FindChild<SGImage>("0_box_Message").gameObject, "movein");
+		RunUntil(() => !moveIn.IsPlaying());
+
+		message.OnClickAction(null, null);
+		message.OnClickAction(null, null);
+		RunUntil(() => !message.gameObject.activeSelf);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// ---- Job 8: save slots ----
 
 	static string Slot(int slot)
