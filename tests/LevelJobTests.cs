@@ -403,6 +403,35 @@ public class LevelJobTests : IDisposable
 	}
 
 	[Fact]
+	public void ATouchReleasedBeforeTheDrawCanShootKeepsTheBowInItsAimPoseWithTheAimingArcher()
+	{
+		Travel(10);
+		CharacterIAController archer = LevelScene();
+		EngineHost.Frames(3, Dt);
+		Animation bow = archer.bowParent.FindChild("BoneBow").animation;
+		Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+
+		EngineHost.SetTouches(new Touch(0, centre, TouchPhase.Began));
+		EngineHost.Frame(Dt);
+		for (int i = 0; i < 100 && archer.state != CharacterIAController.CHARACTER_STATE.TENSE_WITHOUT_THROW; i++) {
+			EngineHost.SetTouches(new Touch(0, centre, TouchPhase.Stationary));
+			EngineHost.Frame(Dt);
+		}
+		Assert.Equal(CharacterIAController.CHARACTER_STATE.TENSE_WITHOUT_THROW, archer.state);
+
+		// Let go before the draw can shoot: the archer is back in the aiming idle, and so is the bow.
+		EngineHost.SetTouches(new Touch(0, centre, TouchPhase.Ended));
+		EngineHost.Frame(Dt);
+		EngineHost.SetTouches();
+		EngineHost.Frames(20, Dt);
+		Assert.Equal(CharacterIAController.CHARACTER_STATE.READY, archer.state);
+		Assert.True(archer.transform.FindChild("Model").animation.IsPlaying("Iddle_Apuntando_Character_v01"));
+		Assert.True(bow.IsPlaying("Apuntar_BoneBow"));
+		Assert.False(bow.IsPlaying("Reposo_BoneBow"));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
 	public void TheChargedBracerSkillButtonCastsTheBracersSkillAndRecharges()
 	{
 		Travel(10);
