@@ -153,6 +153,34 @@ public class BootTests : IDisposable
 		Assert.Equal("BoneBow", bow.name);
 	}
 
+	// After an unload the registry reports no load, and the editor load (a level played straight)
+	// builds every table again, SPECIAL too.
+	[Fact]
+	public void PrefabRegistryLoadsAgainInTheEditorAfterAnUnload()
+	{
+		PrefabManager manager = PrefabManagerObject();
+		manager.gameObject.SetActive(true);
+		manager.Init();
+		manager.InitLoad();
+		FramesUntil(() => manager.LoadComplete);
+		bool unloaded = false;
+		Action onUnload = () => { unloaded = true; };
+		PrefabManager.OnUnloadEndedEvent += onUnload;
+		try {
+			manager.UnloadPrefabs();
+			FramesUntil(() => unloaded);
+		} finally {
+			PrefabManager.OnUnloadEndedEvent -= onUnload;
+		}
+		Assert.False(manager.LoadComplete);
+
+		manager.LoadAllPrefabsInEditor();
+		Assert.True(manager.LoadComplete);
+		Assert.Equal("BoneBow", manager.GetPrefabItem(PrefabManager.GameElement.BOW, Item.TYPE.BONE_BOW).name);
+		Assert.Equal("AllBows", manager.GetPrefabItem(PrefabManager.GameElement.SPECIAL, Item.TYPE.ALL_BOWS).name);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	[Fact]
 	public void LanguageGivesTheTextsOfItsLanguageAndMarksAMissingKey()
 	{

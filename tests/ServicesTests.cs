@@ -30,8 +30,8 @@ public class ServicesTests
 }";
 
 	// A fresh engine and data folder, the hosts of the game's URLs pointed at a loopback port and,
-	// when asked, the values service stand-in serving Data there.
-	static ValuesServer Fresh(bool serviceUp)
+	// when asked, the values service stand-in serving Data (or the given documents) there.
+	static ValuesServer Fresh(bool serviceUp, string data = Data)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N"));
 		FreshEngine(dir);
@@ -42,7 +42,7 @@ public class ServicesTests
 			return null;
 		}
 		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "values.json"), Data);
+		File.WriteAllText(Path.Combine(dir, "values.json"), data);
 		ValuesServer server = new ValuesServer(port, Path.Combine(dir, "values.json"));
 		server.Start();
 		return server;
@@ -56,7 +56,7 @@ public class ServicesTests
 		lists[(int)PrefabManager.GameElement.BOW].Add(Prefab<Bow>("HorusBow", (Bow b) => { b.type = Item.TYPE.HORUS_BOW; b.price = 10; }));
 		lists[(int)PrefabManager.GameElement.POTION].Add(Prefab<Potion>("StaminaPotion", (Potion p) => { p.type = Potion.TYPE.STAMINA; p.price = 10; }));
 
-		LoadTables(lists).LoadPrefabs(PrefabManager.GameElement.SPECIAL, null);
+		LoadTables(lists);
 	}
 
 	// Runs frames until the condition holds (the answer comes over the loopback) or 10 s pass.
@@ -147,6 +147,30 @@ public class ServicesTests
 			Assert.Equal(served[i], PlayerPrefs.GetInt(CoinWSManager.COIN_VALUE_ID_BASE + i));
 		}
 		Assert.Equal(1, PlayerPrefs.GetInt("CoinsFromWS"));
+	}
+
+	[Fact]
+	public void OpeningTheStoreGoesOnWhenTheCoinsAnswerHoldsNoCoins()
+	{
+		ValuesServer server = Fresh(true, @"{ ""/webservice.php"": { ""message"": ""Back soon"" } }");
+		int[] had = (int[])CoinWSManager.GetCoinsAmountArray().Clone();
+		bool opened = false;
+		Action onInit = () => { opened = true; };
+		SkullStore.OnSuccesfulInit += onInit;
+		SkullStore.OnFailedInit += onInit;
+		try {
+			SkullStore.Instance.StoreOpening();
+			FramesUntil(() => opened);
+		} finally {
+			SkullStore.OnSuccesfulInit -= onInit;
+			SkullStore.OnFailedInit -= onInit;
+			server.Stop();
+		}
+
+		// The answer counts as a failed request: no error, and the packs keep the amounts they had.
+		Assert.Empty(EngineHost.Errors);
+		Assert.Equal(had, CoinWSManager.GetCoinsAmountArray());
+		Assert.False(PlayerPrefs.HasKey("CoinsFromWS"));
 	}
 
 	[Fact]
