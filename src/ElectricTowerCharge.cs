@@ -21,13 +21,13 @@ public class ElectricTowerCharge : MonoBehaviour
 	/// </summary>
 	public void InitCharge()
 	{
-		scalator.InitWithTime (ref this.initScale, ref this.endScale, this.chargeTime, Functions.EaseType.LINEAR);
+		scalator.InitWithTime (ref this.initScale, ref this.endScale, this.chargeTime, this.easeType);
 		this.electricRaysTransform.gameObject.SetActive (true);
 	}
 	
 	public void InitDischarge()
 	{
-		scalator.InitWithTime (ref this.endScale, ref this.initScale, this.dischargeTime, Functions.EaseType.LINEAR);
+		scalator.InitWithTime (ref this.endScale, ref this.initScale, this.dischargeTime, this.easeType);
 	}
 	
 	/// <summary>
