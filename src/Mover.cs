@@ -34,8 +34,7 @@ public class Mover : MonoBehaviour {
 	void Update() {
 		if (reset) {
 			reset = false;
-			posInterpolator.easingFunc = Functions.GetEaseFunction(easingType);
-			posInterpolator.InitWithTime(ref initPos, ref endPos, time, Functions.EaseType.LINEAR);
+			posInterpolator.InitWithTime(ref initPos, ref endPos, time, easingType);
 		}
 		
 		if (posInterpolator.NotEnded) {
