@@ -367,6 +367,64 @@ public class GuiAndTutorialTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	[Fact]
+	public void ACentredLabelSkipsACharacterItsFontLacksAndTextLaidOutTwiceInAFrameKeepsOnlyTheNewGlyphs()
+	{
+		TextAsset asset = FontAsset();
+		EngineHost.SetScreen(1136, 640);
+		SGController controller = new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+
+		// The font has no 'z': the label is centred and combined from the glyphs it has.
+		SGLabel label = NewLabel(controller, asset, 100);
+		label.properties.centerX = true;
+		label.SetText("AzV");
+		Assert.Equal(2 * 4, label.GetComponent<MeshFilter>().mesh.vertices.Length);
+
+		// A second text in the same frame: the mesh holds its glyphs only.
+		label.SetText("AV A");
+		Assert.Equal(4 * 4, label.GetComponent<MeshFilter>().mesh.vertices.Length);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void AScrollKeepsTheItemsScrolledOutOfViewWhenItsListIsUpdatedAndLeavesAHiddenOneOut()
+	{
+		EngineHost.SetScreen(1136, 640);
+		SGController controller = new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+
+		// A view one item high over five items, and a sixth child hidden as the quiver hides
+		// the slots it lacks.
+		SGScroll scroll = NewGui<SGScroll>("scroll", controller.transform, 100);
+		SGObject[] children = Enumerable.Range(0, 6).Select(i => NewGui<SGObject>(i + "_item", scroll.transform, 100)).ToArray();
+		scroll.Init();
+		children[5].properties.canShow = false;
+		children[5].Hide();
+		scroll.UpdateScrollList();
+
+		// Scrolled to the end, the first items are turned off; the list still holds all five.
+		scroll.SetScrollPosition(new Vector2(0, -400));
+		Assert.False(children[0].gameObject.activeSelf);
+		scroll.UpdateScrollList();
+		Assert.Equal(children.Take(5), scroll.GetItems());
+		Assert.False(children[5].gameObject.activeSelf);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// An SG object with a square box of the given side under the parent, as a scene holds it.
+	static T NewGui<T>(string name, Transform parent, float side) where T : SGObject
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		T sg = go.AddComponent<T>();
+		sg.properties = new SGObject.Properties();
+		sg.guiPositions = new SGObject.GuiPositions();
+		sg.guiSizes = new SGObject.GuiSizes();
+		sg.guiSizes.guiSize_IPhone5 = new Vector2(side, side);
+		return sg;
+	}
+
 	// A label with a box of the given width, as a scene holds it under the GUI controller.
 	static SGLabel NewLabel(SGController controller, TextAsset font, float width)
 	{

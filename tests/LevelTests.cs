@@ -184,6 +184,24 @@ public class LevelTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	[Fact]
+	public void TheFireTowersBallLandsOnTheSpotItIsThrownAt()
+	{
+		Level(10, true);
+		// The shipped fire ball, thrown as the tower throws it; frames of 0.03 s carry the last
+		// step past the end of the flight.
+		GameObject ball = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Towers/FireBall"), new Vector3(0, 3, 0), Quaternion.identity);
+		bool landed = false;
+		ball.GetComponent<ParabolicMove>().EndMoveAction += () => landed = true;
+		ball.GetComponent<ParabolicMove>().Init(new Vector3(4, 0, 10));
+		for (int i = 0; i < 100 && !landed; i++) {
+			EngineHost.Frame(0.03f);
+		}
+		Assert.True(landed);
+		Assert.True(Vector3.Distance(new Vector3(4, 0, 10), ball.transform.position) < 0.01f, "landed at " + ball.transform.position);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// ------------------------------------------------------------------ barricades
 
 	[Fact]
