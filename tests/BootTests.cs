@@ -1,5 +1,5 @@
-// Tests of issue 8: the boot from the first scene to the main menu (job 1) and the services it
-// starts: the prefab registry (job 2), the language (job 3) and the sounds (job 4), through the
+// Tests of the boot from the first scene to the main menu and the services it
+// starts: the prefab registry, the language and the sounds, through the
 // project's classes on the engine stand-in with the data shipped in src/Resources.
 using System;
 using System.Collections;

@@ -1,4 +1,4 @@
-// Tests of issue 3: the game's state and its saving (GameController, PersistenceManager), with the
+// Tests of the game's state and its saving (GameController, PersistenceManager), with the
 // achievements and tutorial flags saved per slot, through the project's classes on the engine
 // stand-in.
 using System;

@@ -1,4 +1,4 @@
-// Tests of issue 6: the tutorial's state tree (TutorialController over hfsm.CompositeState), the SG
+// Tests of the tutorial's state tree (TutorialController over hfsm.CompositeState), the SG
 // easing equations, bitmap fonts read from a descriptor (SGFonts, SpriteFont) and SGLabel's layout,
 // through the project's classes on the engine stand-in.
 using System;

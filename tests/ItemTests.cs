@@ -1,4 +1,4 @@
-// Tests of issue 4: the bow, the bracer, the potions and the quiver, through the project's classes
+// Tests of the bow, the bracer, the potions and the quiver, through the project's classes
 // on the engine stand-in.
 using System.Collections.Generic;
 using UnityEngine;

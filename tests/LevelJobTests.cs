@@ -1,5 +1,5 @@
-// Tests of the level jobs: enter a level (17), the HUD (GameGUI.Init), aim and shoot (19), gold
-// drops (15), the bracer skill (24) and drinking or throwing a potion (25), through the project's
+// Tests of the level jobs: enter a level, the HUD (GameGUI.Init), aim and shoot, gold
+// drops, the bracer skill and drinking or throwing a potion, through the project's
 // classes on the engine stand-in. The HUD's views are plain prefab descriptions beside the
 // shipped Resources.
 using System;

@@ -1,4 +1,4 @@
-// Tests of the level's rules (jobs 22, 23, 26, 27): the shipped tower built, upgraded and sold from
+// Tests of the level's rules: the shipped tower built, upgraded and sold from
 // the build spot's menu, the shipped barricade, explosive barrel and poison mushroom built there, the
 // end of a level and the pause, through the project's classes on the engine stand-in. The scene is
 // set up as in LevelTests.
@@ -55,7 +55,7 @@ public class LevelRuleTests : IDisposable
 		return Stage(new List<GameObject> { path }, 3f, enemies);
 	}
 
-	// ------------------------------------------------------------------ job 22: towers
+	// ------------------------------------------------------------------ towers
 
 	// A GUI object as a scene holds it.
 	static T Gui<T>(string name, GameObject parent) where T : SGObject
@@ -236,7 +236,7 @@ public class LevelRuleTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// ------------------------------------------------------------------ jobs 26, 27: the end of a level
+	// ------------------------------------------------------------------ the end of a level
 
 	static T Anim<T>(SGObject owner, string name) where T : SGAnimation
 	{
@@ -583,7 +583,7 @@ public class LevelRuleTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// ------------------------------------------------------------------ job 23: strategic objects
+	// ------------------------------------------------------------------ strategic objects
 
 	[Fact]
 	public void EnemiesAttackABarricadeBuiltFromTheMenuUntilItBreaksThenWalkOn()

@@ -1,4 +1,4 @@
-// Tests of issue 5: a level on the engine stand-in's physics and animation, through the project's
+// Tests of a level on the engine stand-in's physics and animation, through the project's
 // own classes (waves, enemies, arrows, towers, barricades, the final boss).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Tests of the menu jobs 8, 10, 12, 13, 14 and 16: the save slots (GameLoadButton, InitControllerGUI
+// Tests of the menu jobs: the save slots (GameLoadButton, InitControllerGUI
 // and ScreenControllerGUI's INITMENU path), the equip screen (ArmorSelectionGUI), the bank panel
 // (BankPanel, SkullStore), the book's item page, the achievements panel (AchievementsPanel) and the
 // menu tutorial's messages, through the project's GUI classes on the engine stand-in. The scene's
@@ -48,7 +48,7 @@ public class MenuJobTests : IDisposable
 		return screens;
 	}
 
-	// ---- Job 14: achievements ----
+	// ---- Achievements ----
 
 	[Fact]
 	public void TheAchievementsPanelListsEveryAchievementWithItsUnlockedState()
@@ -96,7 +96,7 @@ public class MenuJobTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// ---- Job 12: the bank ----
+	// ---- The bank ----
 
 	// The equip screen's money button opens the shipped bank above the screen (the coins service is
 	// down: the packs keep their amounts); an unpaid pack gives no coins, and back closes the bank.
@@ -127,7 +127,7 @@ public class MenuJobTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// ---- Job 13 from the equip screen: the book button ----
+	// ---- The equip screen's book button ----
 
 	// The book button opens the shipped page of the item chosen last, above the screen, with its
 	// 3D preview once the page has slid in; back slides the page out and turns the preview off.
@@ -171,7 +171,7 @@ public class MenuJobTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// ---- Job 8: save slots ----
+	// ---- Save slots ----
 
 	static string Slot(int slot)
 	{
@@ -291,7 +291,7 @@ public class MenuJobTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// ---- Job 10: equip ----
+	// ---- Equip ----
 
 	// The equip screen as the menu scene holds it: its GUI and potion panel views, and the archer's preview camera.
 	ArmorSelectionGUI ArmorScreen()

@@ -27,7 +27,7 @@ public class MenuTests : IDisposable
 		Close(folder, resourcesPath);
 	}
 
-	// ---- Job 15: options ----
+	// ---- Options ----
 
 	GameObject OptionsView()
 	{
@@ -91,7 +91,7 @@ public class MenuTests : IDisposable
 		}
 	}
 
-	// ---- Job 15: credits ----
+	// ---- Credits ----
 
 	// The map's options open the credits: the panel shows and scrolls with the shipped 3D credits
 	// box; its back button fades it out.
@@ -130,7 +130,7 @@ public class MenuTests : IDisposable
 		return game;
 	}
 
-	// ---- Job 11: the shop ----
+	// ---- The shop ----
 
 	// The shop screen's GUI as the menu scene holds it: the shop buttons, the items panel with a
 	// scroll per shop, the buy panel, and the 3D shop's character whose hand shows the item.
@@ -238,7 +238,7 @@ public class MenuTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// Job 11's rule: the buy button is off for what the money does not cover, and the potion
+	// The shop's rule: the buy button is off for what the money does not cover, and the potion
 	// quantity stops at what the money covers.
 	[Fact]
 	public void TheShopSellsOnlyWhatTheMoneyCovers()
@@ -371,7 +371,7 @@ public class MenuTests : IDisposable
 		return screens;
 	}
 
-	// Job 9: the map shows a flag on the won level (its hardest difficulty, its stars) and a skull
+	// The map shows a flag on the won level (its hardest difficulty, its stars) and a skull
 	// on the next; the flag opens the level's panel, whose difficulty button cycles and whose go
 	// button starts travelling to the level on the chosen difficulty.
 	[Fact]
@@ -409,7 +409,7 @@ public class MenuTests : IDisposable
 		Assert.False(panel.gameObject.activeSelf);
 	}
 
-	// Job 9's rule: Hard is closed until Medium is complete; its go button shows the lock and
+	// The map's rule: Hard is closed until Medium is complete; its go button shows the lock and
 	// gives a message instead of travelling.
 	[Fact]
 	public void HardCannotBeChosenBeforeMediumIsComplete()
@@ -439,7 +439,7 @@ public class MenuTests : IDisposable
 		Assert.Equal(GameController.DIFFICULT.EASY, LevelController.GetInstance().GetDifficult());
 	}
 
-	// Job 7: from the map the book button slides the dark book in and the map out; the book's back
+	// From the map the book button slides the dark book in and the map out; the book's back
 	// button slides them back.
 	[Fact]
 	public void TheScreensMoveFromTheMapToTheDarkBookAndBack()
@@ -460,7 +460,7 @@ public class MenuTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// Job 13: a list of the book shows the owned items unlocked and the others locked; an
+	// A list of the book shows the owned items unlocked and the others locked; an
 	// unlocked one opens its page, a locked one a message.
 	[Fact]
 	public void TheDarkBookShowsOwnedItemsUnlockedAndOpensOnlyTheirPages()
@@ -486,7 +486,7 @@ public class MenuTests : IDisposable
 		Assert.Equal("Bone Bow", page.bookElementName.text);
 	}
 
-	// Jobs 11, 12 and 16: entering the shop from the map with three levels played shows the shop's
+	// Entering the shop from the map with three levels played shows the shop's
 	// two tutorial messages (TryShopTutorial), each closed by a tap; then the money button opens the
 	// shipped bank above the shop, and its back button closes it.
 	[Fact]

@@ -1,4 +1,4 @@
-// Tests of issue 7: the outside services (the values web service, the app store, analytics),
+// Tests of the outside services (the values web service, the app store, analytics),
 // through the project's classes on the engine stand-in, with the values service stand-in running
 // on a free loopback port.
 using System;

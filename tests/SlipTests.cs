@@ -1,5 +1,5 @@
-// Tests of issue 9: the slips of shared/slips.md whose mend changes a rule a job rests on, grouped
-// by job, through the project's classes on the engine stand-in. Each fails without its mend.
+// Tests of rules the game's jobs rest on, grouped by what they touch, through the project's
+// classes on the engine stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,7 +42,7 @@ public class SlipTests : IDisposable
 
 	// ---- Damage ----
 
-	// G15: the shipped barricade, built on a spot, shows its more damaged model after a hit, and at
+	// The shipped barricade, built on a spot, shows its more damaged model after a hit, and at
 	// zero health it gives the spot back and is removed.
 	[Fact]
 	public void BarricadeShowsItsDamagedModelAndIsRemovedAtZeroHealth()
@@ -75,7 +75,7 @@ public class SlipTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// G6: a stun reaches the moving boss, and when it runs out the boss moves on.
+	// A stun reaches the moving boss, and when it runs out the boss moves on.
 	[Fact]
 	public void StunStopsTheMovingBossUntilItRunsOut()
 	{
@@ -105,7 +105,7 @@ public class SlipTests : IDisposable
 
 	// ---- Health ----
 
-	// G1: without the difficulty's health factor saved, an enemy starts with its prefab health
+	// Without the difficulty's health factor saved, an enemy starts with its prefab health
 	// scaled by the default factor (1.25 on hard), not with none.
 	[Fact]
 	public void EnemyWithoutSavedHealthFactorStartsWithItsScaledPrefabHealth()
@@ -139,7 +139,7 @@ public class SlipTests : IDisposable
 		}
 	}
 
-	// M9: a tutorial message, once it has slid out, turns off its own panel and leaves the
+	// A tutorial message, once it has slid out, turns off its own panel and leaves the
 	// sandwich panel alone.
 	[Fact]
 	public void HiddenTutorialMessageTurnsOffItsOwnPanelOnly()
@@ -183,7 +183,7 @@ public class SlipTests : IDisposable
 		return go;
 	}
 
-	// S1, S2: buy-all buys the items on sale, marks their slots sold, charges the pack's price once
+	// Buy-all buys the items on sale, marks their slots sold, charges the pack's price once
 	// and leaves the locked items locked; and the purchase is saved.
 	[Fact]
 	public void BuyAllSellsTheItemsOnSaleLeavesTheLockedOnesLockedAndIsSaved()

@@ -1,5 +1,5 @@
-// Tests of the tools in the code: the debug cheats with the editor tool (job 29) and the in-game
-// test screens (job 30), run by the engine stand-in as the engine runs them.
+// Tests of the tools in the code: the debug cheats with the editor tool and the in-game
+// test screens, run by the engine stand-in as the engine runs them.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -73,7 +73,7 @@ public class ToolTests : IDisposable
 		return data;
 	}
 
-	// Job 29: the menu's button finishes every stage; in a level, U gives points and the editor
+	// The debug cheats: the menu's button finishes every stage; in a level, U gives points and the editor
 	// tool runs its queued actions on M and changes the speed on 2 and 1.
 	[Fact]
 	public void TheDebugCheatsGiveTheirThingsAndTheEditorToolRunsItsQueuedActions()
@@ -131,7 +131,7 @@ public class ToolTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// Job 30: the test screens that do something. AchievementTest's buttons add coins and points
+	// The test screens that do something. AchievementTest's buttons add coins and points
 	// and save them; LoadUnloadTest loads, unloads and loads the prefabs again; TestDontSave keeps
 	// an unsaved copy of its object while it is enabled; Prueba plays its particles red on A.
 	[Fact]
