@@ -1,5 +1,5 @@
 // The level scene and its pieces as the level tests build them (LevelTests, LevelRuleTests,
-// LevelJobTests, SlipTests): the level's data, "PoolFX", "PointCartelPool", the GUI, "Collector",
+// LevelJobTests, RegressionTests): the level's data, "PoolFX", "PointCartelPool", the GUI, "Collector",
 // paths, enemies, waves and arrows on the engine stand-in.
 using System;
 using System.Collections.Generic;

@@ -7,10 +7,10 @@ using UnityEngine;
 using Xunit;
 using static LevelScene;
 
-public class SlipTests : IDisposable
+public class RegressionTests : IDisposable
 {
 	readonly string resourcesPath = EngineHost.ResourcesPath;
-	readonly string folder = Path.Combine(Path.GetTempPath(), "sliptests-" + Guid.NewGuid().ToString("N"));
+	readonly string folder = Path.Combine(Path.GetTempPath(), "regressiontests-" + Guid.NewGuid().ToString("N"));
 
 	public void Dispose()
 	{
@@ -111,7 +111,7 @@ public class SlipTests : IDisposable
 	public void EnemyWithoutSavedHealthFactorStartsWithItsScaledPrefabHealth()
 	{
 		EngineHost.Reset();
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "slips-" + Guid.NewGuid().ToString("N"));
+		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "regressions-" + Guid.NewGuid().ToString("N"));
 		LevelController.ResetStageController();
 		Assert.Equal(GameController.DIFFICULT.HARD, LevelController.GetInstance().GetDifficult());
 		new GameObject("PointCartelPool");
