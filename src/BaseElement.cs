@@ -260,7 +260,7 @@ public class BaseElement : MonoBehaviour {
 	}
 
 	public void CreateElement(Towers.TYPE t) {
-		GameObject newTower = (GameObject) gameController.GetPrefab(t);
+		GameObject newTower = gameController.GetPrefab(t);
 
 		// Spawns one unit below the spot; SetFinishPos gives the position it rises to.
 		Vector3 posToInit = transform.position - Vector3.up;
@@ -294,7 +294,7 @@ public class BaseElement : MonoBehaviour {
 	}
 
 	public void CreateElement(StrategicObject.TYPE t) {
-		GameObject newStrategic = (GameObject) gameController.GetPrefab(t);
+		GameObject newStrategic = gameController.GetPrefab(t);
 
 		Vector3 posToInit = transform.position - Vector3.up;
 		strategic = (GameObject) Instantiate(newStrategic, posToInit, transform.rotation);

@@ -21,8 +21,8 @@ public class BaseElementAnimation : MonoBehaviour {
 	
 		// Needs children named "Cilindro" and "Suelo" with a MeshFilter; .mesh returns a
 		// per-object copy, so the UV scrolling does not change the shared asset.
-		cylinder = (Mesh)transform.FindChild ("Cilindro").GetComponent<MeshFilter>().mesh;
-		floor = (Mesh)transform.FindChild ("Suelo").GetComponent<MeshFilter>().mesh;
+		cylinder = transform.FindChild ("Cilindro").GetComponent<MeshFilter>().mesh;
+		floor = transform.FindChild ("Suelo").GetComponent<MeshFilter>().mesh;
 		floorMaterial = transform.FindChild ("Suelo").renderer.material;
 		floorMaxColor = floorMaterial.GetColor("_TintColor");
 	}

@@ -1324,7 +1324,7 @@ public class CharacterIAController : MonoBehaviour {
     public float GetFinalHealth()
     {
         // Health can go below 0 on the killing hit, so this can return a negative value.
-        return ((float)health) / healthMax;
+        return health / healthMax;
     }
 
     /*

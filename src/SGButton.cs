@@ -69,7 +69,7 @@ public class SGButton : SGImage
         if(!properties.initialized)
         {
             gameObject.AddComponent<BoxCollider>();
-            (gameObject.GetComponent<BoxCollider>() as BoxCollider).isTrigger = true;
+            gameObject.GetComponent<BoxCollider>().isTrigger = true;
             
             Rigidbody rb = gameObject.AddComponent<Rigidbody>();
             rb.isKinematic = true;

@@ -135,7 +135,7 @@ public static class SGUtils {
   
 		foreach ( GameObject obj in tmp ){
    			if ( obj.layer == LayerMask.NameToLayer ( "GUI" ) ){
-    			elements.Add( obj as GameObject );
+    			elements.Add( obj );
    			}
   		}
 

@@ -454,7 +454,7 @@ public class StageInfo : MonoBehaviour {
 	{
 		// The integer Range excludes 10, so the value is 1 to 9. Its parity picks which side is
 		// tried first.
-		int random = (int)UnityEngine.Random.Range(1, 10);
+		int random = UnityEngine.Random.Range(1, 10);
 
 		bool esteBool = false;
 		int maskCollisionDetector = 1 << LayerMask.NameToLayer("CollisionDetector");
@@ -554,7 +554,7 @@ public class StageInfo : MonoBehaviour {
 	{
 		/* si el enemigo es destruido por el usuario se reduce energia
 		 * si el tiempo no sobrepaso se reduce numero de enemigos y se lleva un contador */
-		EnemyIAController eia = (EnemyIAController)enemy.GetComponent<EnemyIAController> ();
+		EnemyIAController eia = enemy.GetComponent<EnemyIAController> ();
 
 		// An enemy removed with health left got through. Reaching the level's lost-enemy limit
 		// loses the stage and skips the wave bookkeeping.
@@ -907,7 +907,7 @@ public class StageInfo : MonoBehaviour {
 
 				for (int j = 0; j < enemiesLength; j++) {
 					EnemyInfo ei = groupList [this.groupIndex [i]].pairsGroup[j].enemy.GetComponent<EnemyInfo> ();
-					EnemyIAController eia = ((EnemyInfo)ei).GetComponent<EnemyIAController>();
+					EnemyIAController eia = ei.GetComponent<EnemyIAController>();
 					EnemyIAController.ENEMY_TYPE enemyType = eia.type;
 
 					float fSeconds = groupList [this.groupIndex [i]].pairsGroup [j].seconds;

@@ -22,7 +22,7 @@ public class TowerAttackBullet : TowerAttack {
 	/// </summary>
 	public override void Init ()
 	{
-		towerAnimation= transform.FindChild("Model").GetComponent<Animation>() as Animation;
+		towerAnimation= transform.FindChild("Model").GetComponent<Animation>();
 
 		//instantiate bullet
 		bulletInstantiated=GameObject.Instantiate(bulletPrefab) as GameObject;

@@ -106,7 +106,7 @@ public static class TutorialGUIFactory
             narratorInstantiated = UnityEngine.Object.Instantiate(narratorPrefab) as GameObject;
             narratorInstantiated.SetActive(false);
             narratorInstantiated.transform.parent = controller.transform;
-            narratorController = narratorInstantiated.GetComponent<TutorialNarratorController>() as TutorialNarratorController;
+            narratorController = narratorInstantiated.GetComponent<TutorialNarratorController>();
             Vector3 position = narratorController.transform.localPosition;
             // Replaces z with the value Utils.FindZNearestToCam returned for the controller.
             position.z = zNearToCam;
