@@ -1037,8 +1037,7 @@ public class EnemyIAController : MonoBehaviour
 
     bool evaluateDestroyBarricade()
     {
-        bool result = false;
-        return result;
+        return false;
     }
     public virtual void InitPath(GameObject p, int n)
     {

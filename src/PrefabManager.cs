@@ -96,8 +96,7 @@ public class PrefabManager : MonoBehaviour
 	{
 		Hashtable hash = GetPrefabsTable(gameElementType);
 		// Returns null when the key is missing or the stored object is not a GameObject.
-		GameObject prefabItem = hash[itemType] as GameObject;
-		return prefabItem;
+		return hash[itemType] as GameObject;
 	}
 	
 	/// <summary>
@@ -108,8 +107,7 @@ public class PrefabManager : MonoBehaviour
 	public GameObject GetPrefabTower(Towers.TYPE towerType)
 	{
 		Hashtable hashTowers = GetPrefabsTable(GameElement.TOWER);
-		GameObject prefabTower = hashTowers[towerType] as GameObject;
-		return prefabTower;
+		return hashTowers[towerType] as GameObject;
 	}
 	
 	/// <summary>
@@ -120,8 +118,7 @@ public class PrefabManager : MonoBehaviour
 	public GameObject GetPrefabStrategic(StrategicObject.TYPE strategicType)
 	{
 		Hashtable hashStrategics = GetPrefabsTable(GameElement.STRATEGIC);
-		GameObject prefabStrategic = hashStrategics[strategicType] as GameObject;
-		return prefabStrategic;
+		return hashStrategics[strategicType] as GameObject;
 	}
 	
 	/// <summary>
@@ -132,8 +129,7 @@ public class PrefabManager : MonoBehaviour
 	public GameObject GetPrefabPotion(Potion.TYPE potionType)
 	{
 		Hashtable hashPotions = GetPrefabsTable(GameElement.POTION);
-		GameObject prefabPotion = hashPotions[potionType] as GameObject;
-		return prefabPotion;
+		return hashPotions[potionType] as GameObject;
 	}
 
 	/// <summary>
@@ -147,8 +143,7 @@ public class PrefabManager : MonoBehaviour
 		// This rebuilds the enemy table on every call; the Hashtable fetched just above is the
 		// replaced one, so the lookup reads the earlier table's contents.
 		SaveEnemiesInTable();
-		GameObject prefabEnemy = hashEnemies[enemyType] as GameObject;
-		return prefabEnemy;
+		return hashEnemies[enemyType] as GameObject;
 	}
 
 	/// <summary>

@@ -603,8 +603,7 @@ public class StageInfo : MonoBehaviour {
 	
 	public Hashtable getEnemies()
 	{
-		Hashtable ht = new Hashtable ();
-		return ht;
+		return new Hashtable ();
 	}
 	
 	public GameGUI getGameGUI()

@@ -88,7 +88,6 @@ public class Towers : MonoBehaviour {
 	}
 
 	public string GetClass(){
-		string tmp = type.ToString().Split ('_')[0];
-		return tmp;
+		return type.ToString().Split ('_')[0];
 	}
 }

@@ -121,8 +121,7 @@ public class TutorialController : PersistenceManager.PersistantObject
 	
 	public override List<PersistenceManager.PersistantObject> GetList()
 	{
-		List<PersistenceManager.PersistantObject> lstFound = PersistenceManager.GetInstance().Select( fileName + GameSlot, null );
-		return lstFound;
+		return PersistenceManager.GetInstance().Select( fileName + GameSlot, null );
 	}
 
 	public override void Delete()
