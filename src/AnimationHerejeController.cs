@@ -106,23 +106,24 @@ public class AnimationHerejeController : AnimationEnemyController
 			{
 				// Defaults to the idle clip; only a roll below percSpecialAnimation swaps in the
 				// special clip.
-				string text = "Iddle_Hereje";
-				// Random.Range with int arguments excludes the upper bound, so num runs from 0 to
-				// 98, which is 99 values. With percSpecialAnimation at 30, rolls 0 to 29 pick the
-				// special clip: 30 of 99, about 30.3 percent. At 0 the special clip is never
-				// picked, and at 99 or more it is always picked.
-				int num = Random.Range(0, 99);
-				if (num < percSpecialAnimation)
+				string animationName = "Iddle_Hereje";
+				// Random.Range with int arguments excludes the upper bound, so
+				// currentPercentageSpecial runs from 0 to 98, which is 99 values. With
+				// percSpecialAnimation at 30, rolls 0 to 29 pick the special clip: 30 of 99, about
+				// 30.3 percent. At 0 the special clip is never picked, and at 99 or more it is
+				// always picked.
+				int currentPercentageSpecial = Random.Range(0, 99);
+				if (currentPercentageSpecial < percSpecialAnimation)
 				{
-					text = "Especial_General_Small";
+					animationName = "Especial_General_Small";
 				}
-				animationController[text].speed = offsetFrozen;
+				animationController[animationName].speed = offsetFrozen;
 				// The chosen clip's length in seconds goes to enemy.timeSpecialMove, so the idle
 				// and special choices give different durations. AnimationState.length is the
 				// clip's own length and does not change with the speed set just above.
-				enemy.timeSpecialMove = animationController[text].length;
-				animationController.CrossFade(text, 0.2f);
-				currentAnimation = text;
+				enemy.timeSpecialMove = animationController[animationName].length;
+				animationController.CrossFade(animationName, 0.2f);
+				currentAnimation = animationName;
 				previousState = enemy.state;
 			}
 		}
@@ -180,18 +181,18 @@ public class AnimationHerejeController : AnimationEnemyController
 			}
 			else if (enemy.state.Equals(EnemyIAController.ENEMY_STATE.SPECIAL_MOVE))
 			{
-				string text2 = "Iddle_Hereje";
-				int num2 = Random.Range(0, 99);
+				string animationName = "Iddle_Hereje";
+				int currentPercentageSpecial = Random.Range(0, 99);
 				// Same roll as in the WAIT_FRONT_ENEMY branch: a value from 0 to 98 compared
 				// against percSpecialAnimation.
-				if (num2 < percSpecialAnimation)
+				if (currentPercentageSpecial < percSpecialAnimation)
 				{
-					text2 = "Especial_General_Small";
+					animationName = "Especial_General_Small";
 				}
-				animationController[text2].speed = offsetFrozen;
-				enemy.timeSpecialMove = animationController[text2].length;
-				animationController.CrossFade(text2, 0.2f);
-				currentAnimation = text2;
+				animationController[animationName].speed = offsetFrozen;
+				enemy.timeSpecialMove = animationController[animationName].length;
+				animationController.CrossFade(animationName, 0.2f);
+				currentAnimation = animationName;
 				previousState = enemy.state;
 			}
 		}
@@ -201,16 +202,16 @@ public class AnimationHerejeController : AnimationEnemyController
 			// move, obstacle, walls, run, waiting, cover, stun and line movement.
 			if (enemy.state.Equals(EnemyIAController.ENEMY_STATE.SPECIAL_MOVE))
 			{
-				string text3 = "Iddle_Hereje";
-				int num3 = Random.Range(0, 99);
-				if (num3 < percSpecialAnimation)
+				string animationName = "Iddle_Hereje";
+				int currentPercentageSpecial = Random.Range(0, 99);
+				if (currentPercentageSpecial < percSpecialAnimation)
 				{
-					text3 = "Especial_General_Small";
+					animationName = "Especial_General_Small";
 				}
-				animationController[text3].speed = offsetFrozen;
-				enemy.timeSpecialMove = animationController[text3].length;
-				animationController.CrossFade(text3, 0.2f);
-				currentAnimation = text3;
+				animationController[animationName].speed = offsetFrozen;
+				enemy.timeSpecialMove = animationController[animationName].length;
+				animationController.CrossFade(animationName, 0.2f);
+				currentAnimation = animationName;
 				previousState = enemy.state;
 			}
 			else if (enemy.state.Equals(EnemyIAController.ENEMY_STATE.DESTROY_OBSTACLE))
@@ -416,18 +417,18 @@ public class AnimationHerejeController : AnimationEnemyController
 			}
 			else if (enemy.state.Equals(EnemyIAController.ENEMY_STATE.SPECIAL_MOVE))
 			{
-				string text4 = "Iddle_Hereje";
+				string animationName = "Iddle_Hereje";
 				// Same 0 to 98 roll against percSpecialAnimation as in the other SPECIAL_MOVE
 				// entries.
-				int num4 = Random.Range(0, 99);
-				if (num4 < percSpecialAnimation)
+				int currentPercentageSpecial = Random.Range(0, 99);
+				if (currentPercentageSpecial < percSpecialAnimation)
 				{
-					text4 = "Especial_General_Small";
+					animationName = "Especial_General_Small";
 				}
-				animationController[text4].speed = offsetFrozen;
-				enemy.timeSpecialMove = animationController[text4].length;
-				animationController.CrossFade(text4, 0.2f);
-				currentAnimation = text4;
+				animationController[animationName].speed = offsetFrozen;
+				enemy.timeSpecialMove = animationController[animationName].length;
+				animationController.CrossFade(animationName, 0.2f);
+				currentAnimation = animationName;
 				previousState = enemy.state;
 			}
 			else if (enemy.state.Equals(EnemyIAController.ENEMY_STATE.DESTROY_OBSTACLE))
@@ -487,17 +488,17 @@ public class AnimationHerejeController : AnimationEnemyController
 			}
 			else if (enemy.state.Equals(EnemyIAController.ENEMY_STATE.SPECIAL_MOVE))
 			{
-				string text5 = "Iddle_Hereje";
+				string animationName = "Iddle_Hereje";
 				// Same roll and length hand-off as the HIT branch's SPECIAL_MOVE case.
-				int num5 = Random.Range(0, 99);
-				if (num5 < percSpecialAnimation)
+				int currentPercentageSpecial = Random.Range(0, 99);
+				if (currentPercentageSpecial < percSpecialAnimation)
 				{
-					text5 = "Especial_General_Small";
+					animationName = "Especial_General_Small";
 				}
-				animationController[text5].speed = offsetFrozen;
-				enemy.timeSpecialMove = animationController[text5].length;
-				animationController.CrossFade(text5, 0.2f);
-				currentAnimation = text5;
+				animationController[animationName].speed = offsetFrozen;
+				enemy.timeSpecialMove = animationController[animationName].length;
+				animationController.CrossFade(animationName, 0.2f);
+				currentAnimation = animationName;
 				previousState = enemy.state;
 			}
 			else if (enemy.state.Equals(EnemyIAController.ENEMY_STATE.DESTROY_OBSTACLE))
@@ -689,17 +690,17 @@ public class AnimationHerejeController : AnimationEnemyController
 			}
 			else if (enemy.state.Equals(EnemyIAController.ENEMY_STATE.SPECIAL_MOVE))
 			{
-				string text6 = "Iddle_Hereje";
+				string animationName = "Iddle_Hereje";
 				// Fresh roll on each entry, so consecutive special moves can pick different clips.
-				int num6 = Random.Range(0, 99);
-				if (num6 < percSpecialAnimation)
+				int currentPercentageSpecial = Random.Range(0, 99);
+				if (currentPercentageSpecial < percSpecialAnimation)
 				{
-					text6 = "Especial_General_Small";
+					animationName = "Especial_General_Small";
 				}
-				animationController[text6].speed = offsetFrozen;
-				enemy.timeSpecialMove = animationController[text6].length;
-				animationController.CrossFade(text6, 0.2f);
-				currentAnimation = text6;
+				animationController[animationName].speed = offsetFrozen;
+				enemy.timeSpecialMove = animationController[animationName].length;
+				animationController.CrossFade(animationName, 0.2f);
+				currentAnimation = animationName;
 				previousState = enemy.state;
 			}
 			else if (enemy.state.Equals(EnemyIAController.ENEMY_STATE.DESTROY_OBSTACLE))
