@@ -225,14 +225,14 @@ public class EnemyIAController : MonoBehaviour
     public ENEMY_STATE GetLastValidState(ENEMY_STATE other = ENEMY_STATE.STOP, ENEMY_STATE other2 = ENEMY_STATE.STOP)
     {
         ENEMY_STATE result = EnemyIAController.ENEMY_STATE.MOVING_IN_LINE;
-        bool flag = false;
-        while (!flag && this.stackBackState.Count > 0)
+        bool found = false;
+        while (!found && this.stackBackState.Count > 0)
         {
-            EnemyIAController.ENEMY_STATE enemy_STATE = this.stackBackState.Pop();
-            if (enemy_STATE != EnemyIAController.ENEMY_STATE.HIT && enemy_STATE != EnemyIAController.ENEMY_STATE.HIT_CRITICAL && enemy_STATE != ENEMY_STATE.STUN && enemy_STATE != EnemyIAController.ENEMY_STATE.COVER_MOVE && enemy_STATE != EnemyIAController.ENEMY_STATE.SPECIAL_MOVE && enemy_STATE != EnemyIAController.ENEMY_STATE.DEFLECT && enemy_STATE != EnemyIAController.ENEMY_STATE.DESTROY && enemy_STATE != EnemyIAController.ENEMY_STATE.DEAD && enemy_STATE != EnemyIAController.ENEMY_STATE.FROZEN_DEAD && enemy_STATE != other && enemy_STATE != other2)
+            EnemyIAController.ENEMY_STATE poppedState = this.stackBackState.Pop();
+            if (poppedState != EnemyIAController.ENEMY_STATE.HIT && poppedState != EnemyIAController.ENEMY_STATE.HIT_CRITICAL && poppedState != ENEMY_STATE.STUN && poppedState != EnemyIAController.ENEMY_STATE.COVER_MOVE && poppedState != EnemyIAController.ENEMY_STATE.SPECIAL_MOVE && poppedState != EnemyIAController.ENEMY_STATE.DEFLECT && poppedState != EnemyIAController.ENEMY_STATE.DESTROY && poppedState != EnemyIAController.ENEMY_STATE.DEAD && poppedState != EnemyIAController.ENEMY_STATE.FROZEN_DEAD && poppedState != other && poppedState != other2)
             {
-                result = enemy_STATE;
-                flag = true;
+                result = poppedState;
+                found = true;
                 currentTimeCoverStaticIddle = 0f;
                 currentTimeMoving = 0f;
             }
