@@ -300,7 +300,7 @@ public class ArmorSelectionGUI : MonoBehaviour{
 			
 			quiverScroll.SetSize(quiverBox.guiSize);
 			quiverList = new GameSlotButton[quiverSize];
-			for(int i = 0; i < 6; i++){
+			for(int i = 0; i < CarcajInventory.MAX_SLOTS; i++){
 				if(quiverSize > i){
 					quiverScroll.FindChild(i+"_image_SlotImage").properties.canShow = true;
 					GameSlotButton arrowSlot = quiverScroll.FindChild(i+"_image_SlotImage").FindChild<GameSlotButton>("0_button_ArrowSlot");

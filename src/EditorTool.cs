@@ -62,7 +62,7 @@ public class EditorTool : MonoBehaviour {
 
 			SortedDictionary<GameObject, object> arrows = GameController.GetInstance().GetArrows();
 			
-			this.gameController.setCarcajSlot(6);
+			this.gameController.setCarcajSlot(CarcajInventory.MAX_SLOTS);
 
 			CarcajInventory.Instance.Reset();
 			int index = 0;	
@@ -70,7 +70,7 @@ public class EditorTool : MonoBehaviour {
 			// Only the first six arrows in the dictionary's sort order go into the quiver,
 			// matching the six slots set just above.
 			foreach(GameObject arrow in arrows.Keys){
-				if(index<6){
+				if(index<CarcajInventory.MAX_SLOTS){
 		        	CarcajInventory.Instance.SetItem(index++, arrow);
 	        	}
 			}

@@ -289,7 +289,7 @@ public class GameGUI : MonoBehaviour {
 		i++;
 		
 		pauseMenu.transform.parent = transform;
-		pauseMenu.Configure(0, this, 
+		pauseMenu.Configure(OptionsPanel.GAMEMODE, this, 
 		() => {
 			SoundPool.PauseAllSounds();
 			SoundPool.PlaySound("GUI_Pause", SoundPool.SoundType.GUI);

@@ -451,7 +451,7 @@ public const string UPDATE_MAP_PREFFKEY=" UPDATE_MAP";
 		}
 		// The arguments are passed through to OptionsPanel.Configure, whose meaning is defined
 		// there.
-		this.optionsPanel.Configure(1, this, null, null);
+		this.optionsPanel.Configure(OptionsPanel.MENUMODE, this, null, null);
 		this.optionsPanel.ShowPanel();
 	}
 

@@ -565,9 +565,9 @@ public class ScreenControllerGUI : SGImage
                 currentMusic = MARKET_SOUND;
             }
             shopMenu.Show();
-            // The shop gets 1 when entered from the map or at scene start and 0 when entered from
-            // armor selection.
-            shopMenu.UpdateGUI(1);
+            // The shop gets MENUMODE when entered from the map or at scene start and
+            // ARMORSELECTIONMODE when entered from armor selection.
+            shopMenu.UpdateGUI(ShopControllerGUI.MENUMODE);
         };
 
         endLoadingActions[actualState, newState] = delegate () {
@@ -582,7 +582,7 @@ public class ScreenControllerGUI : SGImage
         // no end action is set for this pair.
         loadingActions[actualState, newState] = delegate () {
             shopMenu.Show();
-            shopMenu.UpdateGUI(0);
+            shopMenu.UpdateGUI(ShopControllerGUI.ARMORSELECTIONMODE);
             armorSelectionMenu.Hide();
             TryShopTutorial();
         };
@@ -593,7 +593,7 @@ public class ScreenControllerGUI : SGImage
 
         loadingActions[actualState, newState] = delegate () {
             shopMenu.Show();
-            shopMenu.UpdateGUI(1);
+            shopMenu.UpdateGUI(ShopControllerGUI.MENUMODE);
             playerMenu.Hide();
             TryShopTutorial();
         };
