@@ -255,30 +255,30 @@ public class InputController : MonoBehaviour {
 	/// callers act on it only when this returns true.
 	/// </summary>
 	bool touchObjectWithLayer(RaycastHit[] hits, string layer){
-		bool fil = false;
+		bool found = false;
 		foreach (var hit in hits) {
-			if(fil) break;
+			if(found) break;
 			if(hit.collider.gameObject.layer == LayerMask.NameToLayer(layer)){
-				fil = true;
+				found = true;
 				touchedObject = hit.collider.gameObject;
 			}
 		}
-		return fil;
+		return found;
     }
 	
 	/// <summary>
 	/// Compares tags with ==. Like the layer check, only the first match is kept.
 	/// </summary>
 	bool touchObjectWithTag(RaycastHit[] hits, string tag){
-		bool fil = false;
+		bool found = false;
 		foreach (var hit in hits) {
-			if(fil) break;
+			if(found) break;
 			if(hit.collider.tag == tag){
-				fil = true;
+				found = true;
 				touchedObject = hit.collider.gameObject;
 			}
 		}
-		return fil;
+		return found;
 	}
 	#endregion
 }
