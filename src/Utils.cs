@@ -18,13 +18,13 @@ public static class Utils
     /// <summary>
     /// Reciprocal of the signed gravity, so it is negative like gravity itself.
     /// </summary>
-    public static readonly float oneOverGravity = 1f/-9.81f;
+    public static readonly float oneOverGravity = 1f/gravity;
     public static readonly float PI = 3.14159265358979323846f;
-    public static readonly float TWO_PI = 2*3.14159265358979323846f;
-    public static readonly float PI_OVER_TWO = 3.14159265358979323846f/2;
-    public static readonly float PI_OVER_FOUR = 3.14159265358979323846f/4;
-    public static readonly float ONE_OVER_PI = 1f/3.14159265358979323846f;
-    public static readonly float ONE_OVER_TWO_PI = 1f/(2*3.14159265358979323846f);
+    public static readonly float TWO_PI = 2*PI;
+    public static readonly float PI_OVER_TWO = PI/2;
+    public static readonly float PI_OVER_FOUR = PI/4;
+    public static readonly float ONE_OVER_PI = 1f/PI;
+    public static readonly float ONE_OVER_TWO_PI = 1f/(2*PI);
     /// <summary>
     /// Absolute tolerance used by the two-argument Approximately.
     /// </summary>
