@@ -121,8 +121,8 @@ public class CreditsPanel : SGButton
             // before the panel is hidden.
             fadeCredits.endAnimationAction = () =>
             {
-                    // The credits block is deactivated after it fades, and ShowPanel does not set
-                    // it active again.
+                    // The credits block is deactivated after it fades, and the Show call in
+                    // ShowPanel sets it active again.
                     fadeCredits.gameObject.SetActive(false);
                 fadeOut.endAnimationAction = () =>
                     {

@@ -184,7 +184,7 @@ public class GameTutorialState : TutorialCompositeState
 	
 	void CreateTutorialStep7 ()
 	{
-		// Reuses the shared msgData, so this key replaces the potions key on that same object.
+		// Reuses msgData; step03 holds its own copy of the struct, so its potions key stays.
 		msgData.textKey = "TUTORIAL_LEVEL07_MESSAGE_EXPLOSIVE_BARREL";
 		
 		GUIArrowData arrow = GUIArrowData.Create(0, 0f, 0.5f, 0.5f);
