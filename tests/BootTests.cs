@@ -29,6 +29,31 @@ public class BootTests : IDisposable
 		Drop(folder);
 	}
 
+	// A registry that has loaded every kind.
+	static PrefabManager LoadedRegistry()
+	{
+		PrefabManager manager = PrefabManagerObject();
+		manager.gameObject.SetActive(true);
+		manager.Init();
+		manager.InitLoad();
+		FramesUntil(() => manager.LoadComplete);
+		return manager;
+	}
+
+	// Unloads the registry and waits until it says so.
+	static void Unload(PrefabManager manager)
+	{
+		bool unloaded = false;
+		Action onUnload = () => { unloaded = true; };
+		PrefabManager.OnUnloadEndedEvent += onUnload;
+		try {
+			manager.UnloadPrefabs();
+			FramesUntil(() => unloaded);
+		} finally {
+			PrefabManager.OnUnloadEndedEvent -= onUnload;
+		}
+	}
+
 	static PrefabManager PrefabManagerObject()
 	{
 		PrefabLoad loader = null;
@@ -117,11 +142,7 @@ public class BootTests : IDisposable
 	[Fact]
 	public void PrefabRegistryLooksUpEachKindByTypeAndUnloadsUntilInitAgain()
 	{
-		PrefabManager manager = PrefabManagerObject();
-		manager.gameObject.SetActive(true);
-		manager.Init();
-		manager.InitLoad();
-		FramesUntil(() => manager.LoadComplete);
+		PrefabManager manager = LoadedRegistry();
 
 		Assert.Equal(Item.TYPE.HORUS_BOW, manager.GetPrefabItem(PrefabManager.GameElement.BOW, Item.TYPE.HORUS_BOW).GetComponent<Bow>().type);
 		Assert.Null(manager.GetPrefabItem(PrefabManager.GameElement.ARROW, Item.TYPE.ICE));
@@ -133,15 +154,7 @@ public class BootTests : IDisposable
 		Assert.Equal("Medieval", manager.GetPrefabEnemy(EnemyIAController.ENEMY_TYPE.SMALL_MEDIEVAL).name);
 		Assert.Equal("Fraile", manager.GetPrefabEnemy(EnemyIAController.ENEMY_TYPE.SPECIAL_FRAILE).name);
 
-		bool unloaded = false;
-		Action onUnload = () => { unloaded = true; };
-		PrefabManager.OnUnloadEndedEvent += onUnload;
-		try {
-			manager.UnloadPrefabs();
-			FramesUntil(() => unloaded);
-		} finally {
-			PrefabManager.OnUnloadEndedEvent -= onUnload;
-		}
+		Unload(manager);
 		Assert.Throws<KeyNotFoundException>(() => manager.GetPrefabsTable(PrefabManager.GameElement.BOW));
 		Assert.Null(manager.prefabLoaders);
 
@@ -158,20 +171,8 @@ public class BootTests : IDisposable
 	[Fact]
 	public void PrefabRegistryLoadsAgainInTheEditorAfterAnUnload()
 	{
-		PrefabManager manager = PrefabManagerObject();
-		manager.gameObject.SetActive(true);
-		manager.Init();
-		manager.InitLoad();
-		FramesUntil(() => manager.LoadComplete);
-		bool unloaded = false;
-		Action onUnload = () => { unloaded = true; };
-		PrefabManager.OnUnloadEndedEvent += onUnload;
-		try {
-			manager.UnloadPrefabs();
-			FramesUntil(() => unloaded);
-		} finally {
-			PrefabManager.OnUnloadEndedEvent -= onUnload;
-		}
+		PrefabManager manager = LoadedRegistry();
+		Unload(manager);
 		Assert.False(manager.LoadComplete);
 
 		manager.LoadAllPrefabsInEditor();

@@ -134,17 +134,7 @@ public class GuiAndTutorialTests : IDisposable
 	[Fact]
 	public void EveryTutorialMessageShowsItsText()
 	{
-		EngineHost.SetScreen(1136, 640);
-		new GameObject("SGController").AddComponent<SGController>();
-		EngineHost.Frame(0.02f);
-		Lang.initialize(Resources.Load("LangPack", typeof(TextAsset)) as TextAsset, "eng");
-		TutorialController tutorial = TutorialController.Instance;
-		tutorial.GameSlot = 2;
-		tutorial.Init();
-		StageInfo stage = Make<StageInfo>("StageInfo");
-		stage.autogenerateEnemies = false;
-		tutorial.CurrentStageInfo = stage;
-		TutorialGUIFactory.Init();
+		TutorialController tutorial = TutorialWithItsViews();
 
 		List<string> steps = new List<string>();
 		MessageSteps(tutorial.RootState, "", steps);
@@ -173,17 +163,7 @@ public class GuiAndTutorialTests : IDisposable
 	[Fact]
 	public void ADoubleTapOnTheTwoPageSandwichPanelClosesIt()
 	{
-		EngineHost.SetScreen(1136, 640);
-		new GameObject("SGController").AddComponent<SGController>();
-		EngineHost.Frame(0.02f);
-		Lang.initialize(Resources.Load("LangPack", typeof(TextAsset)) as TextAsset, "eng");
-		TutorialController tutorial = TutorialController.Instance;
-		tutorial.GameSlot = 2;
-		tutorial.Init();
-		StageInfo stage = Make<StageInfo>("StageInfo");
-		stage.autogenerateEnemies = false;
-		tutorial.CurrentStageInfo = stage;
-		TutorialGUIFactory.Init();
+		TutorialController tutorial = TutorialWithItsViews();
 
 		string path = "gameTutorial:level01Tutorial:tutorialStep1";
 		tutorial.SetTutorialState(path);
@@ -197,6 +177,23 @@ public class GuiAndTutorialTests : IDisposable
 		RunUntil(() => Step(path).Completed);
 		Assert.False(sandwich.gameObject.activeSelf);
 		Assert.Empty(EngineHost.Errors);
+	}
+
+	// The tutorial of slot 2 over the SG GUI and the shipped texts, in a stage with no waves.
+	static TutorialController TutorialWithItsViews()
+	{
+		EngineHost.SetScreen(1136, 640);
+		new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+		Lang.initialize(Resources.Load("LangPack", typeof(TextAsset)) as TextAsset, "eng");
+		TutorialController tutorial = TutorialController.Instance;
+		tutorial.GameSlot = 2;
+		tutorial.Init();
+		StageInfo stage = Make<StageInfo>("StageInfo");
+		stage.autogenerateEnemies = false;
+		tutorial.CurrentStageInfo = stage;
+		TutorialGUIFactory.Init();
+		return tutorial;
 	}
 
 	// The paths of the message steps under the state, in the order the tree holds them.
