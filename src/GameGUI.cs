@@ -799,9 +799,9 @@ public class GameGUI : MonoBehaviour {
 		// Health left above zero means the loss came from the lost-position condition, not death,
 		// and the panel set is chosen by that.
 		if (characterController.GetFinalHealth() > 0){
-			bannerInfoMessage.SetImageTexture(gameOverLostLifePanels[Random.Range(0, gameOverLostLifePanels.Length)]);
-		} else {
 			bannerInfoMessage.SetImageTexture(gameOverLostPositionPanels[Random.Range(0, gameOverLostPositionPanels.Length)]);
+		} else {
+			bannerInfoMessage.SetImageTexture(gameOverLostLifePanels[Random.Range(0, gameOverLostLifePanels.Length)]);
 		}
 
 		bannerInfoMessage.UpdateSGObject();
