@@ -1,6 +1,6 @@
 /*
- * Sets a GUI element to a final rotation at the end of a timed animation. PlayAnimation starts the
- * base coroutine only once the SGObject on this GameObject is initialized. EndAnimation applies
+ * Turns a GUI element from initRotation to endRotation over a timed animation. PlayAnimation starts
+ * the base coroutine only once the SGObject on this GameObject is initialized. EndAnimation applies
  * endRotation and refreshes the element and its direct children before running the base end logic.
  */
 using UnityEngine;
@@ -52,6 +52,7 @@ public class SGRotateAnimation : SGAnimation {
 	}
 	//---------------------------------------------------------------
 	public override void AnimationAction(float t) {
+		animObject.SetRotation(SGEquations.ChangeFloat(t, initRotation, endRotation - initRotation, 1f, ease));
 		animObject.UpdateSGObject();
 		animObject.UpdateChildrenHierarchy();
 	}
