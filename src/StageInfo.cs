@@ -404,9 +404,10 @@ public class StageInfo : MonoBehaviour {
 
 				MoveEnemyController meFront = h.collider.transform.root.GetComponent<MoveEnemyController>();
 				// The final boss never blocks movement. The cache lookup returns null for an enemy
-				// not yet tracked.
+				// not yet tracked, which is passed by.
 				if(meFront != me && !Utils.SafeCompare(meFront.name, "EnemyFinalBoss")) {
 					PathEnemyInfo peiFront = (PathEnemyInfo)enemyCache[meFront];
+					if(peiFront == null) continue;
 
 					// An enemy facing more than 135 degrees away is heading the other way, so it
 					// is never waited on.
