@@ -8,8 +8,9 @@ public class WayPointFBLogic : WayPointLogic
 	public int totalFireBalls = 0;
 	public int waveThrowIndex = 0;
 	
-	void Awake()
+	protected override void Awake()
 	{
+		base.Awake();
 		useGUILayout = false;
 	}	
 }

@@ -12,7 +12,7 @@ public class WayPointLogic : MonoBehaviour
 	
 	public GameObject cover;
 	
-	void Awake()
+	protected virtual void Awake()
 	{
 		useGUILayout = false;
 
