@@ -39,7 +39,7 @@ public class ArmorSelectionGUI : MonoBehaviour{
 	//Stored References ---------------------------
 	GameObject selectedBowPrefab;
 	GameObject selectedBracerPrefab;
-	GameSlotButton[] quiverList;
+	GameSlotButton[] quiverList = new GameSlotButton[0];
 	Hashtable lastSelectedObjectInScroll;
 	GameObject lastSelectedItem;
 	SGScroll lastScroll;
