@@ -66,8 +66,8 @@ public class ParabolicMove : MonoBehaviour {
 		fulltime = (-2f * speedY) * Utils.oneOverGravity;
 
 		initPos = transform.position;
-		// The end point is relative to the world origin, not added to initPos.
-		endPos = new Vector3(speedX * fulltime, Interpolation.MotionEq.ConstantLinearAccel(speedY, Utils.gravity, fulltime), 0f);
+		// The end point is one throw range from initPos.
+		endPos = initPos + new Vector3(speedX * fulltime, Interpolation.MotionEq.ConstantLinearAccel(speedY, Utils.gravity, fulltime), 0f);
 	}
 
 	/// <summary>
