@@ -39,7 +39,7 @@ public static class TutorialGUIFactory
 
     /// <summary>
     /// The early return means setup runs only until a call finds an SGController; after that Init
-    /// does nothing. The message panel is created inactive and is switched on only by
+    /// does nothing until DestroyTutorialArrow. The message panel is created inactive and is switched on only by
     /// ShowMessagePanelTutorial.
     /// </summary>
     public static void Init()
@@ -47,9 +47,11 @@ public static class TutorialGUIFactory
         if (controller != null)
             return;
 
-        // If no SGController is in the scene this stays null, and the next call to Init repeats
-        // the whole setup.
+        // If no SGController is in the scene this stays null, nothing is set up, and the next
+        // call to Init repeats the whole setup.
         controller = UnityEngine.Object.FindObjectOfType(typeof(SGController)) as SGController;
+        if (controller == null)
+            return;
 
         if (sandwichPanel == null)
         {
@@ -107,7 +109,7 @@ public static class TutorialGUIFactory
             narratorInstantiated.SetActive(false);
             narratorInstantiated.transform.parent = controller.transform;
             narratorController = narratorInstantiated.GetComponent<TutorialNarratorController>();
-            Vector3 position = narratorController.transform.localPosition;
+            Vector3 position = narratorController.transform.position;
             // Replaces z with the value Utils.FindZNearestToCam returned for the controller.
             position.z = zNearToCam;
             narratorController.transform.position = position;
@@ -132,13 +134,13 @@ public static class TutorialGUIFactory
         {
             if (arrowsList[i] != null)
             {
-                UnityEngine.Object.Destroy(arrowsList[i]);
+                UnityEngine.Object.Destroy(arrowsList[i].gameObject);
                 arrowsList[i] = null;
             }
         }
-        // An empty list lets Init's Count check create fresh arrows, if Init gets past its
-        // controller check.
+        // An empty list and no controller let the next Init create fresh arrows.
         arrowsList.Clear();
+        controller = null;
     }
 
     public static void DisableInteractionInMessage()
