@@ -90,24 +90,33 @@ public class ValuesManager : MonoBehaviour {
 		// values untouched and only local values are applied.
 		if(www.error==null && www.text.Length>0 && www.text[0]=='{')
 		{
-			Hashtable dataTable = (Hashtable)JSONParser.JSON.JsonDecode(www.text);
-			potionsOnlinePrices = (Hashtable)dataTable["potions"];
-			arrowsOnlinePrices = (Hashtable)dataTable["arrows"];
-			bowsOnlinePrices = (Hashtable)dataTable["bows"];
-			bracersOnlinePrices = (Hashtable)dataTable["bracers"];
-			// Missing keys leave these null; the save helpers check for null and skip that group.
-			enemysHealth=(ArrayList)dataTable["enemysHealth"];
-			rechargeStamina=(ArrayList)dataTable["rechargeStamina"];
-			rechargeStaminaMedium=(ArrayList)dataTable["rechargeStaminaMedium"];
-			rechargeStaminaHard=(ArrayList)dataTable["rechargeStaminaHard"];
-			dropPercentage=(ArrayList)dataTable["dropPercentage"];
-			message=(string)dataTable["message"];	
-			// Optional key; when absent the previous value, initially 1, is kept.
-			if(dataTable["enemyThrowDamageHard"]!=null)
+			// A malformed document is reported and kept only as far as it was stored; the local
+			// values below are applied either way.
+			try
 			{
-				enemyThrowDamageHard=float.Parse(dataTable["enemyThrowDamageHard"].ToString());
-			}	
-			SetValuesPreferences();
+				Hashtable dataTable = (Hashtable)JSONParser.JSON.JsonDecode(www.text);
+				potionsOnlinePrices = (Hashtable)dataTable["potions"];
+				arrowsOnlinePrices = (Hashtable)dataTable["arrows"];
+				bowsOnlinePrices = (Hashtable)dataTable["bows"];
+				bracersOnlinePrices = (Hashtable)dataTable["bracers"];
+				// Missing keys leave these null; the save helpers check for null and skip that group.
+				enemysHealth=(ArrayList)dataTable["enemysHealth"];
+				rechargeStamina=(ArrayList)dataTable["rechargeStamina"];
+				rechargeStaminaMedium=(ArrayList)dataTable["rechargeStaminaMedium"];
+				rechargeStaminaHard=(ArrayList)dataTable["rechargeStaminaHard"];
+				dropPercentage=(ArrayList)dataTable["dropPercentage"];
+				message=(string)dataTable["message"];	
+				// Optional key; when absent the previous value, initially 1, is kept.
+				if(dataTable["enemyThrowDamageHard"]!=null)
+				{
+					enemyThrowDamageHard=float.Parse(dataTable["enemyThrowDamageHard"].ToString());
+				}	
+				SetValuesPreferences();
+			}
+			catch(Exception e)
+			{
+				Debug.LogWarning(e.Message);
+			}
 		}
 
 		// Runs whether or not the download succeeded, so prefabs always get stored or default
