@@ -1264,12 +1264,13 @@ public class EnemyIAController : MonoBehaviour
 
     /// <summary>
     /// Ticks every time seconds while enemyPoisoned stays true and reschedules itself; it ends on
-    /// the first tick after EvaluatePoisoned clears the flag or after the object is deactivated.
+    /// the first tick after EvaluatePoisoned clears the flag, the enemy dies or the object is
+    /// deactivated.
     /// </summary>
     public IEnumerator recursiveDamagePoison(float time, Damage d)
     {
         yield return new WaitForSeconds(time);
-        if (enemyPoisoned)
+        if (enemyPoisoned && health > 0)
         {
             // Ticks never crit, so the flag is cleared on the Damage reused from the first hit.
             d.SetCriticalFlag(false);
