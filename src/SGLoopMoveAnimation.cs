@@ -69,6 +69,7 @@ public class SGLoopMoveAnimation : SGAnimation {
 		
 		this.initPosition = initPosition;
 		this.endPosition = endPosition;
+		InitValuesActivated();
 		
 		PlayAnimation();
 	}
