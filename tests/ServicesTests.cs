@@ -112,6 +112,21 @@ public class ServicesTests
 	}
 
 	[Fact]
+	public void ValuesManagerStillPutsThePricesOnThePrefabsWhenAServedListIsShort()
+	{
+		ValuesServer server = Fresh(true, Data.Replace("[20, 15, 5]", "[20]"));
+		try {
+			LoadValues();
+		} finally {
+			server.Stop();
+		}
+
+		// What was stored before the short list stays, and the load ends on the local values.
+		Assert.Equal(20, PlayerPrefs.GetInt("PercentageDrop_HARD"));
+		Assert.Equal(450, PrefabOf(PrefabManager.GameElement.ARROW, Item.TYPE.FIRE).GetComponent<Arrow>().price);
+	}
+
+	[Fact]
 	public void ValuesManagerFallsBackToLocalDefaultsWhenTheServiceIsDown()
 	{
 		Fresh(false);
