@@ -356,6 +356,25 @@ public class MenuJobTests : IDisposable
 		return armor;
 	}
 
+	// A new game has no quiver slots: the quiver box is hidden, and tapping an arrow on the first
+	// visit selects it without an error and leaves the quiver empty.
+	[Fact]
+	public void WithNoQuiverSlotsTappingAnArrowLeavesTheHiddenQuiverEmpty()
+	{
+		GameController game = NewGame();
+		Assert.Equal(0, game.getCarcajSlot());
+		ArmorSelectionGUI armor = OpenArmorScreen();
+		Assert.False(Find<SGImage>(armor, "1_box_QuiverBox").properties.canShow);
+
+		GameSlotButton normalArrow = Find<GameSlotButton>(armor, "0_slot_ArrowSlot");
+		normalArrow.OnClickAction(null, null);
+		Assert.Equal(Lang.getText(normalArrow.slotItemObject.GetComponent<ObjectGuiInfo>().objectName), Find<SGLabel>(armor, "0_label_Text").text);
+		for (int i = 0; i < CarcajInventory.MAX_SLOTS; i++) {
+			Assert.Null(Find<SGImage>(armor, i + "_image_SlotImage").FindChild<GameSlotButton>("0_button_ArrowSlot").slotItemObject);
+		}
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	[Fact]
 	public void TheEquipScreenFillsTheQuiverAndStartsTheLevelWithTheChosenBowAndArrows()
 	{
