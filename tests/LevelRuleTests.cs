@@ -471,18 +471,22 @@ public class LevelRuleTests : IDisposable
 		StageInfo stage = Level(1000);
 		GameVictoryPanel victory;
 		GameOverPanel over;
-		EndGui(stage, out victory, out over);
+		GameGUI gui = EndGui(stage, out victory, out over);
 		string loaded = null;
 		EngineHost.LoadLevelHook = name => loaded = name;
 		RunUntil(() => stage.waves[0].enemies.Count == 1, 1f);
 		// The coins picked up in the level (DropClick adds them).
 		stage.stageMoney = 30;
+		// The archer at full health, as its Start leaves it: the level is lost by position.
+		archer.health = archer.healthMax;
 
 		LevelController.GetInstance().LosedLevel();
 		Assert.True(stage.IsEndGame());
-		// The banner, then the game stops and the shade fades in over it to the panel, which
-		// counts the level's coins into the total.
+		// The banner, which tells the level was lost by position (not by the archer's death),
+		// then the game stops and the shade fades in over it to the panel, which counts the
+		// level's coins into the total.
 		RunUntil(() => Time.timeScale == 0, 3f);
+		Assert.Same(gui.gameOverLostPositionPanels[0], gui.transform.Find("8_image_infoImage/0_image_Message").GetComponent<SGImage>().imageTexture);
 		RealUntil(() => over.collectedCoinsLabel.text == "30", 3f);
 		Assert.Equal("30", over.collectedCoinsLabel.text);
 		Assert.Equal("30", over.totalCoinsLabel.text);
@@ -726,6 +730,35 @@ public class LevelRuleTests : IDisposable
 		Assert.True(strategic == null);
 		Assert.True(Released(stage, 0, 1).health < 1000 || Released(stage, 0, 2).health < 1000);
 		Assert.True(spot.collider.enabled);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void AnEnemyPoisonedByTheMushroomAndKilledByAnotherHitIsCountedDeadOnce()
+	{
+		Scene();
+		BoxMenuContext menu = BuildMenu(200);
+		StageInfo stage = Wave(1000, 1000);
+		BaseElement spot = Spot(BaseElement.TYPE.STRATEGIC, new Vector3(0, 0, 6));
+		BuildStrategic(menu, spot, 2, StrategicObject.TYPE.MUSHROOM);
+		RunUntil(() => stage.waves[0].enemies.Count == 1, 1f);
+		EnemyIAController enemy = Released(stage, 0, 0);
+		RunUntil(() => enemy.health < 1000, 6f);
+		Assert.Equal(990, enemy.health);
+
+		// The kills kept for the achievements; the queue is static, so it is emptied first.
+		System.Collections.Queue deaths = (System.Collections.Queue)typeof(CacheDeathCounter).GetField("queueEnemies", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		deaths.Clear();
+
+		// Still poisoned (a tick every half second), it is killed by a hit; the poison's ticks
+		// come due during its death clip, and its death is counted once.
+		Damage kill = new Damage();
+		kill.damage = 2000;
+		enemy.damageEnemy(kill);
+		Assert.True(enemy.IsDead);
+		RunUntil(() => !enemy.gameObject.activeSelf, 3f);
+		Assert.False(enemy.gameObject.activeSelf);
+		Assert.Single(deaths);
 		Assert.Empty(EngineHost.Errors);
 	}
 
