@@ -293,6 +293,58 @@ public class GuiAndTutorialTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// Init finds no SGController yet and sets nothing up; once one is in the scene, away from the
+	// origin, the next Init puts the message panel under it, and the narrator keeps the world place
+	// it was made at.
+	[Fact]
+	public void TutorialViewsInitedBeforeTheSGControllerIsInTheSceneAreSetUpUnderItOnceItIsAndTheNarratorKeepsItsWorldPlace()
+	{
+		EngineHost.SetScreen(1136, 640);
+		TutorialGUIFactory.Init();
+		SGController controller = new GameObject("SGController").AddComponent<SGController>();
+		controller.transform.position = new Vector3(40, -25, 0);
+		EngineHost.Frame(0.02f);
+		TutorialGUIFactory.Init();
+
+		GUIMessageData message = GUIMessageData.Create(0.2f, 0.2f, false);
+		message.forceText = "Tap to go on";
+		TutorialGUIFactory.ShowMessage(message);
+		MessagePanel panel = TutorialMessage();
+		Assert.Same(controller.transform, panel.transform.parent);
+		Assert.True(panel.properties.initialized);
+		Assert.Equal("Tap to go on", Text(panel));
+
+		GameObject prefab = (GameObject)Resources.Load(TutorialGUIFactory.narratorPrefabPath);
+		TutorialGUIFactory.CreateNarrator();
+		Transform narrator = controller.transform.Cast<Transform>().Single(child => child.GetComponent<TutorialNarratorController>() != null);
+		Assert.Equal(prefab.transform.position.x, narrator.position.x);
+		Assert.Equal(prefab.transform.position.y, narrator.position.y);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// DestroyTutorialArrow takes the arrow objects away, and the next Init makes new ones to show.
+	[Fact]
+	public void DestroyedTutorialArrowsLeaveTheSceneAndTheNextInitMakesNewOnes()
+	{
+		EngineHost.SetScreen(1136, 640);
+		SGController controller = new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+		TutorialGUIFactory.Init();
+		TutorialArrow old = TutorialGUIFactory.ShowTutorialArrow(GUIArrowData.Create(0, 0f, 0.1f, 0.5f));
+
+		TutorialGUIFactory.DestroyTutorialArrow();
+		EngineHost.Frame(0.02f);
+		Assert.Null(GameObject.Find("TutorialArrow_Tutorial0"));
+
+		TutorialGUIFactory.Init();
+		TutorialArrow arrow = TutorialGUIFactory.ShowTutorialArrow(GUIArrowData.Create(0, 0f, 0.1f, 0.5f));
+		Assert.NotSame(old, arrow);
+		Assert.Same(controller.transform, arrow.transform.parent);
+		Assert.True(arrow.gameObject.activeInHierarchy);
+		EngineHost.Frames(5, 0.02f);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	[Fact]
 	public void AnEaseStartsAtBeginAndEndsExactlyAtBeginPlusChange()
 	{
@@ -407,6 +459,55 @@ public class GuiAndTutorialTests : IDisposable
 		Assert.Equal(children.Take(5), scroll.GetItems());
 		Assert.False(children[5].gameObject.activeSelf);
 		Assert.Empty(EngineHost.Errors);
+	}
+
+	// A rotate animation turns the element along its progress, not only at its end.
+	[Fact]
+	public void ARotateAnimationTurnsTheElementPartwayWhilePlayingAndEndsAtItsEndRotation()
+	{
+		SGObject element = AnimatedGui("rotated");
+		SGRotateAnimation rotate = element.gameObject.AddComponent<SGRotateAnimation>();
+
+		rotate.PlayAnimation(0f, 0.5f, 10f, 90f, SGEquations.Ease.Linear);
+		List<float> whilePlaying = new List<float>();
+		RunUntil(() => {
+			if (rotate.IsPlaying()) {
+				whilePlaying.Add(element.guiRotation);
+			}
+			return !rotate.IsPlaying();
+		});
+		Assert.Contains(whilePlaying, rotation => rotation > 10f && rotation < 90f);
+		Assert.Equal(90f, element.guiRotation);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// A loop move played with its own two positions moves the element to them, not to the
+	// positions it was made with.
+	[Fact]
+	public void ALoopMovePlayedWithPositionsMovesTheElementToThemAndNotToItsSerializedOnes()
+	{
+		SGObject element = AnimatedGui("looped");
+		SGLoopMoveAnimation loop = element.gameObject.AddComponent<SGLoopMoveAnimation>();
+		loop.initPositions = new SGObject.GuiPositions { guiPosition_IPhone5 = new Vector2(300, 300) };
+		loop.endPositions = new SGObject.GuiPositions { guiPosition_IPhone5 = new Vector2(400, 400) };
+
+		loop.PlayAnimation(0f, 0.3f, new Vector2(10, 20), new Vector2(110, 60));
+		RunUntil(() => !loop.IsPlaying());
+		Assert.Equal(new Vector2(110, 60), element.guiPosition);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// A plain SG object under a scene's controller, marked set up as a view marks itself at the end
+	// of its Init: only then does it animate.
+	static SGObject AnimatedGui(string name)
+	{
+		EngineHost.SetScreen(1136, 640);
+		SGController controller = new GameObject("SGController").AddComponent<SGController>();
+		EngineHost.Frame(0.02f);
+		SGObject element = NewGui<SGObject>(name, controller.transform, 100);
+		element.Init();
+		element.properties.initialized = true;
+		return element;
 	}
 
 	// An SG object with a square box of the given side under the parent, as a scene holds it.
