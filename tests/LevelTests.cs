@@ -38,6 +38,28 @@ public class LevelTests
 		Assert.False(enemy.gameObject.activeSelf);
 	}
 
+	[Fact]
+	public void AnEnemyWalkingUpBehindAnEnemyNotYetTrackedOnThePathPassesItByWithNoError()
+	{
+		Level(10, true);
+		GameObject path = WayPath("Path", new float[] { 0, 30 }, new[] {
+			EnemyIAController.ENEMY_STATE.MOVING_IN_LINE, EnemyIAController.ENEMY_STATE.FINISH_PATH });
+		GameObject prefab = EnemyPrefab("Medieval", 10, 4);
+		StageInfo stage = Stage(new List<GameObject> { path }, 0.5f, new[] { prefab });
+		// An enemy standing on the path ahead that has not started walking it, so the stage has
+		// not tracked it yet.
+		GameObject ahead = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(0, 0, 8), Quaternion.identity);
+
+		EngineHost.Frames(3, Dt);
+		EnemyIAController enemy = Released(stage, 0, 0);
+		// Its front check sees the untracked enemy and passes it by.
+		RunUntil(() => enemy.transform.position.z > 9f, 4f);
+		Assert.True(enemy.transform.position.z > 9f);
+		Assert.False(stage.enemyCache.ContainsKey(ahead.GetComponent<MoveEnemyController>()));
+		Assert.Equal(EnemyIAController.ENEMY_STATE.MOVING_IN_LINE, enemy.state);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// ------------------------------------------------------------------ arrows
 
 	[Fact]
@@ -185,20 +207,32 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void TheFireTowersBallLandsOnTheSpotItIsThrownAt()
+	public void TheFireTowersBallLandsOnTheSpotItIsThrownAtAndOneRangeOnWithNoTarget()
 	{
 		Level(10, true);
 		// The shipped fire ball, thrown as the tower throws it; frames of 0.03 s carry the last
 		// step past the end of the flight.
 		GameObject ball = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Towers/FireBall"), new Vector3(0, 3, 0), Quaternion.identity);
+		ParabolicMove move = ball.GetComponent<ParabolicMove>();
 		bool landed = false;
-		ball.GetComponent<ParabolicMove>().EndMoveAction += () => landed = true;
-		ball.GetComponent<ParabolicMove>().Init(new Vector3(4, 0, 10));
-		for (int i = 0; i < 100 && !landed; i++) {
-			EngineHost.Frame(0.03f);
-		}
-		Assert.True(landed);
-		Assert.True(Vector3.Distance(new Vector3(4, 0, 10), ball.transform.position) < 0.01f, "landed at " + ball.transform.position);
+		move.EndMoveAction += () => landed = true;
+		Action<Vector3> landsAt = end => {
+			landed = false;
+			for (int i = 0; i < 100 && !landed; i++) {
+				EngineHost.Frame(0.03f);
+			}
+			Assert.True(landed);
+			Assert.True(Vector3.Distance(end, ball.transform.position) < 0.01f, "landed at " + ball.transform.position);
+		};
+		move.Init(new Vector3(4, 0, 10));
+		landsAt(new Vector3(4, 0, 10));
+
+		// Thrown again with no target, from where it lies: one range (speedX * fulltime) on along
+		// x, back at the start height.
+		float speedX = move.speedHeight * Utils.Cos(move.throwAngle);
+		float fulltime = -2f * move.speedHeight * Utils.Sin(move.throwAngle) / Utils.gravity;
+		move.Init();
+		landsAt(new Vector3(4 + speedX * fulltime, 0, 10));
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -244,6 +278,14 @@ public class LevelTests
 			EnemyIAController.ENEMY_STATE.IDDLE,
 			EnemyIAController.ENEMY_STATE.CHANGE_MODEL,
 			EnemyIAController.ENEMY_STATE.IDDLE }, true);
+		// Its fireball waypoints have their rail as a plain waypoint does: one, on the waypoint.
+		WayPointFBLogic[] fireBallWPs = path.GetComponentsInChildren<WayPointFBLogic>();
+		Assert.Equal(3, fireBallWPs.Length);
+		foreach (WayPointFBLogic wp in fireBallWPs) {
+			Assert.Equal(new[] { wp.transform.position }, wp.rails);
+			Assert.Single(wp.railsEnemies);
+			Assert.Empty(wp.railsEnemies[0]);
+		}
 
 		GameObject root = EnemyBody("EnemyFinalBoss");
 		GameObject lich = Child(root, "Lich", Vector3.zero);
