@@ -513,12 +513,7 @@ public class GuiAndTutorialTests : IDisposable
 	// An SG object with a square box of the given side under the parent, as a scene holds it.
 	static T NewGui<T>(string name, Transform parent, float side) where T : SGObject
 	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		T sg = go.AddComponent<T>();
-		sg.properties = new SGObject.Properties();
-		sg.guiPositions = new SGObject.GuiPositions();
-		sg.guiSizes = new SGObject.GuiSizes();
+		T sg = LevelScene.Gui<T>(name, parent);
 		sg.guiSizes.guiSize_IPhone5 = new Vector2(side, side);
 		return sg;
 	}

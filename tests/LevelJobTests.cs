@@ -375,12 +375,7 @@ public class LevelJobTests : IDisposable
 		Arrow nocked = archer.instantArrow.GetComponent<Arrow>();
 		Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
 
-		EngineHost.SetTouches(new Touch(0, centre, TouchPhase.Began));
-		EngineHost.Frame(Dt);
-		for (int i = 0; i < 100 && archer.state != CharacterIAController.CHARACTER_STATE.TENSE_WITH_THROW; i++) {
-			EngineHost.SetTouches(new Touch(0, centre, TouchPhase.Stationary));
-			EngineHost.Frame(Dt);
-		}
+		HoldTouch(archer, centre, CharacterIAController.CHARACTER_STATE.TENSE_WITH_THROW);
 		Assert.Equal(CharacterIAController.CHARACTER_STATE.TENSE_WITH_THROW, archer.state);
 		Assert.False(nocked.isFlaying());
 
@@ -402,6 +397,17 @@ public class LevelJobTests : IDisposable
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// A touch put down and held at the point until the archer reaches the state, or 100 frames pass.
+	static void HoldTouch(CharacterIAController archer, Vector2 at, CharacterIAController.CHARACTER_STATE until)
+	{
+		EngineHost.SetTouches(new Touch(0, at, TouchPhase.Began));
+		EngineHost.Frame(Dt);
+		for (int i = 0; i < 100 && archer.state != until; i++) {
+			EngineHost.SetTouches(new Touch(0, at, TouchPhase.Stationary));
+			EngineHost.Frame(Dt);
+		}
+	}
+
 	[Fact]
 	public void ATouchReleasedBeforeTheDrawCanShootKeepsTheBowInItsAimPoseWithTheAimingArcher()
 	{
@@ -411,12 +417,7 @@ public class LevelJobTests : IDisposable
 		Animation bow = archer.bowParent.FindChild("BoneBow").animation;
 		Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
 
-		EngineHost.SetTouches(new Touch(0, centre, TouchPhase.Began));
-		EngineHost.Frame(Dt);
-		for (int i = 0; i < 100 && archer.state != CharacterIAController.CHARACTER_STATE.TENSE_WITHOUT_THROW; i++) {
-			EngineHost.SetTouches(new Touch(0, centre, TouchPhase.Stationary));
-			EngineHost.Frame(Dt);
-		}
+		HoldTouch(archer, centre, CharacterIAController.CHARACTER_STATE.TENSE_WITHOUT_THROW);
 		Assert.Equal(CharacterIAController.CHARACTER_STATE.TENSE_WITHOUT_THROW, archer.state);
 
 		// Let go before the draw can shoot: the archer is back in the aiming idle, and so is the bow.
