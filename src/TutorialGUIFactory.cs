@@ -39,8 +39,8 @@ public static class TutorialGUIFactory
 
     /// <summary>
     /// The early return means setup runs only until a call finds an SGController; after that Init
-    /// does nothing until DestroyTutorialArrow. The message panel is created inactive and is switched on only by
-    /// ShowMessagePanelTutorial.
+    /// does nothing until DestroyTutorialArrow. The message panel is created inactive and is
+    /// switched on only by ShowMessagePanelTutorial.
     /// </summary>
     public static void Init()
     {
